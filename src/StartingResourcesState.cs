@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Editor state for a level's starting resources and timer; values are edited as text and copied
+/// back as integers.
+/// </summary>
+public class StartingResourcesState : LevelDesigner.ILevelDesignerState
+{
+    /// <summary>
+    /// Keys are the labels drawn in DrawGUI; Update reads the same keys, so a renamed key has to
+    /// change in both places.
+    /// </summary>
+    Hashtable mResTable = new Hashtable();
+
+    public StartingResourcesState()
+    {
+    }
+
+    #region ILevelDesignerState implementation
+    public void Update(LevelDesigner ld)
+    {
+        // Runs each update, so a field left empty reaches the LevelDesigner as whatever
+        // Convert.ToInt32 makes of the cleaned string.
+        ld.mGold = System.Convert.ToInt32(mResTable["Gold"]);
+        ld.mStones = System.Convert.ToInt32(mResTable["Stones"]);
+        ld.mJoy = System.Convert.ToInt32(mResTable["Joy"]);
+        ld.mBuilders = System.Convert.ToInt32(mResTable["Builders"]);
+        ld.mPriests = System.Convert.ToInt32(mResTable["Priests"]);
+        ld.mTime = System.Convert.ToInt32(mResTable["LevelTimeInSecond"]);
+        ld.mTimerSoundThreshold = System.Convert.ToInt32(mResTable["TimerSoundThreshold"]);
+        ld.mFoodEgg = System.Convert.ToInt32(mResTable["FoodEgg"]);
+        ld.mRockEgg = System.Convert.ToInt32(mResTable["RockEgg"]);
+        ld.mFastUnkownEgg = System.Convert.ToInt32(mResTable["FastUnknownEgg"]);
+        ld.mSlowUnknownEgg = System.Convert.ToInt32(mResTable["SlowUnknownEgg"]);
+    }
+    
+	public void DrawGUI(LevelDesigner ld)
+    {
+        GUILayout.BeginArea(new Rect(ld.DockingPoint.x + 20, ld.DockingPoint.y + 105, 250, 550));
+        BldldResourceGUI("Gold");
+        BldldResourceGUI("Stones");
+        BldldResourceGUI("Joy");
+        BldldResourceGUI("Builders");
+        BldldResourceGUI("Priests");
+        BldldResourceGUI("LevelTimeInSecond");
+        BldldResourceGUI("TimerSoundThreshold");
+        
+        BldldResourceGUI("FoodEgg");
+        BldldResourceGUI("RockEgg");
+        BldldResourceGUI("FastUnknownEgg");
+        BldldResourceGUI("SlowUnknownEgg");
+        GUILayout.EndArea();
+    }
+
+    private void BldldResourceGUI(string key)
+    {
+        GUILayout.BeginHorizontal();
+        GUILayout.Label(key + ": ");
+        // Cleaned both before and after the text field, so the field shows digits only and the
+        // table never keeps a non-digit typed this frame.
+        mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+        mResTable[key] = GUILayout.TextField((mResTable[key] as string));
+        mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+        GUILayout.EndHorizontal();
+    }
+
+    /// <summary>
+    /// Seeds the table from the LevelDesigner so Update has every key to read before the fields are
+    /// first drawn.
+    /// </summary>
+    public void EnterState(LevelDesigner ld)
+    {
+        mResTable["Gold"] = ld.mGold.ToString();
+        mResTable["Stones"] = ld.mStones.ToString();
+        mResTable["Joy"] = ld.mJoy.ToString();
+        mResTable["Builders"] = ld.mBuilders.ToString();
+        mResTable["Priests"] = ld.mPriests.ToString();
+        mResTable["LevelTimeInSecond"] = ld.mTime.ToString();
+        mResTable["TimerSoundThreshold"] = ld.mTimerSoundThreshold.ToString();
+        mResTable["FoodEgg"] = ld.mFoodEgg.ToString();
+        mResTable["RockEgg"] = ld.mRockEgg.ToString();
+        mResTable["FastUnknownEgg"] = ld.mFastUnkownEgg.ToString();
+        mResTable["SlowUnknownEgg"] = ld.mSlowUnknownEgg.ToString();
+    }
+	
+	public void LeaveState(LevelDesigner ld)
+	{		
+	}
+	#endregion
+}

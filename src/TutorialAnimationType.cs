@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public enum TutorialAnimationType
+{
+	arrow_up_left,
+	arrow_up_right,
+	arrow_down,
+	arrow_down_right,
+	arrow_on_top_up_left,
+	arrow_on_top_up_right,
+	arrow_on_top_right,
+	arrow_on_top_down,
+	arrow_on_top_down_right,
+	click_interaction,
+	click_and_hold,
+	arrow_down_click,
+	firstSet,
+	secondSet,
+	destroy,
+	thief,
+	joy,
+	gold,
+	thief_freeze,
+	thief_shake,
+	/// <summary>
+	/// none is -1 so it stays outside both ranges below.
+	/// </summary>
+	none = -1,
+	/// <summary>
+	/// The min and max aliases bound inclusive ranges; new arrows or bounce animations must go
+	/// between them to be included.
+	/// </summary>
+	arrow_min = arrow_up_left,
+	arrow_max = arrow_on_top_down_right,
+	bounce_anim_min = firstSet,
+	bounce_anim_max = gold
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Selects which property a tween animates.
+/// </summary>
+public enum TweenType
+{
+	TweenPosition,
+	TweenRotation,
+	TweenAlpha,
+	TweenSpriteAlpha,
+	TweenScale
+}
