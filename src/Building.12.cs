@@ -377,7 +377,7 @@ public partial class Building : MonoBehaviour
         {
             if (this.mShipSprite == null)
             {
-                this.mShipSprite = Building.SpriteSet.InstanciateAnimatedSprite(Building.SpriteSheet.effects.plesiosaur);
+                this.mShipSprite = SpriteSet.InstanciateAnimatedSprite(SpriteSheet.effects.plesiosaur);
             }
 
             Vector2 pos = this.mOwner.GetPositionWithOffset2() + Building.TradingPortFunctionnality.mShipOffsetFromDock;
@@ -708,7 +708,7 @@ public partial class Building : MonoBehaviour
 
         public override Sprite GetBuildingInfoDefaultSprite(BuildingInfo Info)
         {
-            Sprite mCurrentSprite = Building.SpriteSet.InstanciateAnimatedSprite(Building.SpriteSheet.characters_plant.beartrap_plant, true);
+            Sprite mCurrentSprite = SpriteSet.InstanciateAnimatedSprite(SpriteSheet.characters_plant.beartrap_plant, true);
 
             // The random start frame keeps several plants from animating in step.
             mCurrentSprite.PlayAnimRandom("idleopened_bottom");

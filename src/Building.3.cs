@@ -507,7 +507,7 @@ public partial class Building : MonoBehaviour
             } 
             else
             { 
-                mLocation = RouteEngine.FindClosestNode(GetCenterPositionWithOffset2(), RouteEngine.Direction.Bottom);
+                mLocation = RouteEngine.RouteEngine.FindClosestNode(GetCenterPositionWithOffset2(), RouteEngine.Direction.Bottom);
             }
         }
         return mLocation;

@@ -393,25 +393,25 @@ public partial class Building : MonoBehaviour
 
                 float eaterPogress = mEaterTimer.getTime() / mEaterFunctionnality.TickTime;
 
-                float eatedStone = mEaterFunctionnality.GetEatedStone() * eaterPogress;
-                float eatenGold = mEaterFunctionnality.GetEatenGold() * eaterPogress;
+                float projectedStone = mEaterFunctionnality.GetEatedStone() * eaterPogress;
+                float projectedGold = mEaterFunctionnality.GetEatenGold() * eaterPogress;
 
                 // A zero-cost resource contributes nothing, so the completion test below is
                 // satisfied for it at once.
                 if( mOwner.mBuildingInfo.StoneCost == 0 ) 
                 {
-                    eatedStone = 0.0f;
+                    projectedStone = 0.0f;
                 }
 
                 if( mOwner.mBuildingInfo.GoldCost == 0)
                 {
-                    eatenGold = 0.0f;
+                    projectedGold = 0.0f;
                 }
 
                 // Upgrade completes once both projected totals reach the current step's costs,
                 // including the partial tick share, so it can finish before the tick timer fires;
                 // the remainder is charged below.
-                if( mOwner.mBuildingInfo.StoneCost <= (mEaterFunctionnality.TotalEatedStone + eatedStone) && mOwner.mBuildingInfo.GoldCost <= (mEaterFunctionnality.TotalEatenGold + eatenGold) )
+                if( mOwner.mBuildingInfo.StoneCost <= (mEaterFunctionnality.TotalEatedStone + projectedStone) && mOwner.mBuildingInfo.GoldCost <= (mEaterFunctionnality.TotalEatenGold + projectedGold) )
                 {
                     // Remaining amounts are taken before mBuildingInfo is replaced, so they refer
                     // to the step just finished.

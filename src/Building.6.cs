@@ -617,7 +617,7 @@ public partial class Building : MonoBehaviour {
         /***
          *                       MAIN FUNCTION
          * */
-        public static void SwitchState(BuildingStateID ToStateID, Building Building, TransitionData TransitionData) {
+        public static void SwitchState(BuildingStateID ToStateID, Building Building, TransitionData TransitionData = null) {
 
             // The new state is built before the old one exits. Its constructor therefore runs
             // while the old state is still current.
@@ -666,7 +666,7 @@ public partial class Building : MonoBehaviour {
             Building.UpdateMenuInfo();
         }
 
-        public static void SwitchState(BuildingStateFamilyID ToFamily, Building Building, TransitionData TransitionData) {
+        public static void SwitchState(BuildingStateFamilyID ToFamily, Building Building, TransitionData TransitionData = null) {
             // The family is resolved to a concrete state ID from the building type at switch time.
             // The same family call can give different states for different buildings.
             BuildingStateID stateID = GetStateEnumForFamily(Building, ToFamily);

@@ -473,9 +473,9 @@ public partial class Building : MonoBehaviour
 			// a free node near itself, relative to the big cavern location.
 			if (mOwner.mBuildingInfo.buildingTypeID == BuildingTypeID.BigCavern)
 			{
-				return RouteEngine.FindClosestNode(mOwner.GetCenterPositionWithOffset2(), RouteEngine.Direction.Bottom);
+				return RouteEngine.RouteEngine.FindClosestNode(mOwner.GetCenterPositionWithOffset2(), RouteEngine.Direction.Bottom);
 			}
-			return RouteEngine.FindClosestAvailableNode(mOwner.mLocation.Position, BuildingManager.GetBigCavernLocation(), 1f);
+			return RouteEngine.RouteEngine.FindClosestAvailableNode(mOwner.mLocation.Position, BuildingManager.GetBigCavernLocation(), 1f);
 		}
 		public virtual Sprite GetBuildingInfoDefaultSprite(BuildingInfo Info)
 		{
@@ -817,7 +817,7 @@ public partial class Building : MonoBehaviour
 		BuildingStateID mLastValidEggState = BuildingStateID.Idle_Egg_StartUp;
 		int mEggGrowthLevel = 0;
 		int mHarvestValue = 0;
-		ResourceType mHarvestType = ResourceType.RESOURCE_TYPE_NONE;
+		ResourceType mHarvestType = ResourceType.None;
 
 		public EggFunctionnality(Building Owner)
 			:base(Owner) {}

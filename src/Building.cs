@@ -217,7 +217,7 @@ using System;
                         // The route key is "B_" plus the GameObject name, which SetUniqueID sets
                         // to the unique ID. It must match the key used when the location was
                         // registered.
-                        RouteEngine.ModifyLocation("B_" + name, ref mLocation);
+                        RouteEngine.RouteEngine.ModifyLocation("B_" + name, ref mLocation);
                     }
 
                     // Return the offset length of the character from the building pos
@@ -595,7 +595,7 @@ using System;
                         // first.
                         mCurrentEntryVec = dir * 25;
                         mLocation.Position = relPos + Grid.UnshearCoordinate(mCurrentEntryVec);
-                        RouteEngine.ModifyLocation("B_" + name, ref mLocation);
+                        RouteEngine.RouteEngine.ModifyLocation("B_" + name, ref mLocation);
                     }
 
                     #region Init

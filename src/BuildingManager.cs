@@ -550,7 +550,14 @@ public class BuildingManager	{
 		
 		if(bigCavern != null)
 		{
-			RouteEngine.Location bigCavernLocation = bigCavern.Location;
+			// Each obstacle standing on the roads cuts them until it is destroyed.
+			foreach(Building building in mBuildings.Values)
+			{
+				Building.ObstacleFunctionnality obstacle = building.BuildingFunctionnality as Building.ObstacleFunctionnality;
+				if(obstacle != null && obstacle.Obstacle == null && !obstacle.mIsObstacleDestroyed)
+					obstacle.Obstacle = RouteEngine.RouteEngine.AddObstacle(Grid.Instance().GetScreenCenterPosition(building.GridPosX, building.GridPosY));
+			}
+			RouteEngine.Location bigCavernLocation = bigCavern.GetLocation();
 			foreach(Building building in mBuildings.Values)
 			{
 				if(building.GetLocation() == null)
@@ -559,7 +566,7 @@ public class BuildingManager	{
 				}
 				else
 				{
-					int distance = RouteEngine.Distance( bigCavernLocation, building.GetLocation());
+					int distance = RouteEngine.RouteEngine.Distance( bigCavernLocation, building.GetLocation());
 					building.SetAccessible(distance < int.MaxValue);
 				}
 			}

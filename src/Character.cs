@@ -200,7 +200,7 @@ public abstract class Character : MonoBehaviour
 		{
 			for (int lIndex = mNextControlPoint - 1; lIndex > 0; lIndex--)
 			{
-				if (RouteEngine.Contains(mPath[lIndex]))
+				if (RouteEngine.RouteEngine.Contains(mPath[lIndex]))
 				{
 					return mPath[lIndex];
 				}
@@ -305,7 +305,8 @@ public abstract class Character : MonoBehaviour
 			Build_Food_Egg = 9001,
 			Build_Stone_Egg = 9002,
 			Build_Fast_Egg = 9003,
-			Build_Slow_Egg = 9004
+			Build_Slow_Egg = 9004,
+			RunAround = 100, SuperJump, Activate_WorkTent, Build, Build_Large, Upgrade_Level1, Upgrade_Level2, OpenCagePodium, Repair, WorkerTrade_Level1Shared, WorkerTrade_Level2Shared, WorkerTrade_Level3Shared, Decorate, Pickup_Payload, Inauguration, WorkerTrade
 		}
 
 		public abstract int Type
@@ -1082,7 +1083,7 @@ public abstract class Character : MonoBehaviour
 			// point counter. AdjustDirection then skips points already behind the character.
 			if (sender.mDispatchToNewDestination)
 			{
-				RouteEngine.Location lRoadNode = RouteEngine.FindClosestNodeOnRoad(lCurrentPosition);
+				RouteEngine.Location lRoadNode = RouteEngine.RouteEngine.FindClosestNodeOnRoad(lCurrentPosition);
 				sender.mPath = sender.CalculatePathToDestination(lRoadNode, GetBuildingLocation(sender.mDestination));
 				sender.mNextControlPoint = 0;
 
@@ -1678,7 +1679,7 @@ public abstract class Character : MonoBehaviour
 		mOriginLocation = origin;
 		mDestinationLocation = destination;
 		mDestination.UpdateConnectionEntryLengthByAction((Character.ActionType.CharacterAction)Action.Type);
-		return RouteEngine.CalculatePath(origin, destination);
+		return RouteEngine.RouteEngine.CalculatePath(origin, destination);
 	}
 
 	protected static RouteEngine.Location GetBuildingAvailableLocation(Building building)
@@ -1729,13 +1730,6 @@ public abstract class Character : MonoBehaviour
 			return GetBuildingLocation(lBigCavern);
 		}
 	}
-
-	public enum CharacterType
-	{
-		CharacterType_Worker = 0,
-		CharacterType_Priest = 1,
-		CharacterType_Thief = 2
-	};
 
 	public abstract CharacterType GetCharacterType();
 

@@ -37,7 +37,8 @@ public static class ConfigSwitcher
 			DefaultPortuguese,
 			DefautlSwedish,
 			DefaultDanish,
-			DefaultJapanese
+			DefaultJapanese,
+			FromDataFile = ConfigFile
 		}
 
 		private const bool canChangeLanguage = false;

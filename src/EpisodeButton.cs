@@ -233,7 +233,11 @@ public class EpisodeButton : MonoBehaviour
             }
             
             
-            eb.ChangeState(new Play());
+            // Unpurchased content waits here for the product list (Buy) unless the store can't pay.
+            if (AlreadyPurchased(eb))
+                eb.ChangeState(new Play());
+            else if (!StoreKitBinding.canMakePayments())
+                eb.ChangeState(new CantMakePayment());
         }
         public override void LeaveState(EpisodeButton eb)
         {

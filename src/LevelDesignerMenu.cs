@@ -86,7 +86,7 @@ public class LevelDesignerMenu : MonoBehaviour
         {
             // A missing SVN folder means no working copy yet, so a checkout is needed instead of
             // an update.
-            if (!Directory.Exists(Environment.CurrentDirectory + "\\SVN"))
+            if (!Directory.Exists(Environment.CurrentDirectory + "/SVN"))
             {
                 message = String.Empty;
                 if (!SVNUtils.CheckoutSvnDatas(out message))
@@ -557,7 +557,7 @@ public class LevelDesignerMenu : MonoBehaviour
         mLevelCount++;
 
         // A relative path, so it resolves against the current directory like the other paths.
-        String filename = "SVN\\Levels\\" + levelNumber + ".txt";
+        String filename = "SVN/Levels/" + levelNumber + ".txt";
         TextWriter tw = new StreamWriter(filename);
 
         // The template is written with CRLF line ends.

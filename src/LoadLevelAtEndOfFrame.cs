@@ -395,6 +395,8 @@ public class LoadLevelAtEndOfFrame : MonoBehaviour
 
     void Start()
     {
+        // The app starts here: the sound owners and saved volumes are set up before any sound.
+        AudioManager.Init();
         // The flow must be built before the first NextState reads it.
         Init();
         NextState();

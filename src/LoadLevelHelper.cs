@@ -72,7 +72,7 @@ public class LoadLevelHelper
     static void ResetManagers()
     {
         // -1 passed to each manager's level hook as the reset signal before a scene change.
-        RouteEngine.OnLevelWasLoaded(-1);
+        RouteEngine.RouteEngine.OnLevelWasLoaded(-1);
         CharacterManager.OnLevelWasLoaded(-1);
         ObjectiveManager.OnLevelWasLoaded(-1);
         BuildingManager.OnLevelWasLoaded(-1);

@@ -117,8 +117,8 @@ public class PauseMenuGUI : MonoBehaviour {
                 // PauseButtonItem and not the order written here.
                 mPauseButtonTextArray[(int)(PauseButtonItem.Resume)] = "RESUME";
 				mPauseButtonTextArray[(int)(PauseButtonItem.Restart)] = "RESTART";
-				mPauseButtonTextArray[(int)(PauseButtonItem.MainMenu)] = "MAIN_MENU";
-				mPauseButtonTextArray[(int)(PauseButtonItem.WorldMap)] = "WORLD_MAP";
+				mPauseButtonTextArray[(int)(PauseButtonItem.Main_Menu)] = "MAIN_MENU";
+				mPauseButtonTextArray[(int)(PauseButtonItem.World_Map)] = "WORLD_MAP";
         }
 
         private static Button.TextLabel CreateTextLabelForButton() {

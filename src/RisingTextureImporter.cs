@@ -20,7 +20,7 @@ public class RisingTextureImporter
     public static string ResourceDir = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Resources/SpriteSets";
     public static string GraphicsDir = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Graphics/SpriteSets";
 
-    public enum RisingTextureType {PC, iOS_HiDef, iOS_LowDef, Count, All};
+    public enum RisingTextureType {PC, iOS_HiDef, iOS_LowDef, Count, All, PC_HiDef = PC};
 
     private static void ReorganizeSpritesheet()
     {

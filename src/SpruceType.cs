@@ -9,4 +9,6 @@ public enum SpruceType
 	
 	SpruceType_FirstSet,
 	SpruceType_SecondSet,
+	SpruceType_Caveman = SpruceType_None, SpruceType_Normal = SpruceType_None, SpruceType_UnSpruced = SpruceType_None, SpruceType_Stone = SpruceType_None,
+	Default = -1, None = Default
 }

@@ -23,7 +23,7 @@ public class ThiefCharacter : Character
 /*-------------------------------------------Propriétés------------------------------------------*/	
 	// the animationaction before the thief got caught	
 	[SimpleAttribute]
-	protected AnimationAction mBeforeCatchAnimationAction = null;
+	protected AnimationAction mBeforeCatchAnimationAction = AnimationAction.None;
 
 	// the state"string" before the character got caught
 	[SimpleAttribute]
@@ -363,7 +363,7 @@ public class ThiefCharacter : Character
 	
 	protected override bool WaitAtDestination(Building destination)
 	{
-		if(destination.CurrentState.BuildingStateFamilyID != Building.BuildingStateFamily.State_Common_default)
+		if(destination.CurrentState.BuildingStateFamilyID != Building.BuildingStateFamilyID.Idle)
 		{
 			if(!Payload.IsCharged)
 				PlayAnimRandom(AnimationAction.Thief_Whistle, CharacterDirection.Bottom);

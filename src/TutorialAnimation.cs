@@ -78,6 +78,7 @@ public class TutorialAnimation : MonoBehaviour {
 				mCurrentAnimations.Add(animation);
 			}
 				break;
+			case TutorialAnimationType.arrow_left_far: case TutorialAnimationType.arrow_down_medium:
 			case TutorialAnimationType.arrow_on_top_down: {
 				SpriteAnimation animation = new SpriteAnimation();
 				animation.sprite = CreateSprite("tuto1_arrow_down", position);

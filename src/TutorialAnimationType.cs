@@ -22,6 +22,9 @@ public enum TutorialAnimationType
 	gold,
 	thief_freeze,
 	thief_shake,
+	arrow_left_far, arrow_down_medium,
+	sticker_type1, sticker_type2, sticker_type3, sticker_type4, sticker_type5, sticker_type6, sticker_type7, sticker_type8, sticker_type9,
+	arrow_top_left = arrow_up_left,
 	/// <summary>
 	/// none is -1 so it stays outside both ranges below.
 	/// </summary>

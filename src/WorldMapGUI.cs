@@ -235,7 +235,7 @@ public class WorldMapGUI : MonoBehaviour
 
 		if (ConfigSwitcher.IsLoadFromSVN)
 		{
-			string currentDirectory = System.Environment.CurrentDirectory + "\\SVN";
+			string currentDirectory = System.Environment.CurrentDirectory + "/SVN";
 			string errorLog = string.Empty;
 			// First load? then we checkout the repository and get the levels from it
 			if (!Directory.Exists(currentDirectory))

@@ -1,0 +1,11 @@
+/// <summary>
+/// The cheat buttons of the pause menu; the names are the button actions (InGamePauseMenuScript).
+/// </summary>
+public enum CheatButtonsItem
+{
+	IncrementTime,
+	DecrementTime,
+	PassGold,
+	PassOK,
+	MaxResources
+}

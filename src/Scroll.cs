@@ -1,0 +1,6 @@
+/// <summary>
+/// Declared by MenuGUIManager.mScroll, which is never used.
+/// </summary>
+public class Scroll
+{
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the tween's GameObject (its local position) to tweenValue.
+/// </summary>
+public class TweenPositionObject : BaseTweenObject
+{
+	public Vector3 tweenValue;
+
+	private Vector3 mStartValue;
+
+	public TweenPositionObject()
+	{
+		tweenType = TweenType.TweenPosition;
+	}
+
+	protected override void TakeStartValue(GameObject target)
+	{
+		mStartValue = target.transform.localPosition;
+	}
+
+	protected override void Apply(GameObject target, float ratio)
+	{
+		target.transform.localPosition = Step(mStartValue, tweenValue, ratio);
+	}
+}
