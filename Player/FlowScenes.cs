@@ -137,10 +137,11 @@ public static class FlowScenes
 		map.cullingMask = ~menuLayer;
 		Obj("TutorialAnimation", typeof(TutorialAnimation));
 		Obj("ScenarioDisplay", typeof(TextMesh), typeof(UnityTween), typeof(ScenarioDisplay));
-		Obj("RadioButtonsAndFriends", typeof(RadioButtonGroup));
-		SceneButton("PlayiPad", new Vector2(880, 690), typeof(PlayLevelButton));
-		SceneButton("MyCityiPad", new Vector2(40, 690), typeof(WorldMapMyCityButton));
-		SceneButton("GoToLevelButtoniPad", new Vector2(700, 690), typeof(WorldMapPageSwitcher));
+		// The map's own buttons are the group's "friends": Play hears which level is selected.
+		Transform group = Obj("RadioButtonsAndFriends", typeof(RadioButtonGroup)).transform;
+		SceneButton("PlayiPad", new Vector2(880, 690), typeof(PlayLevelButton)).transform.parent = group;
+		SceneButton("MyCityiPad", new Vector2(40, 690), typeof(WorldMapMyCityButton)).transform.parent = group;
+		SceneButton("GoToLevelButtoniPad", new Vector2(700, 690), typeof(WorldMapPageSwitcher)).transform.parent = group;
 		SceneButton("WorldMapBackButton", new Vector2(20, 20), typeof(WorldMapBackButton));
 		Obj("WorldMapGui", typeof(WorldMapGUI));
 	}
@@ -162,8 +163,14 @@ public static class FlowScenes
 		TextLabel subtitles = Obj("Subtitles", typeof(TextLabel)).GetComponent<TextLabel>();
 		subtitles.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
 		subtitles.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
+		// A caption's Text= is one word: a locale id (the label starts on one, hidden).
+		subtitles.textFromLocal = true;
+		subtitles.text = "CINE_1_1";
 		Obj("SubtitlesBackground", typeof(MeshRenderer));
-		Obj("FadeMask", typeof(MeshRenderer));
+		// The full-screen fade quad; a tap anywhere hits its collider and skips the cinematic.
+		GameObject fadeMask = Obj("FadeMask", typeof(MeshRenderer), typeof(BoxCollider));
+		fadeMask.transform.position = new Vector3(512, -384, 0);
+		fadeMask.GetComponent<BoxCollider>().size = new Vector3(1024, 768, 1);
 		// The speakers' portraits beside the subtitles.
 		foreach (string thumbnail in new string[] { "ThumbHapou", "ThumbHattie", "ThumbKanak", "ThumbSenmout", "ThumbTouti", "ThumbTrex" })
 		{
@@ -289,6 +296,11 @@ public static class FlowScenes
 				GameObject cinematic = Obj(name, typeof(CutsceneEventReceiver));
 				Child(cinematic, "Camera_globale");
 				Child(cinematic, "Camera_globale02");
+				// The speakers the subtitle files show and hide (ShowObject=, HideObject=).
+				foreach (string speaker in new string[] { "Hapou", "Hattie", "Kanak", "Senmout", "Touti", "Trex" })
+				{
+					Child(cinematic, speaker, typeof(MeshRenderer));
+				}
 				return cinematic;
 			});
 		}

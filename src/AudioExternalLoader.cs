@@ -63,14 +63,14 @@ public class AudioExternalLoader : MonoBehaviour
 			if (ConfigSwitcher.IsUnityEditor) {
 				urlPath = "file://" + UnityEngine.Application.dataPath + "/../ExternalSounds/" ;
 			}else{
-				urlPath = "file://" + System.Environment.CurrentDirectory + "\\ExternalSounds\\" ;
+				urlPath = "file://" + System.Environment.CurrentDirectory + "/ExternalSounds/" ;
 			}
 
 			//Registering the actual folderName
 			if (ConfigSwitcher.IsUnityEditor) {
 				folderName = UnityEngine.Application.dataPath + "/../ExternalSounds/" ;
 			} else {
-				folderName = System.Environment.CurrentDirectory + "\\ExternalSounds\\" ;
+				folderName = System.Environment.CurrentDirectory + "/ExternalSounds/" ;
 			}
 
 			//Must make sure that the Directory exist

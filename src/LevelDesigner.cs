@@ -295,7 +295,7 @@ public class LevelDesigner : MonoBehaviour
 				new StringNode("ACTIONSOUND", info.actionSoundName), new StringNode("LOOPSOUND", info.loopSoundName),
 				new StringNode("RANDOMSOUND", info.randomSoundName),
 				new IntNode("RANDOMSOUNDMINFREQUENCY", info.randomSoundMinFrequency), new IntNode("RANDOMSOUNDMAXFREQUENCY", info.randomSoundMaxFrequency),
-				new IntNode("POSX", (int)info.position.x), new IntNode("POSY", (int)info.position.y),
+				new IntNode("POSX", (int)decorAnim.GetSprite().GetPosition().x), new IntNode("POSY", (int)decorAnim.GetSprite().GetPosition().y),
 				new IntNode("DESTX", (int)info.destination.x), new IntNode("DESTY", (int)info.destination.y),
 				new BoolNode("LOOP", info.loop), new IntNode("MINFREQUENCY", info.minFrequency), new IntNode("MAXFREQUENCY", info.maxFrequency),
 				new IntNode("LAYER", info.layer), new FloatNode("SPEED", info.speedVariation));

@@ -271,7 +271,7 @@ public class LevelDesignerMenu : MonoBehaviour
         {
             if (mLevelSelection != null)
             {
-                String exePath = Environment.CurrentDirectory + "\\" + ConfigSwitcher.PROJECT_NAME + ".exe";
+                String exePath = Environment.CurrentDirectory + "/" + ConfigSwitcher.PROJECT_NAME + ".exe";
 
                 Process process = new Process();
                 // The child process gets the level as "Level-12" and runs it on its own.

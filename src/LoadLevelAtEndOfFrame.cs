@@ -516,11 +516,12 @@ public class LoadLevelAtEndOfFrame : MonoBehaviour
     {
         List<State> states = new List<State>();
 
-        if (PlatformConfig.IsPCMac)
+        // The level editor freezes every Timer (Timer.Update), so its build skips the timed splash.
+        if (PlatformConfig.IsPCMac && !ConfigSwitcher.IsLevelEditor)
         {
             SetupPCMac(states);
         }
-        else
+        else if (!ConfigSwitcher.IsLevelEditor)
         {
             SetupiOS(states);
         }

@@ -100,6 +100,8 @@ public partial class Building
             // The timer is started lazily so idle time counts even when nothing started it.
             if (mIsIdle == true)
             {
+                // A quarry restored from a save entered no state, so it has no pterodactyl yet.
+                if (mPterodactyl == null) StartPterodactylIdleAnim();
                 if (mRandomIdleTimer.IsTimerRunning() == false)
                     mRandomIdleTimer.startTime();
 

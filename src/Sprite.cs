@@ -232,6 +232,8 @@ public class Sprite
 			Debug.LogWarning("Animation not found : " + Name + "/" + name);
 			return;
 		}
+		// Asked again while it plays (callers do so every frame), the animation goes on.
+		if (mPlaying && mCurrentAnim == animation) { mLooping = loop; return; }
 		mCurrentAnim = animation;
 		mCurrentFrame = 0;
 		mFrameTime = 0f;

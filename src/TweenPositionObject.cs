@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves the tween's GameObject (its local position) to tweenValue.
+/// Moves the tween's GameObject (its world position) to tweenValue.
 /// </summary>
 public class TweenPositionObject : BaseTweenObject
 {
@@ -16,11 +16,11 @@ public class TweenPositionObject : BaseTweenObject
 
 	protected override void TakeStartValue(GameObject target)
 	{
-		mStartValue = target.transform.localPosition;
+		mStartValue = target.transform.position;
 	}
 
 	protected override void Apply(GameObject target, float ratio)
 	{
-		target.transform.localPosition = Step(mStartValue, tweenValue, ratio);
+		target.transform.position = Step(mStartValue, tweenValue, ratio);
 	}
 }

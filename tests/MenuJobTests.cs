@@ -10,6 +10,7 @@ using Xunit;
 public class MenuJobTests
 {
 	private static readonly string Saves = PlatformConfig.GameSavePath;
+	private static readonly string Prefs = Path.Combine(Path.GetTempPath(), "MenuJobTests.prefs");
 
 	/// <summary>
 	/// A new start of the program: no objects, the globals and the language read again from the
@@ -19,8 +20,9 @@ public class MenuJobTests
 	{
 		Host.Reset();
 		if (clear && Directory.Exists(Saves)) Directory.Delete(Saves, true);
-		// The player's own screen setting (full screen lengthens the splash) is back to windowed.
-		if (clear) Screen.fullScreen = false;
+		// The player's own screen setting, windowed when cleared.
+		if (clear) File.Delete(Prefs);
+		Host.PrefsFile = Prefs;
 		typeof(SaveGameGlobals).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(LocalizationManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
@@ -33,10 +35,11 @@ public class MenuJobTests
 	/// </summary>
 	private static void SaveAnn()
 	{
+		SaveGameGlobals globals = SaveGameGlobals.Instance;
 		SaveGameProfile profile = new SaveGameProfile("Ann");
-		SaveGameGlobals.Instance.Profiles[0] = profile;
-		SaveGameGlobals.Instance.CurrentProfile = profile;
-		SaveGameGlobals.Instance.Save();
+		globals.Profiles[0] = profile;
+		globals.CurrentProfile = profile;
+		globals.Save();
 	}
 
 	private static void Steps(params string[] steps)
@@ -124,12 +127,12 @@ public class MenuJobTests
 		Steps("frames 200", "click Settings", "frames 2", "click -", "clickat 639 520", "clickat 639 520", "clickat 802 348", "clickat 802 284", "frames 5");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Restart(false);
-		Steps("frames 200", "click Settings", "frames 2");
+		// Full screen, the splash shows its logo 5 s longer.
+		Steps("frames 350", "click Settings", "frames 2");
 		Assert.Equal(new int[] { 7, 6 }, new int[] { AudioManager.GetMusicVolume(), AudioManager.GetSoundVolume() });
 		Assert.True(Shows("7") && Shows("6"));
 		Assert.False(SaveGameGlobals.Instance.HiDef);
 		Assert.True(Screen.fullScreen);
-		Screen.fullScreen = false;
 	}
 
 	[Fact]
@@ -152,6 +155,14 @@ public class MenuJobTests
 		GameCenterBinding.achievementPercents.Remove("WatchedCredits");
 		Steps("frames 200", "click Extras", "frames 2", "click Credits", "frames 150");
 		Assert.True(Shows("Game design"));
+		bool risen = false;
+		// The lines start at y -500 and rise 300 in 6 s.
+		foreach (Object o in Object.FindObjectsOfType(typeof(TextMesh)))
+		{
+			Transform line = ((TextMesh)o).transform;
+			risen |= line.parent != null && line.parent.name == "Credit" && line.position.y > -400f;
+		}
+		Assert.True(risen);
 		Assert.Equal(0f, GameCenterBinding.getAchievementPercent("WatchedCredits"));
 		Steps("frames 250");
 		Assert.Equal(100f, GameCenterBinding.getAchievementPercent("WatchedCredits"));

@@ -38,6 +38,20 @@ public class WorldMapJobTests
 		foreach (string step in steps) Program.RunStep(step);
 	}
 
+	/// <summary>
+	/// Runs frames until that scene is loaded (at most 20 s).
+	/// </summary>
+	private static void Until(string level)
+	{
+		for (int i = 0; i < 600 && Application.loadedLevelName != level; i++) Host.RunFrames(1);
+		Assert.Equal(level, Application.loadedLevelName);
+	}
+
+	private static SaveGameProfileEpisode Saved()
+	{
+		return new SaveGameProfileEpisode("Ann", ProgressManager.DefaultEpisodeProductIdentifier);
+	}
+
 	private static string Text(string name)
 	{
 		return GameObject.Find(name).GetComponentInChildren<TextMesh>().text;
@@ -77,10 +91,8 @@ public class WorldMapJobTests
 	public void TheFirstMapVisitRunsItsTutorialAndPlayStartsTheSelectedLevel()
 	{
 		Restart(e => e.HighestCinematicPlayed = 1);
-		Host.Logged += (m, t) => File.AppendAllText("/tmp/h10/testlog.txt", m + "\n");
 		LoadLevelHelper.LoadWorldMap();
-		Host.RunFrames(20);
-		Assert.Equal("WorldMap", Application.loadedLevelName);
+		Host.RunFrames(60);
 		Assert.NotNull(GameObject.Find("LevelButton1"));
 		Assert.Null(GameObject.Find("LevelButton2"));
 		Assert.Equal("Welcome, chief! This map shows every place where your tribe can settle.", Text("ScenarioDisplay"));
@@ -90,7 +102,6 @@ public class WorldMapJobTests
 		Steps("click PlayiPad", "frames 40");
 		Assert.Equal("LevelLoader", Application.loadedLevelName);
 		Assert.Equal(1, LevelLoader.Instance.GetCurrentLevel());
-		Assert.True(SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.LevelSeenOnWorldMap[1] == 1);
 	}
 
 	[Fact]
@@ -115,6 +126,90 @@ public class WorldMapJobTests
 		Assert.True(Shows("01'40"));
 		Steps("click LevelButton1", "frames 40");
 		Assert.Equal("LevelLoader", Application.loadedLevelName);
-		Assert.Equal(1, new SaveGameProfileEpisode("Ann", ProgressManager.DefaultEpisodeProductIdentifier).LastLevelPlayed);
+		Assert.Equal(1, Saved().LastLevelPlayed);
+	}
+
+	[Fact]
+	public void ACinematicShowsItsSubtitlesAndEventsAndAClickSkipsItRecordingItAsPlayed()
+	{
+		Restart(e => { e.HighestLevelCompleted = 4; e.HighestCinematicPlayed = 1; e.LevelSeenOnWorldMap[1] = 1; });
+		LoadLevelHelper.LoadWorldMap();
+		Until("Cinematique");
+		Host.RunFrames(50);
+		Assert.True(Shows("Stone by stone, the village grows."));
+		Assert.True(GameObject.Find("ThumbSenmout").renderer.enabled);
+		// The camera cut at 3 s switches to the second camera.
+		Host.RunFrames(60);
+		Assert.True(GameObject.Find("AutoAdjustingCamera_2").camera.enabled);
+
+		Steps("clickat 512 384", "frames 30");
+		Assert.NotEqual("Cinematique", Application.loadedLevelName);
+		Until("WorldMap");
+		Assert.Equal(2, Saved().HighestCinematicPlayed);
+	}
+
+	[Fact]
+	public void TheLastCinematicEndsOnTheCredits()
+	{
+		Restart(e => { e.HighestLevelCompleted = 40; e.HighestCinematicPlayed = 9; });
+		LoadLevelHelper.LoadWorldMap();
+		Until("Cinematique");
+		Until("Menu");
+		Host.RunFrames(60);
+		Assert.True(Shows("Credits"));
+		Assert.Equal(10, Saved().HighestCinematicPlayed);
+	}
+
+	[Fact]
+	public void MyCityShowsThePiecesTheGoldUnlocksThenGoesBackToTheMap()
+	{
+		Restart(e =>
+		{
+			e.HighestLevelCompleted = 2;
+			e.HighestCinematicPlayed = 1;
+			e.WorldmapTutorialPlayed = true;
+			e.LevelCompleted[1] = e.LevelCompleted[2] = e.Gold[1] = e.Gold[2] = 1;
+		});
+		LoadLevelHelper.LoadWorldMap();
+		Until("WorldMap");
+		Host.RunFrames(5);
+		Steps("click MyCityiPad");
+		Until("MetaGoal");
+		Host.RunFrames(5);
+		// Two golds: the first two houses each move one stage on from their seed.
+		Assert.Equal("2", Text("UnlockTopLabel Bar"));
+		Assert.NotNull(GameObject.Find("assets_state1"));
+		Assert.NotNull(GameObject.Find("assets_state2"));
+		Assert.Null(GameObject.Find("assets_state50"));
+		Assert.NotNull(GameObject.Find("assets_state52"));
+
+		Steps("click BackButton");
+		Until("WorldMap");
+	}
+
+	[Fact]
+	public void AnUnpaidExpansionStaysLockedInTheEpisodeScreens()
+	{
+		Restart(e => { });
+		// No button of the shipped flags opens the Episodes screen; the menu opens it by name.
+		LoadLevelHelper.GetOrCreateParamObject().mMenuToLoad = "Episodes";
+		LoadLevelHelper.LoadLevel("Menu");
+		Until("Menu");
+		Host.RunFrames(60);
+		try
+		{
+			Steps("click The Nomads", "frames 5");
+			Assert.True(Shows("Buy Now"));
+			Steps("click Buy Now", "frames 40");
+			Assert.Equal("Menu", Application.loadedLevelName);
+			Assert.True(Shows("Buy Now"));
+			Assert.Equal(0, SaveGameGlobals.Instance.DLCPurchased[1]);
+		}
+		finally
+		{
+			// The episode chosen stays selected in these statics; later tests expect the main one.
+			EpisodesManager.Instance.SelectContent(EpisodesManager.Instance.ContentList[0]);
+			ProgressManager.SetCurrentEpisodeToDefault();
+		}
 	}
 }

@@ -32,6 +32,15 @@ namespace UnityEngine
 			set { sResourcesRoot = value; }
 		}
 
+		// The player's own prefs (the screen mode), kept across launches like Unity's:
+		// ~/.config/unity3d/headless/prefs; a test sets its own file after Host.Reset().
+		public static string PrefsFile
+		{
+			get { return sPrefsFile ?? (sPrefsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "headless", "prefs")); }
+			set { sPrefsFile = value; Screen.sFullScreen = null; }
+		}
+		static string sPrefsFile;
+
 		// Set once Application.Quit has taken effect; RunFrames then runs no more frames.
 		public static bool HasQuit { get; internal set; }
 		// Every Debug line (and logged exception) with its type, after it went to the console.
@@ -56,7 +65,8 @@ namespace UnityEngine
 		}
 
 		// Forgets every scene object (they then equal null), built prefab, time, input, log callback and
-		// Logged handler; the scene table and registrations stay.
+		// Logged handler, as a new launch (the screen mode is read again from the default PrefsFile);
+		// the scene table and registrations stay.
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -69,7 +79,7 @@ namespace UnityEngine
 			Logged = null;
 			Application.sLoadedLevel = -1;
 			Application.sLoadedLevelName = string.Empty;
-			Screen.sWidth = 1024; Screen.sHeight = 768; Screen.sFullScreen = false;
+			Screen.sWidth = 1024; Screen.sHeight = 768; sPrefsFile = null; Screen.sFullScreen = null;
 			Random.seed = 0;
 			HasQuit = false;
 		}
@@ -97,9 +107,7 @@ namespace UnityEngine
 			RunFrames(1);
 		}
 
-		// Clicks the centre of the named active object's collider (else its position), seen through the
-		// deepest camera that renders its layer (else Camera.main; with no camera world xy is screen xy).
-		// False when no such object is active.
+		// Clicks the named active object at ScreenPointOf it; false when no such object is active.
 		public static bool ClickObject(string name)
 		{
 			GameObject go = GameObject.Find(name);
@@ -108,7 +116,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static void Click(GameObject go)
+		public static void Click(GameObject go) { ClickAt(ScreenPointOf(go)); }
+
+		// Where an object is on screen: its collider centre (else position) through the deepest camera
+		// that renders its layer (else Camera.main; with no camera world xy is screen xy).
+		public static Vector3 ScreenPointOf(GameObject go)
 		{
 			Collider c = go.GetComponent<Collider>();
 			Vector3 world = c != null ? c.bounds.center : go.transform.position;
@@ -116,7 +128,27 @@ namespace UnityEngine
 			foreach (Camera k in Camera.allCameras)
 				if ((k.cullingMask & (1 << go.layer)) != 0 && (cam == null || k.depth > cam.depth)) cam = k;
 			if (cam == null) cam = Camera.main;
-			ClickAt(cam != null ? cam.WorldToScreenPoint(world) : world);
+			Vector3 p = cam != null ? cam.WorldToScreenPoint(world) : world;
+			return new Vector3(p.x, p.y, 0);
+		}
+
+		// Presses the immediate-mode GUI button with that label: the first GUI/GUILayout.Button drawn
+		// with it in the next frame's OnGUI answers true (runs one frame).
+		public static void ClickGUI(string label)
+		{
+			GUI.sPressLabel = label;
+			RunFrames(1);
+			GUI.sPressLabel = null;
+		}
+
+		// Fills the immediate-mode text field drawn right after the Label showing that text: the first
+		// such GUI/GUILayout.TextField in the next frame's OnGUI returns text (runs one frame).
+		public static void TypeGUI(string label, string text)
+		{
+			GUI.sTypeLabel = label;
+			GUI.sTypeText = text;
+			RunFrames(1);
+			GUI.sTypeLabel = GUI.sTypeText = null;
 		}
 
 		internal static void Log(object message, LogType type)

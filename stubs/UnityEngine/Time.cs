@@ -1,4 +1,6 @@
 // Stands in for UnityEngine.Time: a simulated clock with a fixed 1/30 s frame, scaled by timeScale.
+using System.IO;
+
 namespace UnityEngine
 {
 	public static class Time
@@ -32,17 +34,32 @@ namespace UnityEngine
 	public static class Screen
 	{
 		internal static int sWidth = 1024, sHeight = 768;
-		internal static bool sFullScreen;
+		internal static bool? sFullScreen;
 		public static int width { get { return sWidth; } }
 		public static int height { get { return sHeight; } }
-		public static bool fullScreen { get { return sFullScreen; } set { sFullScreen = value; } }
+		// Remembered across launches in Host.PrefsFile, as the standalone player keeps its screen mode.
+		public static bool fullScreen
+		{
+			get
+			{
+				if (sFullScreen == null) sFullScreen = File.Exists(Host.PrefsFile) && File.ReadAllText(Host.PrefsFile).Contains(kFullScreenPref + " = 1");
+				return sFullScreen.Value;
+			}
+			set
+			{
+				sFullScreen = value;
+				Directory.CreateDirectory(Path.GetDirectoryName(Host.PrefsFile));
+				File.WriteAllText(Host.PrefsFile, kFullScreenPref + " = " + (value ? 1 : 0) + "\n");
+			}
+		}
+		const string kFullScreenPref = "Screenmanager Is Fullscreen mode";
 		public static float dpi { get { return 96f; } }
 		public static bool showCursor { get; set; }
 		public static bool lockCursor { get; set; }
 		public static int sleepTimeout { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = sWidth, height = sHeight, refreshRate = 60 }; } }
 		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
-		public static void SetResolution(int w, int h, bool full) { sWidth = w; sHeight = h; sFullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { sWidth = w; sHeight = h; fullScreen = full; }
 		public static ScreenOrientation orientation { get; set; }
 	}
 

@@ -1,0 +1,297 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Level 1 played as the Player plays it (issue 14): started from the world map, driven by clicks on
+/// the buildings and the bottom menu.
+/// </summary>
+public class LevelJobTests
+{
+	/// <summary>
+	/// A clean save with the profile Ann past the first cinematic; on the map's tutorial level 1
+	/// is chosen and Play starts it; its own tutorial is skipped.
+	/// </summary>
+	private static SaveGameProfile StartLevelOne()
+	{
+		Host.Reset();
+		if (Directory.Exists(PlatformConfig.GameSavePath)) Directory.Delete(PlatformConfig.GameSavePath, true);
+		typeof(SaveGameGlobals).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(EpisodesManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		GameCenterBinding.achievementPercents.Clear();
+		Scenes.Register();
+		Prefabs.Register();
+		SaveGameGlobals globals = SaveGameGlobals.Instance;
+		SaveGameProfile profile = new SaveGameProfile("Ann");
+		globals.Profiles[0] = profile;
+		globals.CurrentProfile = profile;
+		ProgressManager.SetCurrentEpisodeToDefault();
+		profile.CurrentEpisode.HighestCinematicPlayed = 1;
+		profile.CurrentEpisode.Save();
+		globals.Save();
+		LoadLevelHelper.LoadWorldMap();
+		Steps("frames 60", "click Click to continue", "frames 2", "click LevelButton1", "frames 2", "click PlayiPad", "frames 150", "click Skip", "frames 10");
+		Assert.Equal("LevelLoader", Application.loadedLevelName);
+		return profile;
+	}
+
+	private static void Steps(params string[] steps)
+	{
+		foreach (string step in steps) Program.RunStep(step);
+	}
+
+	/// <summary>
+	/// Clicks the first shown button carrying that action.
+	/// </summary>
+	private static CheckboxButton Press(string action)
+	{
+		foreach (CheckboxButton button in Object.FindObjectsOfType(typeof(CheckboxButton)))
+		{
+			if (button.mAssociatedAction == action)
+			{
+				Host.Click(button.gameObject);
+				return button;
+			}
+		}
+		Assert.Fail("no button " + action);
+		return null;
+	}
+
+	private static ResourceManager Resources { get { return ResourceManager.Instance(); } }
+
+	/// <summary>
+	/// The level file's n-th building (0 the big cavern, 1, 2 and 5 the sites): ids go on from
+	/// level to level within a run.
+	/// </summary>
+	private static Building Get(int n)
+	{
+		return BuildingManager.Instance().GetBuildingByID(BuildingManager.GetBigCavern().GetUniqueID() + n);
+	}
+
+	private static void Click(int n)
+	{
+		Host.Click(Get(n).gameObject);
+	}
+
+	private static bool Shows(string text)
+	{
+		foreach (Object o in Object.FindObjectsOfType(typeof(TextMesh)))
+		{
+			if (((TextMesh)o).text == text) return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Orders a hut on the site, as its menu does.
+	/// </summary>
+	private static void OrderHut(int site)
+	{
+		Click(site);
+		Press("open_menu");
+		Press("build_home_1_0");
+	}
+
+	[Fact]
+	public void LevelOneShowsItsHudAndAWorkerBuildsAHutForItsCost()
+	{
+		StartLevelOne();
+		Assert.True(Shows("Build 2 huts") && Shows("Gather 300 food") && Shows("200") && Shows("2/2"));
+
+		OrderHut(1);
+		Assert.Equal(160, Resources.GetGold());
+		Assert.Equal(1, Resources.GetAvailableBuilders());
+		Host.RunFrames(60);
+		Assert.Equal(Building.BuildingStateFamilyID.Construction, Get(1).CurrentState.BuildingStateFamilyID);
+		Host.RunFrames(150);
+		Assert.Equal(BuildingTypeID.House01_State1, Get(1).GetBuildingInfo().buildingTypeID);
+		Assert.Equal(2, Resources.GetAvailableBuilders());
+		// The built house counts for the achievement, reported to Game Center.
+		Assert.True(GameCenterBinding.getAchievementPercent("BuildBuildings") > 0);
+	}
+
+	[Fact]
+	public void AHutWithTooLittleGoldIsRefused()
+	{
+		StartLevelOne();
+		Resources.ChangeFoodRessource(-170);
+		Click(1);
+		Press("open_menu");
+		Assert.False(Press("build_home_1_0").ButtonIsEnable);
+		Assert.Equal(30, Resources.GetGold());
+		Assert.Equal(2, Resources.GetAvailableBuilders());
+		Assert.Equal(BuildingTypeID.BuildSite, Get(1).GetBuildingInfo().buildingTypeID);
+	}
+
+	[Fact]
+	public void AClickOnAHutAskingForRentSendsAPriestWhoBringsItsGold()
+	{
+		StartLevelOne();
+		OrderHut(1);
+		Click(0);
+		Press("hire_priest");
+		Assert.Equal(100, Resources.GetGold());
+		for (int i = 0; i < 60 && !(Get(1).CurrentState is Building.WaitRentState); i++) Host.RunFrames(30);
+		Assert.Equal(1, Resources.GetAvailablePriests());
+
+		Click(1);
+		Assert.Equal(0, Resources.GetAvailablePriests());
+		Host.RunFrames(300);
+		Assert.Equal(110, Resources.GetGold());
+		Assert.Equal(1, Resources.GetAvailablePriests());
+	}
+
+	[Fact]
+	public void TheBigCavernHiresWorkersAndPriestsAndSprucesThemUp()
+	{
+		StartLevelOne();
+		Resources.ChangeFoodRessource(300);
+		Click(0);
+		Press("hire_worker");
+		Assert.Equal(450, Resources.GetGold());
+		Host.RunFrames(160);
+		Assert.Equal(3, Resources.GetBuilders());
+		Click(0);
+		Press("spruce_firstSet");
+		Assert.Equal(150, Resources.GetGold());
+		Host.RunFrames(310);
+		Assert.Equal(SpruceType.SpruceType_FirstSet, CharacterManager.Instance().GetCurrentSpruceType());
+	}
+
+	[Fact]
+	public void AHutIsUpgradedThenDemolishedBackToASite()
+	{
+		StartLevelOne();
+		OrderHut(1);
+		Host.RunFrames(210);
+		Click(1);
+		Press("upgrade");
+		Assert.Equal(90, Resources.GetGold());
+		Assert.Equal(40, Resources.GetStone());
+		Host.RunFrames(300);
+		Assert.Equal(BuildingTypeID.House01_State2, Get(1).GetBuildingInfo().buildingTypeID);
+
+		Click(1);
+		Press("demolish");
+		Host.RunFrames(300);
+		Assert.Equal(BuildingTypeID.BuildSite, Get(1).GetBuildingInfo().buildingTypeID);
+	}
+
+	/// <summary>
+	/// Plays level 1 to its end: a priest hired (the level clock starts), two huts, the gold the
+	/// rent would bring; then waits for the end panel's buttons, when the progress is saved.
+	/// </summary>
+	private static void CompleteLevelOne(float elapsed)
+	{
+		Click(0);
+		Press("hire_priest");
+		OrderHut(1);
+		OrderHut(2);
+		Resources.ChangeFoodRessource(300);
+		Resources.SetCurrentTime(elapsed);
+		for (int i = 0; i < 60 && Object.FindObjectOfType(typeof(EndOfLevelHandler)) == null; i++) Host.RunFrames(30);
+		Assert.True(ObjectiveManager.LevelCompleted);
+		Host.RunFrames(6 * 30);
+	}
+
+	[Fact]
+	public void FinishingInTheGoldTimeSavesGoldAndBestTimeThenContinuesToMyCity()
+	{
+		StartLevelOne();
+		CompleteLevelOne(100);
+		SaveGameProfileEpisode saved = new SaveGameProfileEpisode("Ann", ProgressManager.DefaultEpisodeProductIdentifier);
+		Assert.Equal(1, saved.LevelCompleted[1]);
+		Assert.Equal(1, saved.Gold[1]);
+		Assert.InRange(saved.levelTime[1], 100, 120);
+		Assert.Equal(100f, GameCenterBinding.getAchievementPercent("FirstScarab"));
+
+		Steps("click Continue", "frames 10");
+		Assert.Equal("MetaGoal", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FinishingLateSavesNoGoldAndRetryPlaysTheLevelAgain()
+	{
+		StartLevelOne();
+		CompleteLevelOne(400);
+		SaveGameProfileEpisode saved = new SaveGameProfileEpisode("Ann", ProgressManager.DefaultEpisodeProductIdentifier);
+		Assert.Equal(1, saved.LevelCompleted[1]);
+		Assert.Equal(0, saved.Gold[1]);
+		Assert.True(Shows("Continue"));
+
+		Steps("click Restart", "frames 60");
+		Assert.Equal("LevelLoader", Application.loadedLevelName);
+		Assert.False(ObjectiveManager.LevelCompleted);
+		Assert.Equal(200, Resources.GetGold());
+	}
+
+	[Fact]
+	public void EscapeAndTheMenuButtonPauseResumeAndRestart()
+	{
+		StartLevelOne();
+		OrderHut(1);
+		Click(0);
+		Press("hire_priest");
+		Steps("key Escape");
+		Assert.True(PauseManager.Instance().IsPauseActivated());
+		// The level clock (started by the hire) stands still.
+		float elapsed = Resources.GetElapedTime();
+		Host.RunFrames(60);
+		Assert.Equal(elapsed, Resources.GetElapedTime());
+		Steps("click Resume", "frames 2");
+		Assert.False(PauseManager.Instance().IsPauseActivated());
+		Assert.Equal(1f, Time.timeScale);
+
+		Press("quit_to_menu");
+		Assert.True(PauseManager.Instance().IsPauseActivated());
+		Steps("frames 1", "click Restart", "frames 60");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(200, Resources.GetGold());
+		Assert.Equal(BuildingTypeID.BuildSite, Get(1).GetBuildingInfo().buildingTypeID);
+	}
+
+	[Fact]
+	public void LeavingForTheMenuSavesTheLevelAndContinueRestoresIt()
+	{
+		SaveGameProfile profile = StartLevelOne();
+		OrderHut(1);
+		Host.RunFrames(210);
+		Steps("key Escape", "click Main Menu", "frames 100");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.True(profile.IsValidResume);
+
+		Steps("click Play", "frames 5", "click Yes", "frames 100");
+		Assert.Equal("LevelLoader", Application.loadedLevelName);
+		Assert.Equal(BuildingTypeID.House01_State1, Get(1).GetBuildingInfo().buildingTypeID);
+		Assert.Equal(160, Resources.GetGold());
+		// The restored buildings (the quarry's idle pterodactyl too) go on without failing.
+		int errors = 0;
+		Host.Logged += (text, type) => errors += type == LogType.Exception ? 1 : 0;
+		Host.RunFrames(300);
+		Assert.Equal(0, errors);
+	}
+
+	[Fact]
+	public void WithCheatsOnThePauseMenuFillsResourcesAndPassesInGoldTime()
+	{
+		StartLevelOne();
+		bool unused = ConfigSwitcher.IsCheatEnabled;
+		FieldInfo cheats = typeof(ConfigSwitcher).GetField("_IsCheatEnabled", BindingFlags.NonPublic | BindingFlags.Static);
+		cheats.SetValue(null, true);
+		try
+		{
+			Steps("key Escape", "click MaxResources");
+			Assert.Equal(200 + 99999, Resources.GetGold());
+			Assert.Equal(10, Resources.GetPriests());
+			Steps("click PassGold", "frames 60");
+			Assert.False(PauseManager.Instance().IsPauseActivated());
+			Assert.True(ObjectiveManager.LevelCompleted);
+			Assert.True(Resources.IsGoldTime());
+		}
+		finally
+		{
+			cheats.SetValue(null, false);
+		}
+	}
+}
