@@ -191,10 +191,10 @@ public partial class Building : MonoBehaviour
 						}
 						else if (BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowFirstMountAvailable[this.mEggGrowthLevel])
 						{
-							// The first-set mount is only offered while the character still has
-							// the first set, so a character already on the second set never gets
+							// The first-set mount is only offered while the character has no
+							// mount yet, so a character already on a set never gets it again or
 							// pushed back to the first.
-							if (CharacterManager.Instance().GetCurrentSpruceType() == SpruceType.SpruceType_FirstSet)
+							if (CharacterManager.Instance().GetCurrentSpruceType() == SpruceType.SpruceType_None)
 							{
 								arrayList.Add(ResourceType.SpruceFirstSet);
 								arrayList2.Add(1);

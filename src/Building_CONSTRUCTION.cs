@@ -892,7 +892,7 @@ public partial class Building
 			// its own feedback icon.
 			if (Type == SpruceType.SpruceType_SecondSet)
 			{
-				lBigCavern.StartTransition("bigcavern_SecondSet", 0.5f);
+				lBigCavern.StartTransition("bigcavern_state3", 0.5f);
 				ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.BuildingActionDone(lBigCavern));
 
 				AudioManager.PlaySFX("082_mount_2_completed");
@@ -901,7 +901,7 @@ public partial class Building
 			}
 			else if (Type == SpruceType.SpruceType_FirstSet)
 			{
-				lBigCavern.StartTransition("bigcavern_FirstSet", 0.5f);
+				lBigCavern.StartTransition("bigcavern_state2", 0.5f);
 				ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.BuildingActionDone(lBigCavern));
 
 				AudioManager.PlaySFX("075_mount_1_completed");

@@ -238,6 +238,7 @@ public class CharacterManager
 		mPreviousSpruceType = mCurrentSpruceType;
 		mCurrentSpruceType = type;
 		mPendingSpruceType = SpruceType.SpruceType_None;
+		AchievementManager.Instance().EventUpgradeToCamelOrElephant();
 		foreach (Character character in mCharacters)
 		{
 			if (character != null)

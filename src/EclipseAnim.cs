@@ -181,8 +181,8 @@ public class EclipseHandler
 			timer.startTime();
 			foreach(Material m in eh.AffectedMaterials)
 			{
-				// Sets the full colour, alpha included, at the start of the fade.
-				m.color = start;
+				// Like the other states only RGB is set; start carries a zero alpha.
+				m.color = new Color(start.r, start.g, start.b, m.color.a);
 			}
 		}
 		
@@ -205,7 +205,8 @@ public class EclipseHandler
 		
 		public void MaterialAdded(EclipseHandler eh, Material material)
 		{
-			material.color = CurrentColor();
+			Color color = CurrentColor();
+			material.color = new Color(color.r, color.g, color.b, material.color.a);
 		}
 		
 		public void EclipseTerminated(EclipseHandler eh) {}
@@ -239,6 +240,9 @@ public class EclipseHandler
 		Color end = new Color(71f/255f, 101f/255f, 185f/255f, 1);
 		
 		ParamsObject po = LoadLevelHelper.GetOrCreateParamObject();
+		// Level 13 plays under an eclipse that darkens with the level time until the scenario's
+		// eclipsedone; every other level keeps its materials' own colours.
+		ChangeState(po.mLevelToLoad == 13 ? (State)new StateProgressiveColor(start, end) : new StateIdle());
 	}
 	
 	public HashSet<Material> AffectedMaterials = new HashSet<Material>();

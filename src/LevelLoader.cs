@@ -149,6 +149,7 @@ public class LevelLoader : MonoBehaviour
 		// Joins each obstacle to the roads it cuts and marks which buildings can be reached.
 		BuildingManager.Instance().UpdateAccessibleBuildings();
 
+		EclipseHandler.OnLevelWasLoaded(mCurrentLevel);
 		if (continueGame)
 		{
 			ScenarioManager.ResetScenario();
@@ -175,7 +176,16 @@ public class LevelLoader : MonoBehaviour
 		if (ObjectiveManager.LevelCompleted && !mEndOfLevelShown && !ConfigSwitcher.IsLevelEditor)
 		{
 			mEndOfLevelShown = true;
-			new GameObject("EndOfLevelHandler").AddComponent<EndOfLevelHandler>();
+			GameObject endOfLevel = new GameObject("EndOfLevelHandler");
+			endOfLevel.AddComponent<EndOfLevelHandler>();
+			// The panel starts above the screen (EndOfLevelHandler.Start) and drops to the middle
+			// of it well before its buttons come (4.7 s).
+			TweenPositionObject drop = new TweenPositionObject();
+			drop.delay = 0.5f;
+			drop.totalTime = 1.0f;
+			drop.ease = Ease.EaseOutSine;
+			drop.tweenValue = new Vector3(524.0f, -384.0f, -820.0f);
+			endOfLevel.AddComponent<UnityTween>().positions = new TweenPositionObject[] { drop };
 		}
 	}
 }

@@ -75,11 +75,13 @@ public class ResourceManager
 	public void ChangeFoodRessource(int amount)
 	{
 		mGold = Mathf.Max(0, mGold + amount);
+		if (amount > 0) AchievementManager.Instance().EventOnGoldIncrease(amount, mGold);
 	}
 
 	public void ChangeStoneRessource(int amount)
 	{
 		mStone = Mathf.Max(0, mStone + amount);
+		if (amount > 0) AchievementManager.Instance().EventOnStonesIncrease(amount);
 	}
 
 	/// <summary>
@@ -94,6 +96,7 @@ public class ResourceManager
 		{
 			joy += embellishment.GetBuildingInfo().JoyPerHouse * houses;
 		}
+		if (joy > mJoy) AchievementManager.Instance().EventOnJoyUpdate((int)(joy - mJoy));
 		mJoy = joy;
 	}
 
@@ -122,6 +125,7 @@ public class ResourceManager
 	{
 		mTotalBuilders = Mathf.Max(0, mTotalBuilders + count);
 		FreeBuilders(count);
+		if (count > 0) AchievementManager.Instance().EventOnWorkerOrPriestIncrease();
 	}
 
 	public int GetPriests()
@@ -143,6 +147,7 @@ public class ResourceManager
 	{
 		mTotalPriests = Mathf.Max(0, mTotalPriests + count);
 		FreePriests(count);
+		if (count > 0) AchievementManager.Instance().EventOnWorkerOrPriestIncrease();
 	}
 
 	public int GetEggTypeCount(EggType type)
@@ -179,6 +184,8 @@ public class ResourceManager
 		else if (!start)
 		{
 			mLevelTimer.stopTime();
+			// A finish within a few seconds of the gold time counts (ThatWasClose).
+			AchievementManager.Instance().EventOnGotGold((int)mLevelTimer.getTime(), mLevelTime);
 		}
 	}
 

@@ -20,6 +20,8 @@ public class LevelJobTests
 		typeof(SaveGameGlobals).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(EpisodesManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameCenterBinding.achievementPercents.Clear();
+		// A test failing while paused leaves the pause manager paused.
+		PauseManager.OnLevelWasLoaded(-1);
 		Scenes.Register();
 		Prefabs.Register();
 		SaveGameGlobals globals = SaveGameGlobals.Instance;
@@ -42,20 +44,23 @@ public class LevelJobTests
 	}
 
 	/// <summary>
-	/// Clicks the first shown button carrying that action.
+	/// The first shown button carrying that action.
 	/// </summary>
-	private static CheckboxButton Press(string action)
+	private static CheckboxButton Button(string action)
 	{
 		foreach (CheckboxButton button in Object.FindObjectsOfType(typeof(CheckboxButton)))
 		{
-			if (button.mAssociatedAction == action)
-			{
-				Host.Click(button.gameObject);
-				return button;
-			}
+			if (button.mAssociatedAction == action) return button;
 		}
 		Assert.Fail("no button " + action);
 		return null;
+	}
+
+	private static CheckboxButton Press(string action)
+	{
+		CheckboxButton button = Button(action);
+		Host.Click(button.gameObject);
+		return button;
 	}
 
 	private static ResourceManager Resources { get { return ResourceManager.Instance(); } }
@@ -140,6 +145,9 @@ public class LevelJobTests
 		Host.RunFrames(300);
 		Assert.Equal(110, Resources.GetGold());
 		Assert.Equal(1, Resources.GetAvailablePriests());
+		// The hire and the rent count for their achievements.
+		Assert.True(GameCenterBinding.getAchievementPercent("CharactersHired") > 0);
+		Assert.True(GameCenterBinding.getAchievementPercent("CollectedMoney") > 0);
 	}
 
 	[Fact]
@@ -157,6 +165,7 @@ public class LevelJobTests
 		Assert.Equal(150, Resources.GetGold());
 		Host.RunFrames(310);
 		Assert.Equal(SpruceType.SpruceType_FirstSet, CharacterManager.Instance().GetCurrentSpruceType());
+		Assert.True(GameCenterBinding.getAchievementPercent("MountUpgradesDone") > 0);
 	}
 
 	[Fact]
@@ -218,9 +227,11 @@ public class LevelJobTests
 		SaveGameProfileEpisode saved = new SaveGameProfileEpisode("Ann", ProgressManager.DefaultEpisodeProductIdentifier);
 		Assert.Equal(1, saved.LevelCompleted[1]);
 		Assert.Equal(0, saved.Gold[1]);
-		Assert.True(Shows("Continue"));
+		// The panel has come down from above the screen: its buttons can be clicked.
+		Vector3 retry = Host.ScreenPointOf(Press("Retry").gameObject);
+		Assert.True(new Rect(0, 0, 1024, 768).Contains(new Vector2(retry.x, retry.y)));
 
-		Steps("click Restart", "frames 60");
+		Steps("frames 60");
 		Assert.Equal("LevelLoader", Application.loadedLevelName);
 		Assert.False(ObjectiveManager.LevelCompleted);
 		Assert.Equal(200, Resources.GetGold());

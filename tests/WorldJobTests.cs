@@ -252,8 +252,8 @@ public class WorldJobTests
 	}
 
 	/// <summary>
-	/// Workers sent in eater mode feed a wonder stone and gold each tick until it goes up a stage
-	/// (no menu in src sends them: dispatched here as the big cavern's dispatch does).
+	/// Workers sent in eater mode from the wonder's menu feed it stone and gold each tick until it
+	/// goes up a stage.
 	/// </summary>
 	[Fact]
 	public void EatersFeedAWonderUntilItGoesUpAStage()
@@ -262,9 +262,8 @@ public class WorldJobTests
 		Building wonder = First("air_ballon_state1");
 		BuildingInfo first = wonder.GetBuildingInfo();
 		int gold = Res.GetGold(), stone = Res.GetStone();
-		Character.ActionType eat = new WorkerCharacter.CharacterAction_EaterMode();
-		wonder.SetCharacterActionOnBuilding(eat);
-		Assert.True(CharacterManager.Instance().DispatchCharacter(CharacterType.CharacterType_Worker, eat, 2, wonder.GetUniqueID()));
+		Press(wonder, "add_eater");
+		Press(wonder, "add_eater");
 		RunUntil(delegate { return wonder.GetBuildingInfo().buildingTypeID == BuildingTypeID.Air_Ballon_State2; }, 300);
 		Assert.Equal(gold - first.GoldCost, Res.GetGold());
 		Assert.Equal(stone - first.StoneCost, Res.GetStone());
@@ -293,5 +292,29 @@ public class WorldJobTests
 			return;
 		}
 		Assert.Fail("no dodo");
+	}
+
+	/// <summary>
+	/// Level 13 (chapter 2) plays under an eclipse: the land darkens with the level time until its
+	/// slow egg gives the first mounts and the scenario's eclipsedone fades it back to white.
+	/// </summary>
+	[Fact]
+	public void UnderTheEclipseAChapterTwoSlowEggGivesTheMountsAndTheLightBack()
+	{
+		CharacterTests.StartLevel(13);
+		Material material = new Material();
+		EclipseHandler.Instance().RegisterMaterial(material);
+		Assert.Equal(173f / 255f, material.color.r, 3);
+		Building site = First("building_site");
+		GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>().SetCurrentMenu(site);
+		Host.RunFrames(2);
+		Click("open_menu", 4101);
+		Click("build_slow_egg", 2103);
+		// The harvest is drawn among food, stone and the mounts; this seed draws the mounts.
+		UnityEngine.Random.seed = 0;
+		RunUntil(delegate { return site.CurrentState.BuildingStateID == Building.BuildingStateID.Wait_Egg_Mature; }, 90);
+		Press(site, "harvest");
+		RunUntil(delegate { return CharacterManager.Instance().GetCurrentSpruceType() == SpruceType.SpruceType_FirstSet; }, 30);
+		RunUntil(delegate { return material.color == Color.white; }, 10);
 	}
 }
