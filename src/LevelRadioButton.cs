@@ -377,6 +377,9 @@ public class LevelRadioButton : MonoBehaviour
 	/// </summary>
 	public void SetSelected()
 	{
+		// A second press on the selected button would start its level; selecting it again does not.
+		if (selected)
+			return;
 		playSounds = false;
 
 		//fire events through the back door

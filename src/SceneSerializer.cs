@@ -53,7 +53,7 @@ public class SceneSerializer
 		{
 			Character character = found as Character;
 			character.PrepareSerialization();
-			save.SetString("Character" + count++, GetCharacterType(character).ToString() + Write(character));
+			save.SetString("Character" + count++, character.GetCharacterType().ToString() + Write(character));
 		}
 		save.SetInt("CharacterCount", count);
 
@@ -129,15 +129,6 @@ public class SceneSerializer
 
 		profile.IsValidResume = false;
 		profile.Save();
-	}
-
-	private static CharacterType GetCharacterType(Character character)
-	{
-		if (character is ThiefCharacter)
-		{
-			return CharacterType.CharacterType_Thief;
-		}
-		return character is PriestCharacter ? CharacterType.CharacterType_Priest : CharacterType.CharacterType_Worker;
 	}
 
 	/// <summary>

@@ -11,6 +11,8 @@ public class CharacterTests
 	{
 		Host.Reset();
 		Scenes.Register();
+		// The game always plays with a profile (its achievements count into it).
+		if (SaveGameGlobals.Instance.CurrentProfile == null) SaveGameGlobals.Instance.CurrentProfile = new SaveGameProfile("Ann");
 		LoadLevelHelper.GetOrCreateParamObject().mLevelToLoad = level;
 		LoadLevelHelper.LoadLevel("LevelLoader", new List<LoadingScreenWaitableObject>(), false);
 		for (int i = 0; i < 60 && BuildingManager.Instance().GetBuildings().Count == 0; i++)

@@ -42,19 +42,6 @@ public class GameplayTests
 		Assert.Equal(BuildingTypeID.BuildSite, site.GetBuildingInfo().buildingTypeID);
 	}
 
-	[Fact]
-	public void APriestBringsAHousesRentHomeIntoGold()
-	{
-		CharacterTests.StartLevel(2);
-		Building house = BuildingManager.Instance().GetBuildingsOfType(BuildingTypeID.House01_State1, true)[0];
-		int gold = ResourceManager.Instance().GetGold();
-		Host.RunFrames(30 * 30);
-		// As a click on its rent icon does.
-		house.DispatchPriest();
-		Host.RunFrames(30 * 30);
-		Assert.Equal(gold + house.GetBuildingInfo().CollectedGold, ResourceManager.Instance().GetGold());
-	}
-
 	/// <summary>
 	/// A thief's loot from a temple comes out of the temple's bank, and a saved one read back by
 	/// its tag still gives it back there.

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -15,27 +14,14 @@ public class LevelJobTests
 	/// </summary>
 	private static SaveGameProfile StartLevelOne()
 	{
-		Host.Reset();
-		if (Directory.Exists(PlatformConfig.GameSavePath)) Directory.Delete(PlatformConfig.GameSavePath, true);
-		typeof(SaveGameGlobals).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(EpisodesManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		WorldMapJobTests.Restart(e => e.HighestCinematicPlayed = 1);
 		GameCenterBinding.achievementPercents.Clear();
 		// A test failing while paused leaves the pause manager paused.
 		PauseManager.OnLevelWasLoaded(-1);
-		Scenes.Register();
-		Prefabs.Register();
-		SaveGameGlobals globals = SaveGameGlobals.Instance;
-		SaveGameProfile profile = new SaveGameProfile("Ann");
-		globals.Profiles[0] = profile;
-		globals.CurrentProfile = profile;
-		ProgressManager.SetCurrentEpisodeToDefault();
-		profile.CurrentEpisode.HighestCinematicPlayed = 1;
-		profile.CurrentEpisode.Save();
-		globals.Save();
 		LoadLevelHelper.LoadWorldMap();
 		Steps("frames 60", "click Click to continue", "frames 2", "click LevelButton1", "frames 2", "click PlayiPad", "frames 150", "click Skip", "frames 10");
 		Assert.Equal("LevelLoader", Application.loadedLevelName);
-		return profile;
+		return SaveGameGlobals.Instance.CurrentProfile;
 	}
 
 	private static void Steps(params string[] steps)
@@ -79,15 +65,6 @@ public class LevelJobTests
 		Host.Click(Get(n).gameObject);
 	}
 
-	private static bool Shows(string text)
-	{
-		foreach (Object o in Object.FindObjectsOfType(typeof(TextMesh)))
-		{
-			if (((TextMesh)o).text == text) return true;
-		}
-		return false;
-	}
-
 	/// <summary>
 	/// Orders a hut on the site, as its menu does.
 	/// </summary>
@@ -102,7 +79,7 @@ public class LevelJobTests
 	public void LevelOneShowsItsHudAndAWorkerBuildsAHutForItsCost()
 	{
 		StartLevelOne();
-		Assert.True(Shows("Build 2 huts") && Shows("Gather 300 food") && Shows("200") && Shows("2/2"));
+		Assert.True(MenuJobTests.Shows("Build 2 huts") && MenuJobTests.Shows("Gather 300 food") && MenuJobTests.Shows("200") && MenuJobTests.Shows("2/2"));
 
 		OrderHut(1);
 		Assert.Equal(160, Resources.GetGold());
@@ -246,12 +223,14 @@ public class LevelJobTests
 		Press("hire_priest");
 		Steps("key Escape");
 		Assert.True(PauseManager.Instance().IsPauseActivated());
+		Assert.NotNull(GameObject.Find("PauseManager"));
 		// The level clock (started by the hire) stands still.
 		float elapsed = Resources.GetElapedTime();
 		Host.RunFrames(60);
 		Assert.Equal(elapsed, Resources.GetElapedTime());
 		Steps("click Resume", "frames 2");
 		Assert.False(PauseManager.Instance().IsPauseActivated());
+		Assert.Null(GameObject.Find("PauseManager"));
 		Assert.Equal(1f, Time.timeScale);
 
 		Press("quit_to_menu");

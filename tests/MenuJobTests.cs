@@ -47,7 +47,7 @@ public class MenuJobTests
 		foreach (string step in steps) Program.RunStep(step);
 	}
 
-	private static bool Shows(string text)
+	internal static bool Shows(string text)
 	{
 		foreach (Object o in Object.FindObjectsOfType(typeof(TextMesh)))
 		{

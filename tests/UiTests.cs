@@ -104,34 +104,4 @@ public class UiTests
 		StringUtils.WrapText(mesh, width);
 		Assert.Equal("aaa bbb\nccc\nd", mesh.text);
 	}
-
-	private static CheckboxButton ButtonFor(string action)
-	{
-		foreach (CheckboxButton button in Object.FindObjectsOfType(typeof(CheckboxButton)))
-		{
-			if (button.mAssociatedAction == action)
-			{
-				return button;
-			}
-		}
-		return null;
-	}
-
-	[Fact]
-	public void TheHudMenuButtonOpensThePauseMenuAndResumeClosesIt()
-	{
-		Host.Reset();
-		Scenes.Register();
-		LoadLevelHelper.LoadLevel(1);
-		Host.RunFrames(4);
-		Host.Click(ButtonFor("quit_to_menu").gameObject);
-		Host.RunFrames(1);
-		Assert.True(PauseManager.Instance().IsPauseActivated());
-		Assert.NotNull(GameObject.Find("PauseManager"));
-
-		Host.Click(ButtonFor("Resume").gameObject);
-		Host.RunFrames(1);
-		Assert.False(PauseManager.Instance().IsPauseActivated());
-		Assert.Null(GameObject.Find("PauseManager"));
-	}
 }

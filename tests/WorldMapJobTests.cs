@@ -14,7 +14,7 @@ public class WorldMapJobTests
 	/// A new start of the program with an empty save folder, then the profile Ann with the progress
 	/// the test gives, saved as the game saves it.
 	/// </summary>
-	private static SaveGameProfileEpisode Restart(Action<SaveGameProfileEpisode> progress)
+	internal static SaveGameProfileEpisode Restart(Action<SaveGameProfileEpisode> progress)
 	{
 		Host.Reset();
 		if (Directory.Exists(PlatformConfig.GameSavePath)) Directory.Delete(PlatformConfig.GameSavePath, true);
@@ -55,15 +55,6 @@ public class WorldMapJobTests
 	private static string Text(string name)
 	{
 		return GameObject.Find(name).GetComponentInChildren<TextMesh>().text;
-	}
-
-	private static bool Shows(string text)
-	{
-		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
-		{
-			if (((TextMesh)o).text == text) return true;
-		}
-		return false;
 	}
 
 	[Fact]
@@ -123,7 +114,7 @@ public class WorldMapJobTests
 		Assert.Null(GameObject.Find("LevelButton4"));
 
 		Steps("click LevelButton1", "frames 2");
-		Assert.True(Shows("01'40"));
+		Assert.True(MenuJobTests.Shows("01'40"));
 		Steps("click LevelButton1", "frames 40");
 		Assert.Equal("LevelLoader", Application.loadedLevelName);
 		Assert.Equal(1, Saved().LastLevelPlayed);
@@ -136,7 +127,7 @@ public class WorldMapJobTests
 		LoadLevelHelper.LoadWorldMap();
 		Until("Cinematique");
 		Host.RunFrames(50);
-		Assert.True(Shows("Stone by stone, the village grows."));
+		Assert.True(MenuJobTests.Shows("Stone by stone, the village grows."));
 		Assert.True(GameObject.Find("ThumbSenmout").renderer.enabled);
 		// The camera cut at 3 s switches to the second camera.
 		Host.RunFrames(60);
@@ -156,7 +147,7 @@ public class WorldMapJobTests
 		Until("Cinematique");
 		Until("Menu");
 		Host.RunFrames(60);
-		Assert.True(Shows("Credits"));
+		Assert.True(MenuJobTests.Shows("Credits"));
 		Assert.Equal(10, Saved().HighestCinematicPlayed);
 	}
 
@@ -199,10 +190,10 @@ public class WorldMapJobTests
 		try
 		{
 			Steps("click The Nomads", "frames 5");
-			Assert.True(Shows("Buy Now"));
+			Assert.True(MenuJobTests.Shows("Buy Now"));
 			Steps("click Buy Now", "frames 40");
 			Assert.Equal("Menu", Application.loadedLevelName);
-			Assert.True(Shows("Buy Now"));
+			Assert.True(MenuJobTests.Shows("Buy Now"));
 			Assert.Equal(0, SaveGameGlobals.Instance.DLCPurchased[1]);
 		}
 		finally
