@@ -63,7 +63,7 @@ public class ExpensePayload : IPayload
 		if (mState == PayloadState.New)
 		{
 			mState = PayloadState.Reserved;
-			Take();
+			Change(-1);
 		}
 	}
 
@@ -80,7 +80,7 @@ public class ExpensePayload : IPayload
 		if (mState == PayloadState.Reserved)
 		{
 			mState = PayloadState.Reverted;
-			GiveBack();
+			Change(1);
 		}
 	}
 
@@ -89,23 +89,16 @@ public class ExpensePayload : IPayload
 		mState = PayloadState.Destroyed;
 	}
 
-	protected virtual void Take()
+	/// <summary>
+	/// Takes the cost from the stock (sign -1) or gives it back (sign 1).
+	/// </summary>
+	protected virtual void Change(int sign)
 	{
-		ResourceManager.Instance().ChangeFoodRessource(-mGold);
-		ResourceManager.Instance().ChangeStoneRessource(-mStones);
+		ResourceManager.Instance().ChangeFoodRessource(sign * mGold);
+		ResourceManager.Instance().ChangeStoneRessource(sign * mStones);
 		if (mEggType != EggType.None)
 		{
-			ResourceManager.Instance().ChangeEggTypeCount(mEggType, -1);
-		}
-	}
-
-	protected virtual void GiveBack()
-	{
-		ResourceManager.Instance().ChangeFoodRessource(mGold);
-		ResourceManager.Instance().ChangeStoneRessource(mStones);
-		if (mEggType != EggType.None)
-		{
-			ResourceManager.Instance().ChangeEggTypeCount(mEggType, 1);
+			ResourceManager.Instance().ChangeEggTypeCount(mEggType, sign);
 		}
 	}
 

@@ -158,7 +158,7 @@ public class LevelDesigner : MonoBehaviour
 
 	public string LevelFilePath
 	{
-		get { return mParams.mLoadLevelFromLocalFile ? mParams.mFilePath : "SVN/Levels/" + mParams.mLevelToLoad + ".txt"; }
+		get { return mParams.mLoadLevelFromLocalFile ? mParams.mFilePath : SVNUtils.LevelPath(mParams.mLevelToLoad); }
 	}
 
 	public void SaveLevel()

@@ -76,7 +76,7 @@ public class LevelLoader : MonoBehaviour
 		}
 		if (ConfigSwitcher.IsLoadFromSVN || ConfigSwitcher.IsLevelEditor)
 		{
-			return File.ReadAllText("SVN/Levels/" + mCurrentLevel + ".txt");
+			return File.ReadAllText(SVNUtils.LevelPath(mCurrentLevel));
 		}
 		TextAsset asset = AssetLoader.Load<TextAsset>("Levels/" + mCurrentLevel);
 		if (asset == null)
@@ -154,7 +154,7 @@ public class LevelLoader : MonoBehaviour
 		{
 			ScenarioManager.ResetScenario();
 		}
-		else if (!ConfigSwitcher.IsScenarioDisabled)
+		else
 		{
 			ScenarioManager.OnLevelWasLoaded(mCurrentLevel);
 		}

@@ -28,7 +28,10 @@ public static class SVNUtils
 		get { return Environment.CurrentDirectory + "/SVN"; }
 	}
 
-	private static string LevelPath(int level)
+	/// <summary>
+	/// The level's file in the working copy.
+	/// </summary>
+	public static string LevelPath(int level)
 	{
 		return Environment.CurrentDirectory + ConfigSwitcher.LevelsLocalSvnDirectory + level + ".txt";
 	}

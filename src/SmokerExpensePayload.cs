@@ -19,16 +19,10 @@ public class SmokerExpensePayload : ExpensePayload
 	{
 	}
 
-	protected override void Take()
+	protected override void Change(int sign)
 	{
-		ChangeBank(-mGold);
-		ResourceManager.Instance().ChangeStoneRessource(-mStones);
-	}
-
-	protected override void GiveBack()
-	{
-		ChangeBank(mGold);
-		ResourceManager.Instance().ChangeStoneRessource(mStones);
+		ChangeBank(sign * mGold);
+		ResourceManager.Instance().ChangeStoneRessource(sign * mStones);
 	}
 
 	void ChangeBank(int gold)

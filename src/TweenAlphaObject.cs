@@ -10,11 +10,6 @@ public class TweenAlphaObject : BaseTweenObject
 
 	private float mStartValue;
 
-	public TweenAlphaObject()
-	{
-		tweenType = TweenType.TweenAlpha;
-	}
-
 	protected override void TakeStartValue(GameObject target)
 	{
 		mStartValue = target.renderer.material.color.a;

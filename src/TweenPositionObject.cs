@@ -9,11 +9,6 @@ public class TweenPositionObject : BaseTweenObject
 
 	private Vector3 mStartValue;
 
-	public TweenPositionObject()
-	{
-		tweenType = TweenType.TweenPosition;
-	}
-
 	protected override void TakeStartValue(GameObject target)
 	{
 		mStartValue = target.transform.position;

@@ -9,11 +9,6 @@ public class TweenRotationObject : BaseTweenObject
 
 	private Vector3 mStartValue;
 
-	public TweenRotationObject()
-	{
-		tweenType = TweenType.TweenRotation;
-	}
-
 	protected override void TakeStartValue(GameObject target)
 	{
 		mStartValue = target.transform.localEulerAngles;

@@ -9,11 +9,6 @@ public class TweenScaleObject : BaseTweenObject
 
 	private Vector3 mStartValue;
 
-	public TweenScaleObject()
-	{
-		tweenType = TweenType.TweenScale;
-	}
-
 	protected override void TakeStartValue(GameObject target)
 	{
 		mStartValue = target.transform.localScale;

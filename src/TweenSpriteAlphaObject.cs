@@ -16,7 +16,6 @@ public class TweenSpriteAlphaObject : BaseTweenObject
 	public TweenSpriteAlphaObject(Sprite sprite)
 	{
 		mSprite = sprite;
-		tweenType = TweenType.TweenSpriteAlpha;
 	}
 
 	public float startValue

@@ -38,7 +38,7 @@ public class ConfigTests
 		nodes.Add(new FloatNode("WHOLE", 2f));
 		nodes.Add(new StringNode("FLAG", "true"));
 		nodes.Add(new StringNode("PADDED", " x"));
-		string path = Path.Combine(Path.GetTempPath(), "h2-config-" + Guid.NewGuid() + ".txt");
+		string path = Path.Combine(Path.GetTempPath(), "ConfigTests-" + Guid.NewGuid() + ".txt");
 		ConfigManager.saveConfig(nodes, path);
 		List<Node> reread = ConfigManager.getConfig(File.ReadAllText(path));
 		File.Delete(path);

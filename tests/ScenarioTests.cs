@@ -29,25 +29,17 @@ public class ScenarioTests
 		StartBonusTutorial();
 		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.PlayClicked());
 		ScenarioManager.Update();
-		Assert.Single(mLocks);
+		Assert.IsType<ScenarioManager.ScenarioUnlocked.None>(Assert.Single(mLocks));
 		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.NextButtonClicked());
 		ScenarioManager.Update();
+		// The lock reaches the listeners.
+		Assert.Equal("41", Assert.IsType<ScenarioManager.ScenarioUnlocked.Level>(mLocks[1]).LevelId);
 		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.LevelClicked(40));
 		ScenarioManager.Update();
 		Assert.True(ScenarioManager.ScenarioActivated);
 		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.LevelClicked(41));
 		ScenarioManager.Update();
 		Assert.False(ScenarioManager.ScenarioActivated);
-	}
-
-	[Fact]
-	public void ALockReachesTheListeners()
-	{
-		StartBonusTutorial();
-		Assert.IsType<ScenarioManager.ScenarioUnlocked.None>(mLocks[0]);
-		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.NextButtonClicked());
-		ScenarioManager.Update();
-		Assert.Equal("41", Assert.IsType<ScenarioManager.ScenarioUnlocked.Level>(mLocks[1]).LevelId);
 	}
 
 	[Fact]

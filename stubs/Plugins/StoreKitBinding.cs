@@ -4,11 +4,6 @@ using UnityEngine;
 
 public static class StoreKitBinding
 {
-	/// <summary>
-	/// Only a test sets this: the next purchase then succeeds once. The game never sets it.
-	/// </summary>
-	public static bool testNextPurchaseSucceeds;
-
 	public static bool canMakePayments()
 	{
 		return false;
@@ -21,12 +16,6 @@ public static class StoreKitBinding
 
 	public static void purchaseProduct(string productIdentifier, int quantity)
 	{
-		if (testNextPurchaseSucceeds)
-		{
-			testNextPurchaseSucceeds = false;
-			StoreKitManager.OnPurchaseSuccessful(productIdentifier, "test-receipt", quantity);
-			return;
-		}
 		StoreKitManager.OnPurchaseFailed("Payments are not available");
 	}
 

@@ -14,12 +14,6 @@ public class StoreKitManager : MonoBehaviour
 	public static event Action restoreTransactionsFinished;
 	public static event Action<string> restoreTransactionsFailed;
 
-	public static void OnPurchaseSuccessful(string productIdentifier, string receipt, int quantity)
-	{
-		if (purchaseSuccessful != null)
-			purchaseSuccessful(productIdentifier, receipt, quantity);
-	}
-
 	public static void OnPurchaseFailed(string error)
 	{
 		Debug.Log("StoreKit: purchase failed: " + error);
