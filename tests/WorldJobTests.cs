@@ -214,6 +214,20 @@ public class WorldJobTests
 		RunUntil(delegate { return Res.GetStone() == stone + info.Trade_2_Stone; }, 60);
 	}
 
+	[Fact]
+	public void APointerOnAQuarryTradeButtonShowsItsPopupWithItsTitle()
+	{
+		CharacterTests.StartLevel(3);
+		GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>().SetCurrentMenu(First("quarry"));
+		Host.RunFrames(2);
+		foreach (CheckboxButton button in UnityEngine.Object.FindObjectsOfType(typeof(CheckboxButton)))
+		{
+			if (button.mAssociatedAction == "quarry_level1") Host.SetMousePosition(Host.ScreenPointOf(button.gameObject));
+		}
+		Host.RunFrames(2);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)), delegate(UnityEngine.Object o) { return ((TextMesh)o).text == "Dig stone" && ((TextMesh)o).renderer.enabled; });
+	}
+
 	/// <summary>
 	/// Half of the rent the priests bring home goes to the temple, which a priest then withdraws.
 	/// </summary>
