@@ -30,15 +30,16 @@ public enum BuildingTypeID
 	smoker = 1020,
 	Embelish_Site = 1021,
 	/// <summary>
-	/// The embellishments are 1022 to 1027; EmbelishMin (the campfire) and EmbelishMax (the gears)
-	/// are real kinds that also bound the range.
+	/// The embellishments are 1022 to 1027; EmbelishMin and EmbelishMax bound the range.
 	/// </summary>
-	EmbelishMin = 1022,
+	Campfire = 1022,
 	Statue = 1023,
 	Crystal = 1024,
 	Fountain = 1025,
 	MusicalHorn = 1026,
-	EmbelishMax = 1027,
+	Gears = 1027,
+	EmbelishMin = Campfire,
+	EmbelishMax = Gears,
 	Rock_Obstacle = 1030,
 
 	Air_Ballon_State1 = 1101,
