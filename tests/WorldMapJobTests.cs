@@ -140,6 +140,23 @@ public class WorldMapJobTests
 	}
 
 	[Fact]
+	public void ACinematicReplayedAfterAnotherHasOnlyItsOwnEvents()
+	{
+		Restart(e => { e.HighestLevelCompleted = 4; e.HighestCinematicPlayed = 2; });
+		LoadLevelHelper.PlayCinematic(2);
+		Until("Cinematique");
+		Until("WorldMap");
+		LoadLevelHelper.PlayCinematic(1);
+		Until("Cinematique");
+		// One camera cut at 3 s (not one per cinematic played), then 1's second caption; it ends after 7.5 s.
+		Host.RunFrames(110);
+		Assert.True(GameObject.Find("AutoAdjustingCamera_2").camera.enabled);
+		Assert.True(MenuJobTests.Shows("Then we build anew, chief. Follow the river."));
+		Host.RunFrames(120);
+		Assert.NotEqual("Cinematique", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void TheLastCinematicEndsOnTheCredits()
 	{
 		Restart(e => { e.HighestLevelCompleted = 40; e.HighestCinematicPlayed = 9; });

@@ -508,6 +508,7 @@ namespace UnityEngine
 				foreach (GameObject go in sObjects.ToArray())
 					if (!go.mDestroyed && go.transform.parent == null && !go.mDontDestroy) DestroyNow(go);
 				sObjects.RemoveAll(g => g.mDestroyed);
+				Resources.UnloadUnheld(sObjects);
 				Application.sLoadedLevel = index;
 				Application.sLoadedLevelName = name;
 			}

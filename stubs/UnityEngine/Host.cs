@@ -12,7 +12,7 @@ namespace UnityEngine
 		static Dictionary<string, Action> sScenes = new Dictionary<string, Action>();
 		static List<string> sSceneOrder = new List<string>();
 		static Dictionary<string, Func<Object>> sAssets = new Dictionary<string, Func<Object>>();
-		static Dictionary<string, Object> sBuilt = new Dictionary<string, Object>();
+		internal static Dictionary<string, Object> sBuilt = new Dictionary<string, Object>();
 		static bool sInLogCallback;
 
 		// <repo>/Resources, the repo being the first folder holding Game.slnx above the program, the current folder, or the sources it was built from.
@@ -51,7 +51,7 @@ namespace UnityEngine
 			if (!sScenes.ContainsKey(name)) sSceneOrder.Add(name);
 			sScenes[name] = build;
 		}
-		// Resources.Load(path) of a GameObject gives the prefab this builds (once; Instantiate copies it).
+		// Resources.Load(path) of a GameObject gives the prefab this builds (once, until a level load lets it go; Instantiate copies it).
 		public static void RegisterPrefab(string path, Func<GameObject> build) { sAssets[path] = build; }
 		// Any other asset that needs content (a Material with a MovieTexture, an AnimationClip of a given length...).
 		public static void RegisterAsset(string path, Func<Object> build) { sAssets[path] = build; }

@@ -1,7 +1,9 @@
 // Stands in for Resources (files under Host.ResourcesRoot, prefabs and assets registered by the Player, blank placeholders for art), the asset types TextAsset/Texture/Texture2D/RenderTexture/MovieTexture/Font/Shader, and WWW on file://.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -60,6 +62,27 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { mDone = true }; }
+		// As the engine does after a non-additive level load: the loaded assets (placeholders and built prefabs)
+		// that no field of the surviving objects reaches are let go, so the next Load reads them afresh.
+		internal static void UnloadUnheld(List<GameObject> survivors)
+		{
+			HashSet<object> held = new HashSet<object>(ReferenceEqualityComparer.Instance);
+			Hold(survivors, held);
+			foreach (Dictionary<string, Object> cache in new Dictionary<string, Object>[] { sPlaceholders, Host.sBuilt })
+				foreach (string key in new List<string>(cache.Keys))
+					if (!held.Contains(cache[key])) cache.Remove(key);
+		}
+		static void Hold(object o, HashSet<object> held)
+		{
+			if (o == null || o is string || o.GetType().IsPrimitive || o is Object && !(Object)o || !held.Add(o)) return;
+			Type t = o.GetType();
+			if (o is Delegate) foreach (Delegate d in ((Delegate)o).GetInvocationList()) Hold(d.Target, held);
+			else if (o is IDictionary) foreach (DictionaryEntry e in (IDictionary)o) { Hold(e.Key, held); Hold(e.Value, held); }
+			else if (o is IEnumerable && (t.IsArray || t.Assembly == typeof(object).Assembly)) foreach (object e in (IEnumerable)o) Hold(e, held);
+			else if (t.IsValueType || t.Assembly != typeof(object).Assembly)
+				for (; t != null; t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) Hold(f.GetValue(o), held);
+		}
 		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
