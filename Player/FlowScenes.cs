@@ -92,7 +92,10 @@ public static class FlowScenes
 	{
 		Common();
 		Obj("MenuManager", typeof(MenuManager));
-		Obj("PurrBox", typeof(BoxCollider), typeof(PurrBox));
+		// Over the cat that MenuGUIManager draws: cat_anim's 64x64 frames at (825, 375), y downward.
+		GameObject purrBox = Obj("PurrBox", typeof(BoxCollider), typeof(PurrBox));
+		purrBox.transform.position = new Vector3(857, -407, 0);
+		purrBox.GetComponent<BoxCollider>().size = new Vector3(64, 64, 1);
 		Obj("LeaderboardUpdater", typeof(LeaderboardUpdater));
 		Obj("3DObjectContainer");
 		// Found by path: Configs/SpriteSets/MainMenu(Anim).

@@ -72,6 +72,10 @@ public class MenuJobTests
 		Assert.True(logoShown && introShown);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		foreach (string label in new string[] { "Play", "Profiles", "Settings", "Extras", "Quit" }) Assert.True(Shows(label), label);
+		// A click on the cat purrs.
+		GameCenterBinding.achievementPercents.Remove("PurrPurrKitty");
+		Steps("clickat 857 361", "frames 2");
+		Assert.True(GameCenterBinding.getAchievementPercent("PurrPurrKitty") > 0f);
 	}
 
 	[Fact]
