@@ -900,6 +900,7 @@ public partial class Building : MonoBehaviour
 				// The market objective event is sent only from here, when the timer has passed the
 				// duration, not when the state is left in any other way.
 				ObjectiveEventManager.Instance().OnEventMarketDeal();
+				AchievementManager.Instance().EventOnMarketTradeDone(this.mOwner);
 			}
 		}
 	}

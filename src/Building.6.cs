@@ -102,6 +102,7 @@ public partial class Building : MonoBehaviour {
                 // The objective is notified after the switch, so listeners see the port already
                 // waiting for a boat.
                 ObjectiveEventManager.Instance().OnEventPortDeal();
+                AchievementManager.Instance().EventOnDealWithPort();
             }
         }
     }

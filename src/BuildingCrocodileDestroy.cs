@@ -22,6 +22,7 @@ public partial class Building
         {
             base.ExitState();
             ObjectiveEventManager.Instance().OnEventCrocodileCleared();
+            AchievementManager.Instance().EventOnCrocodileScared();
         }
     }
 }

@@ -75,6 +75,7 @@ public partial class Building
                 mOwner.ChangeBuildingInfos(BuildingsInfoLoader.GetBuildingInfo(BuildingTypeID.Bridge_Repaired));
 
                 ObjectiveEventManager.Instance().OnEventBridgeRepaired();
+                AchievementManager.Instance().EventOnBridgeBuilt();
                 mOwner.InstanciateCurrentSprite(mOwner.mBuildingInfo); 
                 BuildingStateMachine.SwitchState(BuildingStateFamilyID.Idle, mOwner, default(TransitionData));
             }

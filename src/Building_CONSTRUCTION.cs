@@ -77,6 +77,7 @@ public partial class Building
 
 			AudioManager.PlaySFX("033_construction_completed");
 			AchievementManager.Instance().EventOnBuildingsBuilt();
+			if (mBuildingInfo.IsEmbelish) AchievementManager.Instance().OnEmbelishBuilt(mBuildingInfo.buildingTypeID);
 
 			if (mBuildingInfo.buildingTypeID == BuildingTypeID.smoker)
 			{
@@ -990,6 +991,7 @@ public partial class Building
 			mTraderAudio	= null;
 
 			ObjectiveEventManager.Instance().OnEventCarnivorousPlantFed();
+			AchievementManager.Instance().EventOnNomadPayed(mOwner);
 		}
 
 		//--------------------------------------------------------------------------------------

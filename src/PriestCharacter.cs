@@ -328,6 +328,7 @@ public class PriestCharacter : Character
         {
             bigCavern.FoodChanged(gold, false);
             ObjectiveEventManager.Instance().OnEventXGoldFromTemple(gold);
+            AchievementManager.Instance().EventOnBankWithdrawal();
         }
 
         public override void UpdateActionDuration(Character sender)

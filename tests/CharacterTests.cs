@@ -13,6 +13,7 @@ public class CharacterTests
 		Scenes.Register();
 		// The game always plays with a profile (its achievements count into it).
 		if (SaveGameGlobals.Instance.CurrentProfile == null) SaveGameGlobals.Instance.CurrentProfile = new SaveGameProfile("Ann");
+		GameCenterBinding.achievementPercents.Clear();
 		LoadLevelHelper.GetOrCreateParamObject().mLevelToLoad = level;
 		LoadLevelHelper.LoadLevel("LevelLoader", new List<LoadingScreenWaitableObject>(), false);
 		for (int i = 0; i < 60 && BuildingManager.Instance().GetBuildings().Count == 0; i++)

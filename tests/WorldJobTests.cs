@@ -81,6 +81,7 @@ public class WorldJobTests
 		Assert.Equal(stone - cost, Res.GetStone());
 		RunUntil(delegate { return Res.GetGold() == gold + price; }, 20);
 		Assert.Equal(1, ObjectiveEventManager.Instance().EventMarketDeal);
+		Assert.True(GameCenterBinding.getAchievementPercent("TotalDeals") > 0);
 	}
 
 	[Fact]
@@ -107,6 +108,7 @@ public class WorldJobTests
 		receiving = got();
 		RunUntil(delegate { return got() == receiving + offer.ReceiveResourceCount; }, 30);
 		Assert.Equal(1, ObjectiveEventManager.Instance().EventPortDeal);
+		Assert.True(GameCenterBinding.getAchievementPercent("TotalDeals") > 0);
 	}
 
 	[Fact]
@@ -144,6 +146,7 @@ public class WorldJobTests
 		float joy = Res.GetJoy();
 		Press(site, "build_fountain");
 		RunUntil(delegate { return site.GetBuildingInfo().buildingTypeID == BuildingTypeID.EmbelishMin; }, 30);
+		Assert.True(GameCenterBinding.getAchievementPercent("BuildEveryEmbelish") > 0);
 		RunUntil(delegate { return Res.GetJoy() > joy; }, 5);
 		RunUntil(delegate { return site.CurrentState.BuildingStateID == Building.BuildingStateID.Wait_EmbellishBroken; }, 300);
 		joy = Res.GetJoy();
@@ -171,6 +174,8 @@ public class WorldJobTests
 		Press(First("crocodile"), "remove_crocodile");
 		RunUntil(delegate { return ObjectiveEventManager.Instance().EventBridgeRepaired == 1 && ObjectiveEventManager.Instance().EventCrocodileCleared == 1; }, 60);
 		Assert.Equal(BuildingTypeID.Bridge_Repaired, bridge.GetBuildingInfo().buildingTypeID);
+		// Each reports its achievement to Game Center.
+		foreach (string id in new string[] { "NomadsPaid", "MoneySpentOnNomads", "BridgesBuilt", "CrocodilesScared" }) Assert.True(GameCenterBinding.getAchievementPercent(id) > 0, id);
 		Assert.Equal(2, BuildingManager.Instance().GetThiefHideouts(true).Count);
 	}
 
@@ -249,6 +254,7 @@ public class WorldJobTests
 		RunUntil(delegate { return Res.GetGold() == gold + banked; }, 60);
 		Assert.Equal(0, bank.CurrentSmokerGoldTotal);
 		Assert.Equal(banked, ObjectiveEventManager.Instance().EventXGoldFromTemple);
+		Assert.True(GameCenterBinding.getAchievementPercent("TempleWithdrawals") > 0);
 	}
 
 	[Fact]
