@@ -75,4 +75,18 @@ public class RouteTests
 		Assert.True(site.IsAccessible());
 		Assert.NotEmpty(Route.CalculatePath(BuildingManager.GetBigCavernLocation(), site.GetLocation()));
 	}
+
+	[Fact]
+	public void AnObstacleBeyondAnotherIsReachedOnlyOnceThatOneIsRemoved()
+	{
+		// Level 3: the bridge stands on the top road beyond the nomad.
+		CharacterTests.StartLevel(3);
+		Building nomad = BuildingManager.Instance().GetBuildingsOfType(BuildingTypeID.Nomad_Obstacle, false)[0];
+		Building bridge = BuildingManager.Instance().GetBuildingsOfType(BuildingTypeID.Bridge_Obstacle, false)[0];
+		Assert.True(nomad.IsAccessible());
+		Assert.False(bridge.IsAccessible());
+
+		(nomad.BuildingFunctionnality as Building.ObstacleFunctionnality).DestroyObstacle(false, false);
+		Assert.True(bridge.IsAccessible());
+	}
 }
