@@ -195,9 +195,9 @@ namespace RouteEngine
 		}
 
 		/// <summary>
-		/// A copy of the closest road node linked to the node at the position that the target can
-		/// reach and that lies at least minDistance from it (so the blocked node under an obstacle
-		/// is passed by); null when the target reaches none of them.
+		/// A copy of the road node closest to the position, or of one linked to it, that the target
+		/// can reach and that lies at least minDistance from the position (so the blocked node under
+		/// an obstacle is passed by); null when the target reaches none of them.
 		/// </summary>
 		public static Location FindClosestAvailableNode(Vector2 position, Location target, float minDistance)
 		{
@@ -208,7 +208,7 @@ namespace RouteEngine
 			}
 			Dictionary<Location, int> reachable = Search(start, null);
 			Location node = Closest(position, delegate(Location l) { return IsOnRoad(l, false); });
-			return Copy(Closest(position, delegate(Location l) { return reachable.ContainsKey(l) && (l.Position - position).magnitude >= minDistance && mConnections.Exists(delegate(Connection c) { return (c.A == l && c.B == node) || (c.A == node && c.B == l); }); }));
+			return Copy(Closest(position, delegate(Location l) { return reachable.ContainsKey(l) && (l.Position - position).magnitude >= minDistance && (l == node || mConnections.Exists(delegate(Connection c) { return (c.A == l && c.B == node) || (c.A == node && c.B == l); })); }));
 		}
 
 		private static Location Copy(Location location)
