@@ -337,4 +337,25 @@ public class WorldJobTests
 		RunUntil(delegate { return CharacterManager.Instance().GetCurrentSpruceType() == SpruceType.SpruceType_FirstSet; }, 30);
 		RunUntil(delegate { return material.color == Color.white; }, 10);
 	}
+
+	/// <summary>
+	/// Every level the main episode offers has a file that the level loader builds, one after the
+	/// other through the loading screen, with its cavern and objectives and no error.
+	/// </summary>
+	[Fact]
+	public void EveryLevelOfTheMainEpisodeIsBuiltFromItsFile()
+	{
+		CharacterTests.StartLevel(1);
+		string errors = "";
+		Host.Logged += delegate(string text, LogType type) { if (type == LogType.Error || type == LogType.Exception) errors += text + "\n"; };
+		for (int level = 2; level <= ProgressManager.CurrentProgress.episode.MaxLevel; level++)
+		{
+			LoadLevelHelper.GetOrCreateParamObject().mLevelToLoad = level;
+			LoadLevelHelper.LoadLevel("LevelLoader", new System.Collections.Generic.List<LoadingScreenWaitableObject>(), false);
+			RunUntil(delegate { return LevelLoader.Instance != null && LevelLoader.Instance.GetCurrentLevel() == level && BuildingManager.GetBigCavern() != null; }, 5);
+			Assert.NotEmpty(ObjectiveManager.GetObjectives());
+			Assert.Equal("", errors);
+		}
+		Assert.Equal(43, ProgressManager.CurrentProgress.episode.MaxLevel);
+	}
 }
