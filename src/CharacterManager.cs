@@ -246,6 +246,7 @@ public class CharacterManager
 				character.SpruceUpCharacter(type);
 			}
 		}
+		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.SpruceUpDone());
 	}
 
 	/// <summary>

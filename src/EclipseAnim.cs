@@ -263,7 +263,10 @@ public class EclipseHandler
 	
 	public void ClearMaterials()
 	{
+		// The scene is changing: the materials go and the eclipse with them, so the next scene's
+		// sheets keep their colours until SetLevel names the eclipse level again.
 		AffectedMaterials.Clear();
+		ChangeState(new StateIdle());
 	}
 	
 	public void Update()

@@ -185,6 +185,8 @@ public static class ScenarioManager
 
 		public class RentClicked : ScenarioTrigger {}
 
+		public class SpruceUpDone : ScenarioTrigger {}
+
 		public class TooltipAppeared : ScenarioTrigger {}
 	}
 

@@ -27,6 +27,7 @@ public class SpriteManager : MonoBehaviour
 	public void Init(Material mat, int allocBlock, bool autoUpdateBounds, bool duplicateOnCreate)
 	{
 		material = mat;
+		EclipseHandler.Instance().RegisterMaterial(material);
 		mSprites.Capacity = allocBlock;
 		mAutoUpdateBounds = autoUpdateBounds;
 		mDuplicateOnCreate = duplicateOnCreate;

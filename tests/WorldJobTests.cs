@@ -322,9 +322,13 @@ public class WorldJobTests
 	public void UnderTheEclipseAChapterTwoSlowEggGivesTheMountsAndTheLightBack()
 	{
 		CharacterTests.StartLevel(13);
-		Material material = new Material();
-		EclipseHandler.Instance().RegisterMaterial(material);
+		Material material = SpriteSet.GetManagerInfo("SpriteSheets/buildings").manager.material;
 		Assert.Equal(173f / 255f, material.color.r, 3);
+		// A worker hired at the cavern leaves the eclipse on.
+		Press(First("bigcavern"), "hire_worker");
+		RunUntil(delegate { return Res.GetBuilders() == 3; }, 30);
+		Host.RunFrames(180);
+		Assert.NotEqual(Color.white, material.color);
 		Building site = First("building_site");
 		GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>().SetCurrentMenu(site);
 		Host.RunFrames(2);
