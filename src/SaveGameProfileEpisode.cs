@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One episode's progress for a profile, saved as GameSavePath/ProfileName/ProductIdentifier.txt.
 /// Per-level arrays are indexed by the episode-local level number, so they hold MaxLevel + 1
-/// slots.
+/// slots, and reach the chapters' last level when that is further (the review build's 12 levels).
 /// </summary>
 public class SaveGameProfileEpisode : SavableData
 {
@@ -34,6 +34,11 @@ public class SaveGameProfileEpisode : SavableData
 		if (ProgressManager.Episodes.ContainsKey(mProductIdentifier))
 		{
 			levels += ProgressManager.Episodes[mProductIdentifier].MaxLevel;
+			// Chapter achievements and leaderboards read every chapter's levels.
+			while (ProgressManager.Episodes[mProductIdentifier].GetChapterOfLevel(levels) > 0)
+			{
+				levels++;
+			}
 		}
 		HighestLevelCompleted = 0;
 		HighestCinematicPlayed = 0;

@@ -121,4 +121,31 @@ public class SaveTests
 		Assert.True(SaveGameGlobals.Instance.Profiles[0].IsCorrupted);
 		Assert.False(SaveGameGlobals.Instance.Profiles[0].CurrentEpisode.IsCorrupted);
 	}
+
+	/// <summary>
+	/// The review build's episode stops at level 12 (ProgressManager.Init) but keeps the four
+	/// chapters: ending a level reports every chapter's achievement, which reads levels up to 43.
+	/// </summary>
+	[Fact]
+	public void AReviewBuildsTwelveLevelEpisodeHoldsEveryChaptersLevels()
+	{
+		Restart(true);
+		SaveGameGlobals globals = SaveGameGlobals.Instance;
+		string id = ProgressManager.DefaultEpisodeProductIdentifier;
+		ProgressManager.EpisodeConstants release = ProgressManager.Episodes[id];
+		ProgressManager.Episodes[id] = new ProgressManager.EpisodeConstants(id, 12, 10, new int[][] { release.GetChapterMinMax(1), release.GetChapterMinMax(2), release.GetChapterMinMax(3), release.GetChapterMinMax(4) }, release.Cinematics, release.BonusLevels);
+		try
+		{
+			SaveGameProfile profile = new SaveGameProfile("Tester");
+			globals.Profiles[0] = profile;
+			globals.CurrentProfile = profile;
+			ProgressManager.SetCurrentEpisodeToDefault();
+			ProgressManager.OnLevelCompleted(12, false, 95);
+			Assert.Equal(12, ProgressManager.HighestLevelCompleted);
+		}
+		finally
+		{
+			ProgressManager.Episodes[id] = release;
+		}
+	}
 }
