@@ -64,8 +64,9 @@ public class LevelDesigner : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A level read from a local file is not under version control, so it is editable at once;
-	/// a level of the working copy must first be locked (or opened read-only) in the SVN tab.
+	/// A level read from a local file, or any level with -nonetwork, is kept off the repository,
+	/// so it is editable at once; a level of the working copy must first be locked (or opened
+	/// read-only) in the SVN tab.
 	/// </summary>
 	void OnLevelWasLoaded(int level)
 	{
@@ -74,7 +75,7 @@ public class LevelDesigner : MonoBehaviour
 			return;
 		}
 		mLevelLoaded = true;
-		if (mParams.mLoadLevelFromLocalFile)
+		if (mParams.mLoadLevelFromLocalFile || CommandLineArguments.isNoNetwork())
 		{
 			mLocked = true;
 		}
@@ -125,7 +126,7 @@ public class LevelDesigner : MonoBehaviour
 		}
 		GUILayout.EndHorizontal();
 		GUILayout.BeginHorizontal();
-		if (!mParams.mLoadLevelFromLocalFile && GUILayout.Button("SVN"))
+		if (!mParams.mLoadLevelFromLocalFile && !CommandLineArguments.isNoNetwork() && GUILayout.Button("SVN"))
 		{
 			ChangeState(mSVNState);
 		}
