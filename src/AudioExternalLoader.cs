@@ -75,6 +75,7 @@ public class AudioExternalLoader : MonoBehaviour
 
 			//Must make sure that the Directory exist
 			if (!System.IO.Directory.Exists (folderName)) {
+				mIsSoundLoading = false;
 				return;
 			}
 			
