@@ -251,6 +251,7 @@ public partial class Building : MonoBehaviour
         Building.TreasureFunctionnality mTreasureFunctionnality;
         private bool mHarvestAvailable;
         private bool mTreasureOpened;
+        private bool mTreasureClosing;
 
         float mTimeToHarvest;
         private Timer mHarvestTimer = new Timer();
@@ -285,6 +286,7 @@ public partial class Building : MonoBehaviour
         public override void EnterState()
         {
             base.EnterState();
+            mTreasureClosing = false;
 
             if (BaseFunctionnality.GetThisFunctionnality<TreasureFunctionnality>(mOwner.BuildingFunctionnality, out mTreasureFunctionnality))
             {
@@ -342,11 +344,12 @@ public partial class Building : MonoBehaviour
                     if (mTreasureOpened)
                     {
                         mTreasureOpened = false;
+                        mTreasureClosing = true;
                         mOwner.mCurrentSprite.PlayAnim("closing_bottom", false);
                         mOwner.mCurrentSprite.SetAnimCompleteDelegate(TreasureClosed);
                         AudioManager.PlaySFX("038_treasure_close");
                     }
-                    else
+                    else if (!mTreasureClosing)
                     {
                         // The completion callback is cleared before switching so TreasureClosed
                         // can't trigger a second switch.
@@ -463,6 +466,9 @@ public partial class Building : MonoBehaviour
 
                 case TransitionDataType.BigCavern:
                     return new BigCavernTransitionData();
+
+                case TransitionDataType.Egg:
+                    return new EggTransitionData();
 
                 default:
                     return new TransitionData();
