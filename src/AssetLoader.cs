@@ -66,8 +66,11 @@ public class AssetLoader {
 		foreach( var assetpath in assets ) {
 			var trimmedAssetPath = assetpath.Trim();
 			if( trimmedAssetPath.Length > 0 ) {
-				// A path that fails to load passes null to ForceRead, which then fails on GetType.
-				ForceRead( Load< UnityEngine.Object >( trimmedAssetPath ), trimmedAssetPath );
+				// A path that fails to load is skipped so the remaining assets still preload.
+				var asset = Load< UnityEngine.Object >( trimmedAssetPath );
+				if( asset != null ) {
+					ForceRead( asset, trimmedAssetPath );
+				}
 			}
 		}
 	}
