@@ -114,8 +114,8 @@ public class AudioManager
 
         UnityEngine.AudioClip clip = null;
 
-        // With the external loader a missing clip plays nothing, while the AssetLoader path passes
-        // the clip on unchecked.
+        // A missing clip plays nothing, whether it comes from the external loader or the
+        // AssetLoader path.
         if ( mExternalLoader != null )
         {
             clip = mExternalLoader.GetAudioClip( name );
@@ -128,6 +128,11 @@ public class AudioManager
         else
         {
             clip = AssetLoader.Load<UnityEngine.AudioClip>("Audio/" + name);
+
+            if ( clip == null )
+            {
+                return;
+            }
         }
 
         UnityEngine.AudioSource source;
