@@ -35,9 +35,9 @@ public class AudioPause : UnityEngine.MonoBehaviour
         {
             foreach ( UnityEngine.AudioSource audioSource in un )
             {
-                // Resuming calls Play, so a paused source continues and a stopped one starts
-                // again.
-                audioSource.Play();
+                // Resuming calls UnPause, so a paused source continues and a stopped one stays
+                // stopped.
+                audioSource.UnPause();
             }
         }
     }

@@ -31,7 +31,7 @@ namespace UnityEngine
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { mStart = -1f; mPausedAt = -1f; }
 		public void Pause() { if (isPlaying) mPausedAt = Time.realtimeSinceStartup; }
-		internal void UnPause() { if (mPausedAt >= 0f) { mStart += Time.realtimeSinceStartup - mPausedAt; mPausedAt = -1f; } }
+		public void UnPause() { if (mPausedAt >= 0f) { mStart += Time.realtimeSinceStartup - mPausedAt; mPausedAt = -1f; } }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
