@@ -33,6 +33,11 @@ public class AudioSourceFadeOutAndDestroy : UnityEngine.MonoBehaviour
 
         foreach ( KeyValuePair<UnityEngine.AudioSource, float> p in fade )
         {
+            if ( p.Key == null )
+            {
+                destroyList.Add( p.Key );
+                continue;
+            }
             p.Key.volume -= elapsed * p.Value;
             if ( p.Key.volume <= float.Epsilon )
             {
@@ -45,7 +50,10 @@ public class AudioSourceFadeOutAndDestroy : UnityEngine.MonoBehaviour
         foreach ( UnityEngine.AudioSource src in destroyList )
         {
             fade.Remove( src );
-            UnityEngine.Object.Destroy( src );
+            if ( src != null )
+            {
+                UnityEngine.Object.Destroy( src );
+            }
         }
     }
 
