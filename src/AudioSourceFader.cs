@@ -9,8 +9,8 @@ public class AudioSourceFader : UnityEngine.MonoBehaviour
     {
         isDestroyedWhenDone = destroyWhenDone;
 
-        // Destroy takes effect at the end of the frame, so the fields below are still set and
-        // Update may run once before removal.
+        // Destroy takes effect at the end of the frame, so the rate is cleared and Update, which
+        // may run once before removal, leaves the volume alone.
         if ( duration <= float.Epsilon || fromVolume == targetVolume )
         {
             if ( destroyWhenDone )
@@ -21,6 +21,11 @@ public class AudioSourceFader : UnityEngine.MonoBehaviour
             {
                 UnityEngine.Object.Destroy( this );
             }
+
+            this.targetVolume = targetVolume;
+            audio.volume = targetVolume;
+            volumeVariationPerSecond = 0f;
+            return;
         }
 
         this.targetVolume = targetVolume;
