@@ -28,6 +28,7 @@ public class BuildingAnimation : MonoBehaviour {
 		if(mAnimSprite != null)
 		{
 			mAnimSprite.FreeSprite();
+			mAnimSprite = null;
 		}
 		
 		if(mAnimInfo.AnimLoop)
@@ -44,17 +45,17 @@ public class BuildingAnimation : MonoBehaviour {
 			mIsAnimRunning = false;
 		}
 
-		// Random mode creates its sprite later in Update, so there is nothing to position yet.
-		if(mAnimSprite == null)
-		{
-			return;
-		}
-		
 		// A Z one lower draws the overlay in front of the building, one higher behind it.
 		if(mAnimInfo.AnimFront)
 			mZOffset = -1;
 		else
 			mZOffset = 1;
+		
+		// Random mode creates its sprite later in Update, so there is nothing to position yet.
+		if(mAnimSprite == null)
+		{
+			return;
+		}
 		
 		mAnimSprite.SetPosition(buildingSprite.GetPosition());
 		mAnimSprite.SetZ(mBuildingSprite.GetZ()+mZOffset);
