@@ -87,6 +87,7 @@ public class BuildingManager	{
 		mBuildings[mIDCount] = building;
 		building.SetUniqueID(mIDCount);
 		mIDCount++;
+		ResetBuildingCount();
 		UpdateBuildingsCount();
 
 	}
@@ -101,6 +102,7 @@ public class BuildingManager	{
 		if(building.GetUniqueID() >= mIDCount){
 			mIDCount = building.GetUniqueID()+1;
 		}
+		ResetBuildingCount();
 		UpdateBuildingsCount();
 	}
 
