@@ -274,6 +274,7 @@ public class BuildingPlacementState : LevelDesigner.ILevelDesignerState
                 // The designer list, this state's list and the selection are all cleared of the
                 // building before or as it is destroyed.
                 BuildingItem bCurr = mSelectedBuilding as BuildingItem;
+                BuildingManager.Instance().RemoveBuildingByID(bCurr.mObject.GetUniqueID());
                 ld.mBuildingsList.Remove(bCurr.mObject);
                 mBuildingList.Remove(mSelectedBuilding);
                 bCurr.mObject.Destroy();
