@@ -409,8 +409,11 @@ public abstract class Character : MonoBehaviour
 			{
 				Debug.LogError(sender.Payload);
 			}
-			AddGold(Character.Getbigcavern(), lIncomePayload.Gold);
-			Character.Getbigcavern().StoneChanged(lIncomePayload.Stones);
+			else
+			{
+				AddGold(Character.Getbigcavern(), lIncomePayload.Gold);
+				Character.Getbigcavern().StoneChanged(lIncomePayload.Stones);
+			}
 
 			sender.Payload = null;
 		}
@@ -1593,6 +1596,11 @@ public abstract class Character : MonoBehaviour
 			}
 		}
 
+		if (mNextControlPoint >= mPath.Count)
+		{
+			return;
+		}
+
 		// Find out if we are going backward from the control point
 		int it = mNextControlPoint + 1;
 		var c = mPath[mNextControlPoint];
@@ -1778,7 +1786,10 @@ public abstract class Character : MonoBehaviour
 
 		if (mSpruceUpTimer.getTime() >= .5f)
 		{
-			mSpruceAnimationHelper.ResetHelper();
+			if (mSpruceAnimationHelper != null)
+			{
+				mSpruceAnimationHelper.ResetHelper();
+			}
 			mSpruceAnimationHelper = null;
 			mSpruceUpTimer.stopTime();
 
