@@ -1215,6 +1215,10 @@ public class CheckboxButton : MonoBehaviour
 		{
 			// The label is created from a prefab and parented to the button. Its render queue is
 			// one above the normal sprite's manager, so the text draws over the button.
+			if (this.buttonText != null && this.buttonText.transform.parent == button.transform)
+			{
+				UnityEngine.Object.Destroy(this.buttonText);
+			}
 			this.buttonText = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>(this.textMeshPrefab)) as GameObject;
 			this.textMesh = this.buttonText.GetComponent<TextMesh>();
 			this.textMesh.renderer.material = this.material;
