@@ -30,7 +30,7 @@ public class CrossFadePro : MonoBehaviour
 	public IEnumerator DoFade()
 	{
 		if (inProgress)
-			yield return 0;
+			yield break;
 		
 		inProgress = true;
 		// Toggling swap reverses the camera order on each call: first camera1 then camera2, next
