@@ -293,8 +293,9 @@ public class DecoAnimPlacementState : LevelDesigner.ILevelDesignerState
     	mSelectedAnim.GetSprite().GetGameObject().GetComponent<DragComponent>().DestroyComponent();
 		GameObject.Destroy(mSelectedAnim.GetSprite().GetGameObject().GetComponent<BoxCollider>());
 		
+		mSelectedAnim.GetSprite().GetGameObject().transform.position += new Vector3(0,0,1);
 		mSelectedAnim = das.mDecorAnim;
-		mSelectedDecorationAnim = new AnimationSpriteValues(das.mDecorAnim.GetSprite().Name,das.mDecorAnim.GetAnimInfo().animName);
+		mSelectedDecorationAnim = new AnimationSpriteValues(das.mDecorAnim.GetAnimInfo().animName,das.mDecorAnim.GetSprite().Name);
 
 		this.CreateNewSelection();
 		
@@ -318,7 +319,7 @@ public class DecoAnimPlacementState : LevelDesigner.ILevelDesignerState
 				mSelectedAnim.GetAnimInfo().loopSoundName,
 				(int)mSelectedAnim.GetSprite().GetPosition().x,
 				(int)mSelectedAnim.GetSprite().GetPosition().y,
-				8,
+				mSelectedAnim.GetAnimInfo().layer,
 				(int)mSelectedAnim.GetAnimInfo().destination.x,
 				(int)mSelectedAnim.GetAnimInfo().destination.y,
 				mSelectedAnim.GetAnimInfo().loop,
