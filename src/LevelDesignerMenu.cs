@@ -393,6 +393,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, renameTo, out message))
         {
+            LogSvnError(message, "Level was not moved");
+            return;
         }
 
         // Road images share the level number, so they must be renamed together with the level
@@ -402,23 +404,38 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, renameTo, out message))
         {
+            LogSvnError(message, "Road was not moved");
+            return;
         }
 
         if (!SVNUtils.CommitLevel(newLevelID, out message, "Level Moved"))
         {
+            LogSvnError(message, "Level were not commited");
         }
 
         if (!SVNUtils.CommitLevel(levelID, out message, "Level Moved"))
         {
+            LogSvnError(message, "Level were not commited");
         }
 
         if (!SVNUtils.CommitRoad(newLevelID, out message, "Level Moved"))
         {
+            LogSvnError(message, "Road were not commited");
         }
 
         if (!SVNUtils.CommitRoad(levelID, out message, "Level Moved"))
         {
+            LogSvnError(message, "Road were not commited");
         }
+    }
+
+    private void LogSvnError(String message, String error)
+    {
+        if (message != null)
+        {
+            Debug.LogError(message);
+        }
+        Debug.LogError(error);
     }
 
     /// <summary>
@@ -437,6 +454,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Level was not moved");
+            return;
         }
 
         filename = Environment.CurrentDirectory + ConfigSwitcher.RoadsLocalSvnDirectory + firstIndexLevel + ".png";
@@ -444,6 +463,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Road was not moved");
+            return;
         }
 
         // A's name is free only after the step above, so this step must come after it.
@@ -452,6 +473,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Level was not moved");
+            return;
         }
 
         filename = Environment.CurrentDirectory + ConfigSwitcher.RoadsLocalSvnDirectory + secondIndexLevel + ".png";
@@ -459,6 +482,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Road was not moved");
+            return;
         }
 
         // The temporary files end under B's old number, which completes the swap.
@@ -467,6 +492,8 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Level was not moved");
+            return;
         }
 
         filename = Environment.CurrentDirectory + ConfigSwitcher.RoadsLocalSvnDirectory + firstIndexLevel + "_tmp.png";
@@ -474,23 +501,29 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.MoveFile(filename, tmpfilename, out message))
         {
+            LogSvnError(message, "Road was not moved");
+            return;
         }
 
         // Both numbers are committed, since each one now holds the other's content.
         if (!SVNUtils.CommitLevel(firstIndexLevel, out message, "Level Moved"))
         {
+            LogSvnError(message, "Level were not commited");
         }
 
         if (!SVNUtils.CommitLevel(secondIndexLevel, out message, "Level Moved"))
         {
+            LogSvnError(message, "Level were not commited");
         }
 
         if (!SVNUtils.CommitRoad(firstIndexLevel, out message, "Level Moved"))
         {
+            LogSvnError(message, "Road were not commited");
         }
 
         if (!SVNUtils.CommitRoad(secondIndexLevel, out message, "Level Moved"))
         {
+            LogSvnError(message, "Road were not commited");
         }
     }
 
@@ -546,6 +579,7 @@ public class LevelDesignerMenu : MonoBehaviour
                 Debug.LogError("Road were not commited");
             }
         }
+        mLevelSelection = mLevelCount >= 1 ? mLevelList[0] : null;
     }
 
     private void AddLevel()
