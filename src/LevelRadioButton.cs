@@ -243,6 +243,7 @@ public class LevelRadioButton : MonoBehaviour
 
 		if(newunlock != null && newunlock.TweenIsDone)
 		{
+			tweenStarted = true;
 			StopTweens();
 			TweenButton();
 			TweenText();
@@ -259,7 +260,7 @@ public class LevelRadioButton : MonoBehaviour
 	{
 		// Starts the deferred press animation once, after the unlock pop-in finishes and no
 		// scenario is showing.
-		if(newunlock != null && newunlock.TweenIsDone && !tweenStarted && !ScenarioManager.ScenarioDisplayed)
+		if(selected && newunlock != null && newunlock.TweenIsDone && !tweenStarted && !ScenarioManager.ScenarioDisplayed)
 		{
 			tweenStarted = true;	
 			TweenButton();
