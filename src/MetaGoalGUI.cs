@@ -83,7 +83,7 @@ public class MetaGoalGUI : MonoBehaviour
 			}
 			else
 			{
-				this.metaGoalAnimation.SetCenterPosition(eh.ScarabAnimDLCGoldPos[eh.mUnlockCount - 1] + new Vector2(50f, 0f));
+				this.metaGoalAnimation.SetCenterPosition(eh.ScarabAnimDLCGoldPos[eh.mGameFinishedUnlock ? eh.ScarabAnimDLCGoldPos.Count - 1 : eh.mUnlockCount - 1] + new Vector2(50f, 0f));
 			}
 			this.metaGoalAnimation.SetGlowSize(new Vector2(128f, 128f));
 			this.metaGoalAnimation.StartAnimation();
