@@ -588,15 +588,16 @@ public class Objective
 	/// </summary>
 	public int GetFirstRequiredValue()
 	{
-		if(mRequiredGold != 0)
+		bool hasBuildingType = GetFirstRequiredBuildingType() != BuildingTypeID.None;
+		if(mRequiredGold != 0 && !hasBuildingType)
 			return mRequiredGold;
-		else if(mRequiredStone != 0)
+		else if(mRequiredStone != 0 && !hasBuildingType)
 			return mRequiredStone;
-		else if(mRequiredJoy != 0)
+		else if(mRequiredJoy != 0 && !hasBuildingType)
 			return mRequiredJoy;
-		else if(mRequiredBuilder != 0)
+		else if(mRequiredBuilder != 0 && !hasBuildingType)
 			return mRequiredBuilder;
-		else if(mRequiredPriest != 0)
+		else if(mRequiredPriest != 0 && !hasBuildingType)
 			return mRequiredPriest;
 		else if(mRequiredHouseLevel1_0 != 0)
 			return mRequiredHouseLevel1_0;
