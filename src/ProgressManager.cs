@@ -318,9 +318,9 @@ public static class ProgressManager
 		{
 			get
 			{
-				// Indexed by completed level, so Cinematics needs at least MaxLevel + 1 entries.
+				// Indexed by completed level, capped at the last entry of Cinematics.
 				// The default episode has 45.
-				return episode.Cinematics[HighestLevelCompleted];
+				return episode.Cinematics[Mathf.Min(HighestLevelCompleted, episode.Cinematics.Length - 1)];
 			}
 		}
 	}
