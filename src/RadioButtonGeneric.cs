@@ -61,6 +61,8 @@ public class RadioButtonGeneric : MonoBehaviour
 				{
 					this.SendMessage("OnButtonClicked", SendMessageOptions.DontRequireReceiver);
 				} 
+				mHoldTimer.stopTime();
+				mHoldTimer.resetTime();
 				return;
 			}
 			
