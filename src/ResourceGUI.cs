@@ -747,7 +747,7 @@ public class ResourceGUI : MonoBehaviour
             // but keeps y at 36 instead of 64.
             mObjectiveBackgroundSprite.SetPosition(1024 - mObjectiveBackgroundSprite.width - 32, 36);
 
-            mLevelTimeProgressBarObject.transform.position = new Vector2(3 + 32, -363 + 64);
+            mLevelTimeProgressBarObject.transform.position = new Vector2(3 + 32, -363 - 64);
 
             mGoldSprite.SetPosition(5 + 32,3 + 64);
             mGoldText.transform.position = new Vector3(50 + 32, -10 - 64, -730f);
@@ -769,7 +769,7 @@ public class ResourceGUI : MonoBehaviour
 
             if (mObjectivesLabel != null)
             {
-                mObjectivesLabel.transform.position = new Vector3(1024 - mObjectiveBackgroundSprite.width + 33 + 32, -3 + 64, -730f);
+                mObjectivesLabel.transform.position = new Vector3(1024 - mObjectiveBackgroundSprite.width + 33 + 32, -3 - 36, -730f);
             }
 
             mBeetleTimerSprite.SetPosition(3 + 32, 363 + 64);
