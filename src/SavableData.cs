@@ -82,9 +82,9 @@ public abstract class SavableData
 						string itemString = item.ToString();
 						if (item is String)
 						{
-							// Strings are stored as Base64 of their ASCII bytes, so '|', '=' or
+							// Strings are stored as Base64 of their UTF-8 bytes, so '|', '=' or
 							// line breaks in the text cannot break the format.
-							itemString = Convert.ToBase64String(Encoding.ASCII.GetBytes(item.ToString()));
+							itemString = Convert.ToBase64String(Encoding.UTF8.GetBytes(item.ToString()));
 						}
 						sb.Append("|" + itemString);
 						nbItems++;
@@ -97,7 +97,7 @@ public abstract class SavableData
 					string saveValue = value.ToString();
 					if (value is String)
 					{
-						saveValue = Convert.ToBase64String(Encoding.ASCII.GetBytes(value.ToString()));
+						saveValue = Convert.ToBase64String(Encoding.UTF8.GetBytes(value.ToString()));
 					}
 					
 					mPreferences.SetString(field.Name, saveValue);
@@ -135,7 +135,7 @@ public abstract class SavableData
 					{
 						if (myList[0] is String)
 						{
-							saveValue = Encoding.ASCII.GetString(Convert.FromBase64String(item));
+							saveValue = Encoding.UTF8.GetString(Convert.FromBase64String(item));
 						}
 						object convertedValue = TypeConverter.ConvertType(saveValue, myList[0].GetType());
 						myList[index] = convertedValue;
@@ -155,7 +155,7 @@ public abstract class SavableData
 				{
 					if (field.FieldType == typeof(String))
 					{
-						saveValue = Encoding.ASCII.GetString(Convert.FromBase64String(fieldValueList[0]));
+						saveValue = Encoding.UTF8.GetString(Convert.FromBase64String(fieldValueList[0]));
 					}
 					else if (field.FieldType.IsArray)
 					{
