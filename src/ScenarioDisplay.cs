@@ -175,7 +175,7 @@ public class ScenarioDisplay : MonoBehaviour
 
             // Moving the text down by its half height keeps a tall page growing downward from the
             // same top edge.
-            gameObject.transform.position = new Vector2(xPos, yPos - localizedStringNewHeight);
+            gameObject.transform.position = new Vector3(xPos, yPos - localizedStringNewHeight, gameObject.transform.position.z);
 
             float xBasePosition = xPos - mMiddleSprite.width * 0.5f - 10f;
             float yBasePosition = localizedStringNewHeight - yPos - middleSpriteNewHeight * 0.5f + 10f;
