@@ -21,19 +21,24 @@ public class StartingResourcesState : LevelDesigner.ILevelDesignerState
     #region ILevelDesignerState implementation
     public void Update(LevelDesigner ld)
     {
-        // Runs each update, so a field left empty reaches the LevelDesigner as whatever
-        // Convert.ToInt32 makes of the cleaned string.
-        ld.mGold = System.Convert.ToInt32(mResTable["Gold"]);
-        ld.mStones = System.Convert.ToInt32(mResTable["Stones"]);
-        ld.mJoy = System.Convert.ToInt32(mResTable["Joy"]);
-        ld.mBuilders = System.Convert.ToInt32(mResTable["Builders"]);
-        ld.mPriests = System.Convert.ToInt32(mResTable["Priests"]);
-        ld.mTime = System.Convert.ToInt32(mResTable["LevelTimeInSecond"]);
-        ld.mTimerSoundThreshold = System.Convert.ToInt32(mResTable["TimerSoundThreshold"]);
-        ld.mFoodEgg = System.Convert.ToInt32(mResTable["FoodEgg"]);
-        ld.mRockEgg = System.Convert.ToInt32(mResTable["RockEgg"]);
-        ld.mFastUnkownEgg = System.Convert.ToInt32(mResTable["FastUnknownEgg"]);
-        ld.mSlowUnknownEgg = System.Convert.ToInt32(mResTable["SlowUnknownEgg"]);
+        // Runs each update, so a field left empty reaches the LevelDesigner as zero.
+        ld.mGold = ToIntOrZero(mResTable["Gold"]);
+        ld.mStones = ToIntOrZero(mResTable["Stones"]);
+        ld.mJoy = ToIntOrZero(mResTable["Joy"]);
+        ld.mBuilders = ToIntOrZero(mResTable["Builders"]);
+        ld.mPriests = ToIntOrZero(mResTable["Priests"]);
+        ld.mTime = ToIntOrZero(mResTable["LevelTimeInSecond"]);
+        ld.mTimerSoundThreshold = ToIntOrZero(mResTable["TimerSoundThreshold"]);
+        ld.mFoodEgg = ToIntOrZero(mResTable["FoodEgg"]);
+        ld.mRockEgg = ToIntOrZero(mResTable["RockEgg"]);
+        ld.mFastUnkownEgg = ToIntOrZero(mResTable["FastUnknownEgg"]);
+        ld.mSlowUnknownEgg = ToIntOrZero(mResTable["SlowUnknownEgg"]);
+    }
+
+    private static int ToIntOrZero(object value)
+    {
+        string text = value as string;
+        return string.IsNullOrEmpty(text) ? 0 : System.Convert.ToInt32(text);
     }
     
 	public void DrawGUI(LevelDesigner ld)
