@@ -48,8 +48,8 @@ public class TextureRemerger : MonoBehaviour
 
     private void Update()
     {
-        // Update keeps running after completion, so the commit below repeats every frame once the
-        // flag is set.
+        // Once the flag is set, the commit below runs a single time and the component then
+        // disables itself.
         if (!TextureRemerger.IsCompleted)
         {
             return;
@@ -65,6 +65,7 @@ public class TextureRemerger : MonoBehaviour
                 break;
             }
         }
+        this.enabled = false;
         TextureRemerger.CommitSVN();
         if (flag)
         {
