@@ -547,7 +547,7 @@ public class WorldMapGUI : MonoBehaviour
 		int levelTime = SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.levelTime[level];
 		mLevelText.text = level.ToString();
 		if(EpisodesManager.Instance.SelectedContent.SaveGameIndex == 1)
-			level += 40;
+			level += 43;
 		
 		mNoRecordPanel.hidden = levelWon;
 		mRecordPanel.hidden = !levelWon;
@@ -556,11 +556,11 @@ public class WorldMapGUI : MonoBehaviour
 		mBestTimeLabelText.renderer.enabled = true;
 		mGoldTimeText.renderer.enabled = true;
 		// The index is clamped to the last slot of mGoldTime (68) so it never goes past the array.
-		mGoldTimeText.text = FormatTime(mGoldTime[Mathf.Min((EpisodesManager.Instance.SelectedContent.SaveGameIndex == 1?level + 43 : level), mGoldTime.Length-1)]);
+		mGoldTimeText.text = FormatTime(mGoldTime[Mathf.Min(level, mGoldTime.Length-1)]);
 		mBestTimeText.renderer.enabled = true;
 		
 		//Convert from DB format to showed format
-		if(SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.levelTime[level] == mGoldTime[level] && !levelWon )
+		if(levelTime == mGoldTime[Mathf.Min(level, mGoldTime.Length-1)] && !levelWon )
 		{
 			levelTime += 1;
 		}
@@ -888,7 +888,7 @@ public class WorldMapGUI : MonoBehaviour
 		float pixelToTranslate = finalSpeed * Time.fixedDeltaTime;
 		
 		// If x seems unchanged, don't do anything
-		if (!Mathf.Approximately(Mathf.Abs(pixelToTranslate), 0.05f))
+		if (Mathf.Abs(pixelToTranslate) > 0.05f)
 		{
 			scrolling = true;
 			
