@@ -96,6 +96,32 @@ public class GameplayTests
 	}
 
 	/// <summary>
+	/// A goal on houses that also asks for joy counts the houses it names.
+	/// </summary>
+	[Fact]
+	public void AHouseGoalThatAlsoAsksForJoyCountsItsHouses()
+	{
+		Objective objective = new Objective();
+		objective.RequiredHouseLevel1_0 = 2;
+		objective.RequiredJoy = 6;
+		objective.Init();
+		Assert.Equal(2, objective.GetFirstRequiredValue());
+	}
+
+	/// <summary>
+	/// The counts are rebuilt when a building is added, so the others are not counted twice.
+	/// </summary>
+	[Fact]
+	public void AddingABuildingLeavesTheOtherCountsAsTheyWere()
+	{
+		CharacterTests.StartLevel(3);
+		int caverns = BuildingManager.Instance().GetBuildingCount(BuildingTypeID.BigCavern);
+		LevelElementFactory.CreateBuilding("building_site", 54, 45, new System.Collections.Generic.Dictionary<string, Node>());
+		Assert.Equal(1, caverns);
+		Assert.Equal(caverns, BuildingManager.Instance().GetBuildingCount(BuildingTypeID.BigCavern));
+	}
+
+	/// <summary>
 	/// Gold is won while the time spent is under the level's gold time; the clock runs from the
 	/// first order until the level is completed.
 	/// </summary>

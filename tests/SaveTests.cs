@@ -52,6 +52,40 @@ public class SaveTests
 		Assert.False(SaveGameGlobals.Instance.IsCorrupted);
 	}
 
+	[Fact]
+	public void AnAccentedProfileNameComesBackAsTyped()
+	{
+		Restart(true);
+		SaveGameProfile profile = new SaveGameProfile("_");
+		profile.Index = 0;
+		SaveGameGlobals.Instance.Profiles[0] = profile;
+		SaveGameGlobals.Instance.CurrentProfile = profile;
+		profile.ProfileName = "Zoé";
+		profile.Save();
+		SaveGames.SetCurrentProfile(0);
+
+		Restart(false);
+		Assert.Equal("Zoé", SaveGameGlobals.Instance.CurrentProfile.ProfileName);
+	}
+
+	/// <summary>
+	/// An egg state's transition data is saved with its timer freeze flags and read back as egg
+	/// data.
+	/// </summary>
+	[Fact]
+	public void AnEggsTimerFreezeComesBackFromItsSave()
+	{
+		Building.EggTransitionData saved = new Building.EggTransitionData();
+		saved.myTimerFreezed = true;
+		saved.myTimerUnfreezedUntilMature = true;
+		Building.BaseBuildingState state = new Building.BaseBuildingState(null);
+		Building.TransitionData.Deserialize(saved.Serialize(), state);
+
+		Building.EggTransitionData restored = Assert.IsType<Building.EggTransitionData>(state.TransitionData);
+		Assert.True(restored.myTimerFreezed);
+		Assert.True(restored.myTimerUnfreezedUntilMature);
+	}
+
 	/// <summary>
 	/// Buildings by id with their type and state, characters with their state, and resources.
 	/// </summary>
