@@ -89,7 +89,7 @@ public class ConfigTests
 		Assert.Equal(0.25f, (float)TypeConverter.ConvertType("0.25", typeof(float)));
 		Assert.True((bool)TypeConverter.ConvertType("True", typeof(bool)));
 		Assert.Equal(SpruceType.SpruceType_SecondSet, (SpruceType)TypeConverter.ConvertType("SpruceType_SecondSet", typeof(SpruceType)));
-		// Building.6.cs unboxes through int: (SpruceType)(int)ConvertType(..)
+		// Building.StateMachine.cs unboxes through int: (SpruceType)(int)ConvertType(..)
 		Assert.Equal((int)SpruceType.SpruceType_FirstSet, (int)TypeConverter.ConvertType(((int)SpruceType.SpruceType_FirstSet).ToString(), typeof(SpruceType)));
 		Assert.Equal("a b", TypeConverter.ConvertType("a b", typeof(string)));
 	}
