@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Level 1 played as the Player plays it (issue 14): started from the world map, driven by clicks on
+/// Level 1 played as the Player plays it: started from the world map, driven by clicks on
 /// the buildings and the bottom menu.
 /// </summary>
 public class LevelJobTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs reached from the start (issue 12): each test starts the program as the Player does
+/// The jobs reached from the start: each test starts the program as the Player does
 /// (AppInit, splash, Menu) and plays its steps.
 /// </summary>
 public class MenuJobTests

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The internal tools and services (issue 16), each run as its users run it.
+/// The internal tools and services, each run as its users run it.
 /// </summary>
 public class ToolJobTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rest of a level's world (issue 15): each job from the level file that holds it, through
+/// The rest of a level's world: each job from the level file that holds it, through
 /// the bottom menu's buttons as the player clicks them.
 /// </summary>
 public class WorldJobTests

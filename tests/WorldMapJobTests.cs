@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs past the menu's PLAY (issue 13): episode routing, world map, cinematics, My City and
+/// The jobs past the menu's PLAY: episode routing, world map, cinematics, My City and
 /// the episode purchase screens, each from a clean save with a profile at a given progress.
 /// </summary>
 public class WorldMapJobTests
