@@ -60,7 +60,7 @@ public class HouseMenuScript : InGameButtonBase
 
 		// Demolish needs only one free builder, whatever the house level.
 		if (mButtonObject.mAssociatedAction == "demolish")
-			mButtonObject.SetEnabled(ResourceManager.Instance().GetAvailableBuilders() >= (int)1);
+			mButtonObject.SetEnabled(ResourceManager.Instance().GetAvailableBuilders() >= 1);
 
 		// Runs after the local checks so a scenario lock wins.
 		base.UpdateButtonState();

@@ -139,7 +139,7 @@ public class MarketMenuScript : InGameButtonBase
 				break;
 			
 			case "demolish":
-				if(ResourceManager.Instance().GetAvailableBuilders() >= (int)1)
+				if(ResourceManager.Instance().GetAvailableBuilders() >= 1)
 					mButtonObject.SetEnabled(true);
 				else
 					mButtonObject.SetEnabled(false);
@@ -242,7 +242,7 @@ public class MarketMenuScript : InGameButtonBase
                 switch (mButtonObject.mAssociatedAction)
                 {
                     case "market_level1":
-                        mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.PriestCost, (int)1);
+                        mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.PriestCost, 1);
                         mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.StoneCost, TradingMarketFunctionnality.MarketTradeInfo.Trade_1_StoneCost);
                         mMenu.mResourcePopup.SetTitle("MARKET_TRADE");
                         mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.GoldProduction, TradingMarketFunctionnality.MarketTradeInfo.Trade_1_Gold);
@@ -266,7 +266,7 @@ public class MarketMenuScript : InGameButtonBase
 
                         break;
                     case "demolish":
-                        mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.WorkerCost, (int)1);
+                        mMenu.mResourcePopup.SetValue(ResourcePopup.ResourceItem.WorkerCost, 1);
                         mMenu.mResourcePopup.SetTitle("DEMOLISH");
                         mMenu.mResourcePopup.ShowPopup(true);
 

@@ -46,11 +46,11 @@ public class SpecialBuildingFeedback
     {
         mResourceSprite = SpriteSet.InstanciateSprite(GetResourceSpriteName(mCurrentType));
         mResourceSprite.SetCenterPosition(new Vector2(mPosition.x + 20, mPosition.y - 21));
-        mResourceSprite.SetZ((float)-720);
+        mResourceSprite.SetZ(-720f);
 
         mArrowSprite = SpriteSet.InstanciateSprite("tuto1_arrow_double");
         mArrowSprite.SetCenterPosition(new Vector2(mPosition.x + 50, mPosition.y - 19));
-        mArrowSprite.SetZ((float)-720);
+        mArrowSprite.SetZ(-720f);
 
         // Tweens use the positions set just above, so these calls must follow SetCenterPosition.
         AddTween(mResourceSprite, mResourceSprite.GetCenterPosition());
@@ -69,7 +69,7 @@ public class SpecialBuildingFeedback
         tweenObject.totalTime = 0.25f;
         tweenObject.tweenValue.x = position.x;
         tweenObject.tweenValue.y = -position.y;
-        tweenObject.tweenValue.z = (float)-720;
+        tweenObject.tweenValue.z = -720f;
         ut.positions[0] = tweenObject;
 
         tweenObject = new TweenPositionObject();
@@ -78,7 +78,7 @@ public class SpecialBuildingFeedback
         tweenObject.totalTime = 0.25f;
         tweenObject.tweenValue.x = position.x;
         tweenObject.tweenValue.y = -position.y + 10;
-        tweenObject.tweenValue.z = (float)-720;
+        tweenObject.tweenValue.z = -720f;
 
         ut.positions[1] = tweenObject;
 
