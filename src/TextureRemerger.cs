@@ -54,20 +54,19 @@ public class TextureRemerger : MonoBehaviour
         {
             return;
         }
-        bool flag = false;
+        bool isImportRun = false;
         string[] commandLineArgs = Environment.GetCommandLineArgs();
         for (int i = 0; i < commandLineArgs.Length; i++)
         {
-            string left = commandLineArgs[i];
-            if (left == "TextureImporterScript.ImportTexture")
+            if (commandLineArgs[i] == "TextureImporterScript.ImportTexture")
             {
-                flag = true;
+                isImportRun = true;
                 break;
             }
         }
         this.enabled = false;
         TextureRemerger.CommitSVN();
-        if (flag)
+        if (isImportRun)
         {
             UnityEngine.Debug.Log("*******************************************************\nImportataion Completed\n*******************************************************");
             return;
@@ -82,17 +81,17 @@ public class TextureRemerger : MonoBehaviour
         {
             SpriteSet.Init();
             managerSprite.Clear();
-            foreach (SpriteInfo current in SpriteSet.SpriteInfos)
+            foreach (SpriteInfo spriteInfo in SpriteSet.SpriteInfos)
             {
-                PopulateManager(current);
+                PopulateManager(spriteInfo);
             }
-            foreach (SpriteManagerInfo current2 in this.managerSprite.Keys)
+            foreach (SpriteManagerInfo managerInfo in this.managerSprite.Keys)
             {
                 // Yields a frame between sheets so the editor stays responsive during long runs.
                 yield return new WaitForSeconds(0f);
-                if (!current2.name.Contains("_old"))
+                if (!managerInfo.name.Contains("_old"))
                 {
-                    this.CookSheet(current2);
+                    this.CookSheet(managerInfo);
                 }
             }
         }
@@ -101,7 +100,7 @@ public class TextureRemerger : MonoBehaviour
             // Cooks PC_HiDef, iOS_HiDef and iOS_LowDef in turn; the cast below relies on those
             // enum values being 0, 1 and 2.
             int i = 0;
-            while (i < 3)
+            while (i < (int)RisingTextureImporter.RisingTextureType.Count)
             {
                 if (i == 0)
                 {
@@ -125,9 +124,9 @@ public class TextureRemerger : MonoBehaviour
                 SpriteSet.ResetSpriteSet();
                 SpriteSet.Init();
                 managerSprite.Clear();
-                foreach (SpriteInfo current3 in SpriteSet.SpriteInfos)
+                foreach (SpriteInfo spriteInfo in SpriteSet.SpriteInfos)
                 {
-                    PopulateManager(current3);
+                    PopulateManager(spriteInfo);
                 }
 
                 CurrentTextureType = (RisingTextureImporter.RisingTextureType)i;
@@ -173,8 +172,8 @@ public class TextureRemerger : MonoBehaviour
 
     private bool CookSheet(SpriteManagerInfo sm)
     {
-        int num = 0;
-        int num2 = 0;
+        int sheetWidth = 0;
+        int sheetHeight = 0;
         foreach (SpriteInfo spriteInfo in this.managerSprite[sm])
         {
             foreach (AnimationInfo animationInfo in spriteInfo.Animations.Values)
@@ -183,101 +182,101 @@ public class TextureRemerger : MonoBehaviour
                 {
                     // The width uses the right edge, but the height uses only pixelUV.y, which is
                     // treated as a top edge since UpdateMeshVertices flips it with height - y.
-                    if ((float)num < spriteoid.pixelUV.x + spriteoid.spriteSize.x)
+                    if (sheetWidth < spriteoid.pixelUV.x + spriteoid.spriteSize.x)
                     {
-                        num = (int)(spriteoid.pixelUV.x + spriteoid.spriteSize.x);
+                        sheetWidth = (int)(spriteoid.pixelUV.x + spriteoid.spriteSize.x);
                     }
-                    if ((float)num2 < spriteoid.pixelUV.y)
+                    if (sheetHeight < spriteoid.pixelUV.y)
                     {
-                        num2 = (int)spriteoid.pixelUV.y;
+                        sheetHeight = (int)spriteoid.pixelUV.y;
                     }
                 }
             }
         }
         // Example: a right edge at 700 gives a sheet width of 1024, while 512 stays 512.
-        num = this.NextPowOfTwo(num);
-        num2 = this.NextPowOfTwo(num2);
-        GameObject gameObject = new GameObject("SpriteManager / " + sm.name);
-        RenderTexture temporary = RenderTexture.GetTemporary(num, num2, 0, RenderTextureFormat.ARGB32);
-        GameObject gameObject2 = this.CreateCamera(num, num2, temporary);
-        gameObject2.transform.parent = gameObject.transform;
-        List<Mesh> list = new List<Mesh>();
-        bool flag = true;
-        foreach (SpriteInfo spriteInfo2 in this.managerSprite[sm])
+        sheetWidth = this.NextPowOfTwo(sheetWidth);
+        sheetHeight = this.NextPowOfTwo(sheetHeight);
+        GameObject sheetObject = new GameObject("SpriteManager / " + sm.name);
+        RenderTexture renderTexture = RenderTexture.GetTemporary(sheetWidth, sheetHeight, 0, RenderTextureFormat.ARGB32);
+        GameObject cameraObject = this.CreateCamera(sheetWidth, sheetHeight, renderTexture);
+        cameraObject.transform.parent = sheetObject.transform;
+        List<Mesh> meshes = new List<Mesh>();
+        bool allFramesCooked = true;
+        foreach (SpriteInfo spriteInfo in this.managerSprite[sm])
         {
-            foreach (AnimationInfo animationInfo in spriteInfo2.Animations.Values)
+            foreach (AnimationInfo animationInfo in spriteInfo.Animations.Values)
             {
                 foreach (Spriteoid spriteoid in animationInfo.Spriteoids)
                 {
-                    GameObject gameObject3 = new GameObject(spriteInfo2.name + "/" + animationInfo.Name + "/" + spriteoid.index);
-                    gameObject3.transform.parent = gameObject.transform;
-                    MeshFilter meshFilter = gameObject3.AddComponent<MeshFilter>();
-                    MeshRenderer meshRenderer = gameObject3.AddComponent<MeshRenderer>();
+                    GameObject frameObject = new GameObject(spriteInfo.name + "/" + animationInfo.Name + "/" + spriteoid.index);
+                    frameObject.transform.parent = sheetObject.transform;
+                    MeshFilter meshFilter = frameObject.AddComponent<MeshFilter>();
+                    MeshRenderer meshRenderer = frameObject.AddComponent<MeshRenderer>();
                     Mesh mesh = meshFilter.mesh;
-                    list.Add(mesh);
+                    meshes.Add(mesh);
                     meshRenderer.castShadows = false;
                     meshRenderer.receiveShadows = false;
                     this.InitVertexInfo(mesh);
 
-                    bool flag2 = this.CookSpriteoid(spriteoid, animationInfo, spriteInfo2, meshRenderer, mesh, gameObject3.transform, num, num2);
+                    bool frameCooked = this.CookSpriteoid(spriteoid, animationInfo, spriteInfo, meshRenderer, mesh, frameObject.transform, sheetWidth, sheetHeight);
                     mesh.RecalculateBounds();
-                    // Once one frame's crop file is missing, flag stays false, the sheet is not
+                    // Once one frame's crop file is missing, allFramesCooked stays false, the sheet is not
                     // saved and the loops stop early.
-                    flag = flag2 && flag;
-                    if (!flag)
+                    allFramesCooked = frameCooked && allFramesCooked;
+                    if (!allFramesCooked)
                     {
                         break;
                     }
                 }
-                if (!flag)
+                if (!allFramesCooked)
                 {
                     break;
                 }
             }
-            if (!flag)
+            if (!allFramesCooked)
             {
                 break;
             }
         }
-        if (flag)
+        if (allFramesCooked)
         {
-            gameObject2.camera.RenderDontRestore();
+            cameraObject.camera.RenderDontRestore();
             // The manager name must contain a '/', because the part after it, lower-cased, becomes
             // the file name.
-            string text = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Graphics/SpriteSets/" + this.CurrentTextureType.ToString() + "/" + sm.name.Split(new char[]{'/'})[1].ToLower() + ".png";
-            bool flag3 = File.Exists(text);
-            this.SaveRenderTarget(num, num2, text);
+            string sheetPath = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Graphics/SpriteSets/" + this.CurrentTextureType.ToString() + "/" + sm.name.Split(new char[]{'/'})[1].ToLower() + ".png";
+            bool sheetExisted = File.Exists(sheetPath);
+            this.SaveRenderTarget(sheetWidth, sheetHeight, sheetPath);
             // Only files that did not exist before are added to version control; existing ones are
             // overwritten in place.
-            if (!flag3)
+            if (!sheetExisted)
             {
-                RisingTextureImporter.AddFileToSVN(text);
+                RisingTextureImporter.AddFileToSVN(sheetPath);
             }
             // The iOS high-definition render is also written as the PC low-definition sheet, so no
             // separate PC_LowDef pass exists.
             if (this.CurrentTextureType == RisingTextureImporter.RisingTextureType.iOS_HiDef)
             {
-                text = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Graphics/SpriteSets/PC_LowDef/" + sm.name.Split(new char[]{'/'})[1].ToLower() + ".png";
-                flag3 = File.Exists(text);
-                this.SaveRenderTarget(num, num2, text);
-                if (!flag3)
+                sheetPath = Directory.GetCurrentDirectory() + "/GeneratedSpriteSheets/Graphics/SpriteSets/PC_LowDef/" + sm.name.Split(new char[]{'/'})[1].ToLower() + ".png";
+                sheetExisted = File.Exists(sheetPath);
+                this.SaveRenderTarget(sheetWidth, sheetHeight, sheetPath);
+                if (!sheetExisted)
                 {
-                    RisingTextureImporter.AddFileToSVN(text);
+                    RisingTextureImporter.AddFileToSVN(sheetPath);
                 }
             }
         }
         // Clearing the meshes, destroying the objects and releasing the render texture keeps
         // memory from growing across many sheets.
-        foreach (Mesh current in list)
+        foreach (Mesh mesh in meshes)
         {
-            current.Clear();
+            mesh.Clear();
         }
 
-        UnityEngine.Object.DestroyImmediate(gameObject);
+        UnityEngine.Object.DestroyImmediate(sheetObject);
         UnityEngine.RenderTexture.active = null;
-        UnityEngine.RenderTexture.ReleaseTemporary(temporary);
+        UnityEngine.RenderTexture.ReleaseTemporary(renderTexture);
         Resources.UnloadUnusedAssets();
-        return flag;
+        return allFramesCooked;
     }
 
     private void InitVertexInfo(Mesh mesh)
@@ -325,11 +324,11 @@ public class TextureRemerger : MonoBehaviour
 
     private bool CookSpriteoid(Spriteoid spriteoid, AnimationInfo animInfo, SpriteInfo spriteInfo, MeshRenderer meshRenderer, Mesh mesh, Transform transform, int width, int height)
     {
-        bool flag = true;
-        flag = this.UpdateMaterial(spriteoid, animInfo, spriteInfo, meshRenderer);
-        if (!flag)
+        bool materialReady = true;
+        materialReady = this.UpdateMaterial(spriteoid, animInfo, spriteInfo, meshRenderer);
+        if (!materialReady)
         {
-            return flag;
+            return materialReady;
         }
         this.UpdateMeshVertices(spriteoid, mesh, transform, width, height);
         return true;
@@ -337,61 +336,61 @@ public class TextureRemerger : MonoBehaviour
 
     private void UpdateMeshVertices(Spriteoid spriteoid, Mesh mesh, Transform transform, int width, int height)
     {
-        Vector3 b = spriteoid.pixelUV;
+        Vector3 offset = spriteoid.pixelUV;
         // Sheet y runs top-down while the camera's y runs bottom-up, so the offset is flipped
         // against the sheet height.
-        b.y = (float)height - b.y;
+        offset.y = height - offset.y;
         mesh.vertices = new Vector3[]
 		{
-			transform.TransformPoint(new Vector3(-1f, spriteoid.spriteSize.y, 10f) + b),
-			transform.TransformPoint(new Vector3(-1f, 0f, 10f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x + 1f, 0f, 10f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x + 1f, spriteoid.spriteSize.y, 10f) + b),
-			transform.TransformPoint(new Vector3(0f, spriteoid.spriteSize.y + 1f, 0f) + b),
-			transform.TransformPoint(new Vector3(0f, -1f, 0f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, -1f, 0f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, spriteoid.spriteSize.y + 1f, 0f) + b),
-			transform.TransformPoint(new Vector3(0f, spriteoid.spriteSize.y, 20f) + b),
-			transform.TransformPoint(new Vector3(0f, 0f, 20f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, 0f, 20f) + b),
-			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, spriteoid.spriteSize.y, 20f) + b)
+			transform.TransformPoint(new Vector3(-1f, spriteoid.spriteSize.y, 10f) + offset),
+			transform.TransformPoint(new Vector3(-1f, 0f, 10f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x + 1f, 0f, 10f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x + 1f, spriteoid.spriteSize.y, 10f) + offset),
+			transform.TransformPoint(new Vector3(0f, spriteoid.spriteSize.y + 1f, 0f) + offset),
+			transform.TransformPoint(new Vector3(0f, -1f, 0f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, -1f, 0f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, spriteoid.spriteSize.y + 1f, 0f) + offset),
+			transform.TransformPoint(new Vector3(0f, spriteoid.spriteSize.y, 20f) + offset),
+			transform.TransformPoint(new Vector3(0f, 0f, 20f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, 0f, 20f) + offset),
+			transform.TransformPoint(new Vector3(spriteoid.spriteSize.x, spriteoid.spriteSize.y, 20f) + offset)
 		};
-        int num = (int)spriteoid.spriteSize.x;
-        int num2 = (int)spriteoid.spriteSize.y;
-        num = this.NextPowOfTwo(num);
-        num2 = this.NextPowOfTwo(num2);
+        int textureWidth = (int)spriteoid.spriteSize.x;
+        int textureHeight = (int)spriteoid.spriteSize.y;
+        textureWidth = this.NextPowOfTwo(textureWidth);
+        textureHeight = this.NextPowOfTwo(textureHeight);
         // The crop sits in the lower-left corner of a power-of-two texture, so UVs cover only that
         // part; for example, 100/128 = 0.78125.
-        float num3 = spriteoid.spriteSize.x / (float)num;
-        float num4 = spriteoid.spriteSize.y / (float)num2;
+        float uvWidth = spriteoid.spriteSize.x / textureWidth;
+        float uvHeight = spriteoid.spriteSize.y / textureHeight;
         mesh.uv = new Vector2[]
 		{
-			new Vector2(0f, num4),
+			new Vector2(0f, uvHeight),
 			new Vector2(0f, 0f),
-			new Vector2(num3, 0f),
-			new Vector2(num3, num4),
-			new Vector2(0f, num4),
+			new Vector2(uvWidth, 0f),
+			new Vector2(uvWidth, uvHeight),
+			new Vector2(0f, uvHeight),
 			new Vector2(0f, 0f),
-			new Vector2(num3, 0f),
-			new Vector2(num3, num4),
-			new Vector2(0f, num4),
+			new Vector2(uvWidth, 0f),
+			new Vector2(uvWidth, uvHeight),
+			new Vector2(0f, uvHeight),
 			new Vector2(0f, 0f),
-			new Vector2(num3, 0f),
-			new Vector2(num3, num4)
+			new Vector2(uvWidth, 0f),
+			new Vector2(uvWidth, uvHeight)
 		};
     }
 
     private bool UpdateMaterial(Spriteoid spriteoid, AnimationInfo animInfo, SpriteInfo spriteInfo, MeshRenderer meshRenderer)
     {
-        string text = this.CurrentTextureType.ToString();
-        string text2 = spriteInfo.ManagerInfo.name.Split(new char[]{'/'})[1].ToLower();
-        string text3 = string.Concat(new object[]
+        string textureTypeName = this.CurrentTextureType.ToString();
+        string sheetName = spriteInfo.ManagerInfo.name.Split(new char[]{'/'})[1].ToLower();
+        string cropPath = string.Concat(new object[]
 		{
 			CropDir,
 			"/",
-			text,
+			textureTypeName,
 			"/",
-			text2,
+			sheetName,
 			"/",
 			spriteInfo.name,
 			"/",
@@ -399,7 +398,7 @@ public class TextureRemerger : MonoBehaviour
 			"/",
 			spriteoid.index,
 			"_",
-			text2,
+			sheetName,
 			"_",
 			spriteInfo.name,
 			"_",
@@ -408,15 +407,15 @@ public class TextureRemerger : MonoBehaviour
 		});
         // Crop file names are tried with the index unpadded, then padded to 3 digits, then to 7;
         // if none exists, the frame fails.
-        if (!File.Exists(text3))
+        if (!File.Exists(cropPath))
         {
-            text3 = string.Concat(new object[]
+            cropPath = string.Concat(new object[]
 			{
 				CropDir,
 				"/",
-				text,
+				textureTypeName,
 				"/",
-				text2,
+				sheetName,
 				"/",
 				spriteInfo.name,
 				"/",
@@ -424,22 +423,22 @@ public class TextureRemerger : MonoBehaviour
 				"/",
 				string.Format("{0:000}", spriteoid.index),
 				"_",
-				text2,
+				sheetName,
 				"_",
 				spriteInfo.name,
 				"_",
 				animInfo.Name,
 				".png"
 			});
-            if (!File.Exists(text3))
+            if (!File.Exists(cropPath))
             {
-                text3 = string.Concat(new object[]
+                cropPath = string.Concat(new object[]
 				{
 					CropDir,
 					"/",
-					text,
+					textureTypeName,
 					"/",
-					text2,
+					sheetName,
 					"/",
 					spriteInfo.name,
 					"/",
@@ -447,57 +446,57 @@ public class TextureRemerger : MonoBehaviour
 					"/",
 					string.Format("{0:0000000}", spriteoid.index),
 					"_",
-					text2,
+					sheetName,
 					"_",
 					spriteInfo.name,
 					"_",
 					animInfo.Name,
 					".png"
 				});
-                if (!File.Exists(text3))
+                if (!File.Exists(cropPath))
                 {
                     return false;
                 }
             }
         }
-        int num = (int)spriteoid.spriteSize.x;
-        int num2 = (int)spriteoid.spriteSize.y;
-        byte[] data = File.ReadAllBytes(text3);
-        Texture2D texture2D = new Texture2D(num, num2);
-        texture2D.LoadImage(data);
-        int width = this.NextPowOfTwo(num);
-        int height = this.NextPowOfTwo(num2);
-        Color[] pixels = texture2D.GetPixels();
-        Texture2D texture2D2 = new Texture2D(width, height, texture2D.format, false);
+        int cropWidth = (int)spriteoid.spriteSize.x;
+        int cropHeight = (int)spriteoid.spriteSize.y;
+        byte[] data = File.ReadAllBytes(cropPath);
+        Texture2D cropTexture = new Texture2D(cropWidth, cropHeight);
+        cropTexture.LoadImage(data);
+        int width = this.NextPowOfTwo(cropWidth);
+        int height = this.NextPowOfTwo(cropHeight);
+        Color[] pixels = cropTexture.GetPixels();
+        Texture2D paddedTexture = new Texture2D(width, height, cropTexture.format, false);
         // Copies the crop into the lower-left corner of a power-of-two texture, matching the UV
         // scale set in UpdateMeshVertices.
-        texture2D2.SetPixels(0, 0, num, num2, pixels, 0);
-        texture2D2.Apply();
+        paddedTexture.SetPixels(0, 0, cropWidth, cropHeight, pixels, 0);
+        paddedTexture.Apply();
         Material material = new Material(AssetLoader.Load<Shader>("Shaders/PixelCopy"));
-        material.mainTexture = texture2D2;
+        material.mainTexture = paddedTexture;
         meshRenderer.material = material;
         return true;
     }
 
     private GameObject CreateCamera(int width, int height, RenderTexture renderTexture)
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("BackgroundRT/CameraRTPC")) as GameObject;
-        gameObject.name = "camObject";
+        GameObject cameraObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("BackgroundRT/CameraRTPC")) as GameObject;
+        cameraObject.name = "camObject";
         // Centres the orthographic camera on the sheet so world units map one-to-one to pixels.
-        gameObject.transform.position = new Vector3((float)width * 0.5f, (float)height * 0.5f, gameObject.transform.position.z);
-        Camera component = gameObject.camera;
-        component.cullingMask = -1;
-        component.clearFlags = CameraClearFlags.SolidColor;
-        component.backgroundColor = new Color(0f, 0f, 0f, 0f);
+        cameraObject.transform.position = new Vector3(width * 0.5f, height * 0.5f, cameraObject.transform.position.z);
+        Camera renderCamera = cameraObject.camera;
+        renderCamera.cullingMask = -1;
+        renderCamera.clearFlags = CameraClearFlags.SolidColor;
+        renderCamera.backgroundColor = new Color(0f, 0f, 0f, 0f);
         // Integer division, so for a power-of-two height above 1 this is exact half-height.
-        component.orthographicSize = (float)(height / 2);
+        renderCamera.orthographicSize = (float)(height / 2);
         if (GraphicUtils.IsDirect3D)
         {
             // Half-pixel shift aligns texels to pixels under Direct3D's pixel-centre convention.
-            gameObject.transform.Translate(0.5f, 0.5f, 0f);
+            cameraObject.transform.Translate(0.5f, 0.5f, 0f);
         }
-        component.targetTexture = renderTexture;
-        return gameObject;
+        renderCamera.targetTexture = renderTexture;
+        return cameraObject;
     }
 
     private void SaveRenderTarget(int width, int height, string file)
@@ -512,7 +511,7 @@ public class TextureRemerger : MonoBehaviour
         Texture2D texture2D = new Texture2D(width, height, TextureFormat.ARGB32, false);
         // Reads from the active render texture, which the camera render just before is expected to
         // have left bound.
-        texture2D.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0, false);
+        texture2D.ReadPixels(new Rect(0f, 0f, width, height), 0, 0, false);
         texture2D.Apply();
         byte[] result = texture2D.EncodeToPNG();
         UnityEngine.Object.DestroyImmediate(texture2D);
