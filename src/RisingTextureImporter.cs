@@ -149,9 +149,9 @@ public class RisingTextureImporter
             percent = 25;
             gfx = "iOS_LowDef";
         }
-        foreach (FileInfo sprite2 in sprites)
+        foreach (FileInfo sprite in sprites)
         {
-            string name = sprite2.FullName.Substring(TMP_SPRDIR.Length + 1);
+            string name = sprite.FullName.Substring(TMP_SPRDIR.Length + 1);
             count++;
             Debug.Log(count.ToString() + "/" + sprites.Length.ToString() + " " + name.Substring(0, name.Length - 4));
 
@@ -176,7 +176,7 @@ public class RisingTextureImporter
 
             process.WaitForExit();
            
-                string str = process.StandardOutput.ReadToEnd();
+                string trimInfo = process.StandardOutput.ReadToEnd();
 
                 // parse the output
                 //  n: filename
@@ -187,16 +187,16 @@ public class RisingTextureImporter
                 //  +
                 //  x: offset from left
                 //  y: offset from top
-                string params1 = str.Split(' ')[3];
-                if (params1.Contains("-"))
+                string geometry = trimInfo.Split(' ')[3];
+                if (geometry.Contains("-"))
                 {
-                    params1 = "0x0+0+0";
+                    geometry = "0x0+0+0";
                     trimoffsetx = 0;
                     trimoffsety = 0;
                 }
-                string[] parameters2 = params1.Split('+');
-                alignoffsetx = int.Parse(parameters2[0].Split('x')[0]);
-                alignoffsety = int.Parse(parameters2[0].Split('x')[1]);
+                string[] geometryParts = geometry.Split('+');
+                alignoffsetx = int.Parse(geometryParts[0].Split('x')[0]);
+                alignoffsety = int.Parse(geometryParts[0].Split('x')[1]);
             
             // trim a second time
             process = new System.Diagnostics.Process();
@@ -211,28 +211,28 @@ public class RisingTextureImporter
             process.Start();
             process.WaitForExit();
 
-            int moffsetx = int.Parse(parameters2[1]);
-            int moffsety = int.Parse(parameters2[2]);
+            int moffsetx = int.Parse(geometryParts[1]);
+            int moffsety = int.Parse(geometryParts[2]);
             trimoffsetx -= moffsetx;
             trimoffsety -= moffsety;
 
-            TextWriter output2 = new StreamWriter(CropDir + "\\" + gfx + "\\" + name.Substring(0, name.Length - 4) + "_" +
+            TextWriter infoWriter = new StreamWriter(CropDir + "\\" + gfx + "\\" + name.Substring(0, name.Length - 4) + "_" +
                 Path.GetDirectoryName(name).Replace('\\', '_') + ".txt", false);
 
-            TextReader input2 = new StreamReader(TMP_SPRDIR + "\\" + name.Substring(0, name.Length - 4) + ".txt");
+            TextReader infoReader = new StreamReader(TMP_SPRDIR + "\\" + name.Substring(0, name.Length - 4) + ".txt");
 
-            output2.WriteLine("      OFFSETX = " + trimoffsetx);
-            output2.WriteLine("      OFFSETY = " + trimoffsety);
+            infoWriter.WriteLine("      OFFSETX = " + trimoffsetx);
+            infoWriter.WriteLine("      OFFSETY = " + trimoffsety);
 
-            output2.WriteLine("      LOGICALW = " + alignoffsetx);
-            output2.WriteLine("      LOGICALH = " + alignoffsety);
+            infoWriter.WriteLine("      LOGICALW = " + alignoffsetx);
+            infoWriter.WriteLine("      LOGICALH = " + alignoffsety);
             
-            while (input2.Peek() >= 0)
+            while (infoReader.Peek() >= 0)
             {
-                output2.WriteLine(input2.ReadLine());
+                infoWriter.WriteLine(infoReader.ReadLine());
             }
 
-            output2.Close();
+            infoWriter.Close();
                 
         }
     }
@@ -268,13 +268,13 @@ public class RisingTextureImporter
                 FileInfo[] allFiles = d.GetFiles("*.png", SearchOption.AllDirectories);
 
                 Directory.CreateDirectory(TmpDir);
-                TextWriter output2 = new StreamWriter(TmpDir + "/img_list.txt", false);
+                TextWriter writer = new StreamWriter(TmpDir + "/img_list.txt", false);
                 foreach (FileInfo file in allFiles)
                 {
-                    output2.WriteLine(file.FullName);
+                    writer.WriteLine(file.FullName);
                 }
 
-                output2.Close();
+                writer.Close();
 
                 // Create map!
                 System.Diagnostics.Process process = new System.Diagnostics.Process();
@@ -297,12 +297,12 @@ public class RisingTextureImporter
 
 
 
-                string str = process.StandardOutput.ReadToEnd();
+                string toolOutput = process.StandardOutput.ReadToEnd();
 
 
-                if (str.Trim() != String.Empty)
+                if (toolOutput.Trim() != String.Empty)
                 {
-                    Debug.Log("Error packing the texture : " + str);
+                    Debug.Log("Error packing the texture : " + toolOutput);
                     continue;
                 }
                 File.Delete(TmpDir + "/img_list.txt");
@@ -320,7 +320,7 @@ public class RisingTextureImporter
 
                 process.WaitForExit();
                 
-                    str = process.StandardOutput.ReadToEnd();
+                    toolOutput = process.StandardOutput.ReadToEnd();
 
                     // parse the output
                     //  n: filename
@@ -331,19 +331,19 @@ public class RisingTextureImporter
                     //  +
                     //  x: offset from left
                     //  y: offset from top
-                    string params1 = str.Split(' ')[3];
-                    string[] parameters2 = params1.Split('+');
-                    int packedWidth = int.Parse(parameters2[0].Split('x')[0]);
-                    int packedHeight = int.Parse(parameters2[0].Split('x')[1]);
+                    string geometry = toolOutput.Split(' ')[3];
+                    string[] geometryParts = geometry.Split('+');
+                    int packedWidth = int.Parse(geometryParts[0].Split('x')[0]);
+                    int packedHeight = int.Parse(geometryParts[0].Split('x')[1]);
 
 
                     // ajouter les infos dans les mp txt des images
 
                     int texSize = 0;
 
-                    TextReader input2 = File.OpenText(TmpDir + "/map.txt");
+                    TextReader mapReader = File.OpenText(TmpDir + "/map.txt");
                     string line;
-                    while ((line = input2.ReadLine()) != null)
+                    while ((line = mapReader.ReadLine()) != null)
                     {
                         string name = line.Split(' ')[0];
 
@@ -367,19 +367,19 @@ public class RisingTextureImporter
 
                         FileInfo[] infos = cropDir.GetFiles(name + ".png", SearchOption.AllDirectories);
 
-                        output2 = new StreamWriter(infos[0].FullName.Split('.')[0] + ".txt", true);
+                        writer = new StreamWriter(infos[0].FullName.Split('.')[0] + ".txt", true);
 
-                        output2.WriteLine("      X = " + xpos);
-                        output2.WriteLine("      Y = " + ypos);
-                        output2.WriteLine("      W = " + wi);
-                        output2.WriteLine("      H = " + he);
+                        writer.WriteLine("      X = " + xpos);
+                        writer.WriteLine("      Y = " + ypos);
+                        writer.WriteLine("      W = " + wi);
+                        writer.WriteLine("      H = " + he);
 
-                        output2.Close();
+                        writer.Close();
 
                         texSize += wi * he;
                     }
 
-                    input2.Close();
+                    mapReader.Close();
 
                     // Log used space
                     Debug.Log("Used space (" + width + "x" + height + " : " + ((texSize * 100) / (width * height)).ToString() + " %");
