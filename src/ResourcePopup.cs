@@ -102,21 +102,20 @@ public class ResourcePopup : MonoBehaviour
 		mResourceSprite[20] = SpriteSet.InstanciateSprite("icon_tooltip_food_egg_normal");
 		mResourceSprite[21] = SpriteSet.InstanciateSprite("icon_tooltip_slow_egg_normal");
 		mResourceSprite[22] = SpriteSet.InstanciateSprite("icon_tooltip_fast_egg_normal");
-		Sprite[] array = mResourceSprite;
-		foreach (Sprite sprite in array)
+		foreach (Sprite sprite in mResourceSprite)
 		{
 			sprite.SetDrawLayer(5);
 			sprite.hidden = true;
 		}
 		// 23 is ResourceItemCount; one text mesh per item, scaled to 0.28 of the prefab.
-		for (int j = 0; j < 23; j++)
+		for (int i = 0; i < 23; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
-			mResourceText[j] = gameObject.GetComponent<TextMesh>();
-			mResourceText[j].transform.localScale = new Vector3(0.28f, 0.28f, 1f);
+			GameObject textObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
+			mResourceText[i] = textObject.GetComponent<TextMesh>();
+			mResourceText[i].transform.localScale = new Vector3(0.28f, 0.28f, 1f);
 		}
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
-		mTitleText = gameObject2.GetComponent<TextMesh>();
+		GameObject titleObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
+		mTitleText = titleObject.GetComponent<TextMesh>();
 		// Parks the popup far off screen until the caller positions it.
 		SetPosition(new Vector2(2048f, 2048f));
 		ShowPopup(false);
@@ -130,25 +129,25 @@ public class ResourcePopup : MonoBehaviour
 		{
 			if (misc.Target == "tooltip")
 			{
-				TutorialAnimation component = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
-				Vector3 vector = mTitleText.transform.position;
+				TutorialAnimation tutorialAnimation = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
+				Vector3 titlePosition = mTitleText.transform.position;
 				// Text transforms live at negated y, so y is flipped back to screen space before
 				// the offset is added.
-				vector.y = 0f - vector.y;
-				Vector2 position = vector + new Vector3(-45f, 12f, 0f);
-				component.DisplayTutorialAnimation(position, scenarioEvent.AnimType);
+				titlePosition.y = 0f - titlePosition.y;
+				Vector2 position = titlePosition + new Vector3(-45f, 12f, 0f);
+				tutorialAnimation.DisplayTutorialAnimation(position, scenarioEvent.AnimType);
 			}
 			else if (misc.Target == "tooltip_minus")
 			{
-				TutorialAnimation component2 = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
-				Vector2 position2 = mMinusSprite.GetPosition() + new Vector2(-45f, 5f);
-				component2.DisplayTutorialAnimation(position2, scenarioEvent.AnimType);
+				TutorialAnimation tutorialAnimation = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
+				Vector2 position = mMinusSprite.GetPosition() + new Vector2(-45f, 5f);
+				tutorialAnimation.DisplayTutorialAnimation(position, scenarioEvent.AnimType);
 			}
 			else if (misc.Target == "tooltip_plus")
 			{
-				TutorialAnimation component3 = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
-				Vector2 position3 = mPlusSprite.GetPosition() + new Vector2(-45f, 10f);
-				component3.DisplayTutorialAnimation(position3, scenarioEvent.AnimType);
+				TutorialAnimation tutorialAnimation = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
+				Vector2 position = mPlusSprite.GetPosition() + new Vector2(-45f, 10f);
+				tutorialAnimation.DisplayTutorialAnimation(position, scenarioEvent.AnimType);
 			}
 		}
 	}
@@ -197,41 +196,41 @@ public class ResourcePopup : MonoBehaviour
 	/// </summary>
 	private void UpdateItemPosition()
 	{
-		bool flag = false;
-		bool flag2 = false;
-		int num = -4;
-		int num2 = 0;
-		int num3 = 0;
+		bool hasProductionRow = false;
+		bool hasCostRow = false;
+		int rowOffsetY = -4;
+		int rowOffsetX = 0;
+		int column = 0;
 		for (int i = 0; i < 23; i++)
 		{
 			if (!mIsResourceDisplayed[i])
 			{
 				continue;
 			}
-			// Only the first item of 8 or above triggers the row change, since num stays 33
+			// Only the first item of 8 or above triggers the row change, since rowOffsetY stays 33
 			// afterwards; a cost item shown after it would also land on the lower row, so cost
 			// items must keep the lowest indices.
-			if ((i >= 8 && i <= 16 && num == -4) || (i >= 17 && num == -4))
+			if ((i >= 8 && i <= 16 && rowOffsetY == -4) || (i >= 17 && rowOffsetY == -4))
 			{
-				num3 = 0;
-				num2 = -6;
-				num = 33;
-				flag = true;
+				column = 0;
+				rowOffsetX = -6;
+				rowOffsetY = 33;
+				hasProductionRow = true;
 			}
-			if (i >= 0 && i <= 7 && num == -4)
+			if (i >= 0 && i <= 7 && rowOffsetY == -4)
 			{
-				flag2 = true;
+				hasCostRow = true;
 			}
-			mResourceSprite[i].SetPosition(mScreenPosition + new Vector2(40f + 121f * (float)num3 + (float)num2, 33f + (float)num));
+			mResourceSprite[i].SetPosition(mScreenPosition + new Vector2(40f + 121f * (float)column + (float)rowOffsetX, 33f + (float)rowOffsetY));
 			mResourceSprite[i].SetZ(-720f);
-			mResourceText[i].transform.position = new Vector3(mScreenPosition.x + 87f + 121f * (float)num3, 0f - (mScreenPosition.y + 35f + (float)num));
-			num3++;
+			mResourceText[i].transform.position = new Vector3(mScreenPosition.x + 87f + 121f * (float)column, 0f - (mScreenPosition.y + 35f + (float)rowOffsetY));
+			column++;
 		}
-		if (!flag)
+		if (!hasProductionRow)
 		{
 			mPlusSprite.hidden = true;
 		}
-		if (!flag2)
+		if (!hasCostRow)
 		{
 			mMinusSprite.hidden = true;
 		}
@@ -381,9 +380,9 @@ public class ResourcePopup : MonoBehaviour
 	{
 		// Hiding then reshowing forces ShowPopup past its same-state guard, reapplying visibility
 		// and layout; when visible this sends TooltipAppeared every frame.
-		bool flag = mIsVisible;
+		bool wasVisible = mIsVisible;
 		ShowPopup(false);
-		ShowPopup(flag);
+		ShowPopup(wasVisible);
 	}
 
 	public void SetTitle(string localeID)
