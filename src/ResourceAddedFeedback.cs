@@ -18,10 +18,9 @@ public class ResourceAddedFeedback : MonoBehaviour
     /// </summary>
     public static void CreateFeedback(Vector3 position, string spriteName, string text)
     {
-        GameObject obj = new GameObject("ResourceAddedFeedback");
-        ResourceAddedFeedback obj2 = obj.AddComponent<ResourceAddedFeedback>();
-        obj2.SetPosition(position);
-        obj2.Activate(spriteName, text);
+        ResourceAddedFeedback feedback = new GameObject("ResourceAddedFeedback").AddComponent<ResourceAddedFeedback>();
+        feedback.SetPosition(position);
+        feedback.Activate(spriteName, text);
     }
 
     private void SetPosition(Vector3 position)
@@ -65,11 +64,10 @@ public class ResourceAddedFeedback : MonoBehaviour
         mTweenComponent.loopArray = false;
 
         //Feedback text	
-        Object txt = Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlackCentered"));
-        var t = txt as GameObject;
-        t.transform.localScale = new Vector3(0.22f, 0.22f, 1);
-        t.name = "ResourceText";
-        mResourceTextMesh = t.GetComponent<TextMesh>();
+        var textObject = Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlackCentered")) as GameObject;
+        textObject.transform.localScale = new Vector3(0.22f, 0.22f, 1);
+        textObject.name = "ResourceText";
+        mResourceTextMesh = textObject.GetComponent<TextMesh>();
         mResourceTextMesh.text = text;
         mResourceTextMesh.renderer.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlackInGame");
         // Color components are clamped to 0..1, so 255 acts as full white.
@@ -81,7 +79,7 @@ public class ResourceAddedFeedback : MonoBehaviour
         // unregistered on destroy with the same instance.
         EclipseHandler.Instance().RegisterMaterial(mResourceTextMesh.renderer.sharedMaterial);
 
-        UnityTween tweenComponent = t.AddComponent<UnityTween>();
+        UnityTween tweenComponent = textObject.AddComponent<UnityTween>();
         tweenComponent.alphas = new TweenAlphaObject[1];
         TweenAlphaObject TweenObjText = new TweenAlphaObject();
         TweenObjText.delay = 0.0f;
