@@ -19,10 +19,10 @@ public class TextPopup : MonoBehaviour
 	{
 		mBackgroundSprite = SpriteSet.InstanciateSprite("tooltip");
 		mBackgroundSprite.SetDrawLayer(3);
-		GameObject gameObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
-		mTitleText = gameObject.GetComponent<TextMesh>();
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
-		mText = gameObject2.GetComponent<TextMesh>();
+		GameObject titleObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
+		mTitleText = titleObject.GetComponent<TextMesh>();
+		GameObject textObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/TextLithosBlack")) as GameObject;
+		mText = textObject.GetComponent<TextMesh>();
 		// Parks the popup off screen, hidden, until positioned and shown.
 		SetPosition(new Vector2(2048f, 2048f));
 		ShowPopup(false);
