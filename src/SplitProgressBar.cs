@@ -48,16 +48,16 @@ public class SplitProgressBar : MonoBehaviour
 		{
 			return;
 		}
-		int num = mSplitProgressBarUpdater();
+		int fullCount = mSplitProgressBarUpdater();
 		if (ProgressBarDirection == Direction.Empty)
 		{
 			// In Empty mode the delegate's count is of spent segments, so e.g. 5 parts with 2
 			// returned shows 3 full.
-			num = mProgressPartCount - num;
+			fullCount = mProgressPartCount - fullCount;
 		}
 		// Sprites are rebuilt only when the count changes; the initial previous count of 0 matches
 		// the all-empty state Init creates.
-		if (num == mPreviousProgressCount)
+		if (fullCount == mPreviousProgressCount)
 		{
 			return;
 		}
@@ -66,23 +66,23 @@ public class SplitProgressBar : MonoBehaviour
 			// Each segment is freed and recreated with the full or empty sprite rather than
 			// swapped in place.
 			mSprite[i].FreeSprite();
-			Vector2 zero = Vector2.zero;
-			if (i >= num)
+			Vector2 offset = Vector2.zero;
+			if (i >= fullCount)
 			{
 				mSprite[i] = SpriteSet.InstanciateSprite(mEmptySpriteName);
-				zero = mEmptySpriteOffset;
+				offset = mEmptySpriteOffset;
 			}
 			else
 			{
 				mSprite[i] = SpriteSet.InstanciateSprite(mFullSpriteName);
 			}
 			mSprite[i].clientTransform.parent = base.gameObject.transform;
-			mSprite[i].SetLocalPosition(new Vector2(30 * i, 0f) + zero);
+			mSprite[i].SetLocalPosition(new Vector2(30 * i, 0f) + offset);
 			mSprite[i].SetZ(-720f);
 			mSprite[i].SetDrawLayer(2);
 			mSprite[i].hidden = !mIsVisible;
 		}
-		mPreviousProgressCount = num;
+		mPreviousProgressCount = fullCount;
 	}
 
 	public void Init(string fullSpriteName, string emptySpriteName, Vector2 emptySpriteOffset, Vector2 screenPos, Orientation barOrientation, Direction barDirection, int partCount)
