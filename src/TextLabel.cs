@@ -53,8 +53,8 @@ public class TextLabel : MonoBehaviour
 
 	private void RepositionAndResize()
 	{
-		float num = LocalizationSize();
-		buttonText.transform.localScale = new Vector3(num, num, 1f);
+		float scale = LocalizationSize();
+		buttonText.transform.localScale = new Vector3(scale, scale, 1f);
 		buttonText.transform.localPosition = new Vector3(position.x, position.y, 0f);
 		InvalidateTextWrapping();
 	}
@@ -118,10 +118,10 @@ public class TextLabel : MonoBehaviour
 					// Greys the colour by luminance weights 0.3, 0.59, 0.11; white gives 1.0, pure
 					// red 0.3. Alpha is kept. The stored colour is untouched, so re-enabling
 					// restores it.
-					Vector3 lhs = new Vector3(color.r, color.g, color.b);
-					Vector3 rhs = new Vector3(0.3f, 0.59f, 0.11f);
-					float num = Vector3.Dot(lhs, rhs);
-					textMesh.renderer.material.color = new Color(num, num, num, color.a);
+					Vector3 rgb = new Vector3(color.r, color.g, color.b);
+					Vector3 luminanceWeights = new Vector3(0.3f, 0.59f, 0.11f);
+					float luminance = Vector3.Dot(rgb, luminanceWeights);
+					textMesh.renderer.material.color = new Color(luminance, luminance, luminance, color.a);
 				}
 				else
 				{
