@@ -41,7 +41,7 @@ public class MetaGoalGUI : MonoBehaviour
 			this.stateTimer.Update();
 			// Waits WAIT_TIME_BEFORE_UNLOCK_PROCESS (0.5 s) so the scene is visible before the
 			// unlock animation starts.
-			if ((double)this.stateTimer.getTime() > WAIT_TIME_BEFORE_UNLOCK_PROCESS)
+			if (this.stateTimer.getTime() > WAIT_TIME_BEFORE_UNLOCK_PROCESS)
 			{
 				eh.ChangeState(new MetaGoalGUI.StateProcessUnlock());
 			}
@@ -98,18 +98,18 @@ public class MetaGoalGUI : MonoBehaviour
 		public void Update(MetaGoalGUI eh)
 		{
 			this.stateTimer.Update();
-			if ((double)this.stateTimer.getTime() >= (double)WAIT_TIME_DURING_UNLOCK_PROCESS)
+			if (this.stateTimer.getTime() >= WAIT_TIME_DURING_UNLOCK_PROCESS)
 			{
 				eh.ChangeState(new MetaGoalGUI.StateWaitForClickToContinueAfterUnlock());
 			}
-			else if ((double)this.stateTimer.getTime() >= (double)WAIT_TIME_DURING_UNLOCK_PROCESS - (double)UNLOCK_FADE_TIME)
+			else if (this.stateTimer.getTime() >= WAIT_TIME_DURING_UNLOCK_PROCESS - UNLOCK_FADE_TIME)
 			{
-				// num runs from 1 down to 0 over the last UNLOCK_FADE_TIME seconds of the state.
+				// fadeOutAlpha runs from 1 down to 0 over the last UNLOCK_FADE_TIME seconds of the state.
 				// At 4.5 s it is (5 - 4.5) / 1 = 0.5. The beetle fades out as the new stage fades
 				// in and the previous stage fades out.
-				float num = ((float)WAIT_TIME_DURING_UNLOCK_PROCESS - this.stateTimer.getTime()) / UNLOCK_FADE_TIME;
-				this.metaGoalAnimation.SetBeetleAlpha(num);
-				eh.UpdateUnlockedSpriteAlpha(1f - num);
+				float fadeOutAlpha = (WAIT_TIME_DURING_UNLOCK_PROCESS - this.stateTimer.getTime()) / UNLOCK_FADE_TIME;
+				this.metaGoalAnimation.SetBeetleAlpha(fadeOutAlpha);
+				eh.UpdateUnlockedSpriteAlpha(1f - fadeOutAlpha);
 				this.metaGoalAnimation.StopFairyDustEmission();
 			}
 		}
@@ -192,14 +192,14 @@ public class MetaGoalGUI : MonoBehaviour
 			textLabel.WrapText = false;
 			textLabel.MaxWidth = 0f;
 			textLabel.Recreate();
-			GameObject gameObject = textLabel.textMesh.gameObject;
-			float r = gameObject.renderer.material.color.r;
-			float g = gameObject.renderer.material.color.g;
-			float b = gameObject.renderer.material.color.b;
+			GameObject labelObject = textLabel.textMesh.gameObject;
+			float r = labelObject.renderer.material.color.r;
+			float g = labelObject.renderer.material.color.g;
+			float b = labelObject.renderer.material.color.b;
 			// The text starts fully transparent and the tween brings it to alpha 0.5 over
 			// UNLOCK_FADE_TIME.
-			gameObject.renderer.material.color = new Color(r, g, b, 0f);
-			UnityTween unityTween = gameObject.AddComponent<UnityTween>();
+			labelObject.renderer.material.color = new Color(r, g, b, 0f);
+			UnityTween unityTween = labelObject.AddComponent<UnityTween>();
 			unityTween.alphas = new TweenAlphaObject[1];
 			TweenAlphaObject tweenAlphaObject = new TweenAlphaObject();
 			tweenAlphaObject.delay = 0f;
@@ -893,7 +893,7 @@ public class MetaGoalGUI : MonoBehaviour
 
 	public void InitSpriteArray()
 	{
-		Dictionary<int, int> dictionary = new Dictionary<int, int>();
+		Dictionary<int, int> stageCounts = new Dictionary<int, int>();
 		this.lastUnlocked = -1;
 		if (EpisodesManager.Instance.SelectedContent.SaveGameIndex == 0)
 		{
@@ -903,37 +903,37 @@ public class MetaGoalGUI : MonoBehaviour
 			// stage further.
 			for (int i = 0; i < alwaysVisibleIfNotReplaced.Length; i++)
 			{
-				MetaGoalGUI.SpotEnum spotEnum = alwaysVisibleIfNotReplaced[i];
-				if (!dictionary.ContainsKey((int)spotEnum))
+				MetaGoalGUI.SpotEnum spot = alwaysVisibleIfNotReplaced[i];
+				if (!stageCounts.ContainsKey((int)spot))
 				{
-					dictionary[(int)spotEnum] = 0;
+					stageCounts[(int)spot] = 0;
 				}
-				dictionary[(int)spotEnum]++;
+				stageCounts[(int)spot]++;
 			}
-			int num = 0;
+			int entryIndex = 0;
 			MetaGoalGUI.SpotEnum[] unlockOrder = this.UnlockOrder;
-			for (int j = 0; j < unlockOrder.Length; j++)
+			for (int i = 0; i < unlockOrder.Length; i++)
 			{
-				MetaGoalGUI.SpotEnum spotEnum2 = unlockOrder[j];
-				if (!dictionary.ContainsKey((int)spotEnum2))
+				MetaGoalGUI.SpotEnum spot = unlockOrder[i];
+				if (!stageCounts.ContainsKey((int)spot))
 				{
-					dictionary[(int)spotEnum2] = 0;
+					stageCounts[(int)spot] = 0;
 				}
 				// Only the first mUnlockCount entries of the order add a stage, but every entry
-				// still gets a key. Spots not yet reached stay in the dictionary with 0, so they
+				// still gets a key. Spots not yet reached stay in stageCounts with 0, so they
 				// still get their locked preview. lastUnlocked ends as the spot of entry
 				// mUnlockCount-1.
-				if (num < this.mUnlockCount)
+				if (entryIndex < this.mUnlockCount)
 				{
-					this.lastUnlocked = (int)spotEnum2;
-					dictionary[(int)spotEnum2]++;
+					this.lastUnlocked = (int)spot;
+					stageCounts[(int)spot]++;
 				}
-				num++;
+				entryIndex++;
 			}
 			// The last spot (value 22) is set directly from the game-finished flags. This
 			// overrides whatever the UnlockOrder loop counted for it, so it shows only after the
 			// game is finished.
-			dictionary[22] = ((!this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked) ? 0 : 1);
+			stageCounts[22] = ((!this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked) ? 0 : 1);
 			if (this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked)
 			{
 				this.lastUnlocked = 22;
@@ -941,23 +941,23 @@ public class MetaGoalGUI : MonoBehaviour
 		}
 		else
 		{
-			int num2 = 0;
+			int entryIndex = 0;
 			MetaGoalGUI.SpotEnumDLC1[] unlockOrderDLC = this.UnlockOrderDLC1;
-			for (int k = 0; k < unlockOrderDLC.Length; k++)
+			for (int i = 0; i < unlockOrderDLC.Length; i++)
 			{
-				MetaGoalGUI.SpotEnumDLC1 spotEnumDLC = unlockOrderDLC[k];
-				if (!dictionary.ContainsKey((int)spotEnumDLC))
+				MetaGoalGUI.SpotEnumDLC1 spot = unlockOrderDLC[i];
+				if (!stageCounts.ContainsKey((int)spot))
 				{
-					dictionary[(int)spotEnumDLC] = 0;
+					stageCounts[(int)spot] = 0;
 				}
-				if (num2 < this.mUnlockCount)
+				if (entryIndex < this.mUnlockCount)
 				{
-					this.lastUnlocked = (int)spotEnumDLC;
-					dictionary[(int)spotEnumDLC]++;
+					this.lastUnlocked = (int)spot;
+					stageCounts[(int)spot]++;
 				}
-				num2++;
+				entryIndex++;
 			}
-			dictionary[15] = ((!this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked) ? 0 : 1);
+			stageCounts[15] = ((!this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked) ? 0 : 1);
 			if (this.mGameFinishedUnlock && !SaveGameGlobals.Instance.CurrentProfile.CurrentEpisode.PyramidAlreadyUnlocked)
 			{
 				this.lastUnlocked = 15;
@@ -967,58 +967,58 @@ public class MetaGoalGUI : MonoBehaviour
 		// stage total, the spot's last stage is drawn as a locked preview. If the count is above
 		// zero, stage count-1 is drawn as the current look. For example, a count of 2 on a
 		// five-stage spot shows stage index 1 plus the locked last stage.
-		foreach (KeyValuePair<int, int> keyValuePair in dictionary)
+		foreach (KeyValuePair<int, int> keyValuePair in stageCounts)
 		{
 			if (keyValuePair.Value < this.Spots[keyValuePair.Key].Length)
 			{
-				MetaGoalGUI.MetaGoalUnlock metaGoalUnlock = this.Spots[keyValuePair.Key][this.Spots[keyValuePair.Key].Length - 1];
-				Sprite sprite = SpriteSet.InstanciateSprite(metaGoalUnlock.mSpriteName);
-				sprite.SetPosition(metaGoalUnlock.mPosition);
-				sprite.SetZ((float)metaGoalUnlock.mZIndex);
+				MetaGoalGUI.MetaGoalUnlock lockedStage = this.Spots[keyValuePair.Key][this.Spots[keyValuePair.Key].Length - 1];
+				Sprite lockedSprite = SpriteSet.InstanciateSprite(lockedStage.mSpriteName);
+				lockedSprite.SetPosition(lockedStage.mPosition);
+				lockedSprite.SetZ((float)lockedStage.mZIndex);
 				// Locked previews use draw layer drawLayer*2+1 and unlocked stages use
 				// drawLayer*2. For example, drawLayer 0 gives layer 1 for locked and layer 0 for
 				// unlocked, so a preview sits above the stage of the same spot.
-				sprite.SetDrawLayer(metaGoalUnlock.mDrawLayer * 2 + 1);
+				lockedSprite.SetDrawLayer(lockedStage.mDrawLayer * 2 + 1);
 				// The locked preview of this one sprite is created hidden and kept out of
 				// mLockedSprites, so the locked pulse tween never brings it back into view.
-				if (sprite.Name != "assets_state41")
+				if (lockedSprite.Name != "assets_state41")
 				{
-					sprite.hidden = false;
-					this.mLockedSprites.Add(sprite);
+					lockedSprite.hidden = false;
+					this.mLockedSprites.Add(lockedSprite);
 				}
 				else
 				{
-					sprite.hidden = true;
+					lockedSprite.hidden = true;
 				}
 			}
 			if (keyValuePair.Value > 0)
 			{
-				MetaGoalGUI.MetaGoalUnlock metaGoalUnlock2 = this.Spots[keyValuePair.Key][keyValuePair.Value - 1];
-				Sprite sprite2 = SpriteSet.InstanciateSprite(metaGoalUnlock2.mSpriteName);
-				sprite2.hidden = false;
-				sprite2.SetPosition(metaGoalUnlock2.mPosition);
-				sprite2.SetZ((float)metaGoalUnlock2.mZIndex);
-				sprite2.SetDrawLayer(metaGoalUnlock2.mDrawLayer * 2);
+				MetaGoalGUI.MetaGoalUnlock currentStage = this.Spots[keyValuePair.Key][keyValuePair.Value - 1];
+				Sprite currentSprite = SpriteSet.InstanciateSprite(currentStage.mSpriteName);
+				currentSprite.hidden = false;
+				currentSprite.SetPosition(currentStage.mPosition);
+				currentSprite.SetZ((float)currentStage.mZIndex);
+				currentSprite.SetDrawLayer(currentStage.mDrawLayer * 2);
 				// The newest unlock is kept apart from mSprites so the fade can drive its alpha.
 				// It is raised to the odd layer, and the stage before it is drawn under it so the
 				// two can cross-fade.
 				if (this.lastUnlocked == keyValuePair.Key && (this.LastLevelGoldJustUnlocked || this.mGameFinishedUnlock))
 				{
-					this.mUnlockedSprite = sprite2;
-					sprite2.SetDrawLayer(metaGoalUnlock2.mDrawLayer * 2 + 1);
+					this.mUnlockedSprite = currentSprite;
+					currentSprite.SetDrawLayer(currentStage.mDrawLayer * 2 + 1);
 					if (keyValuePair.Value > 1)
 					{
-						MetaGoalGUI.MetaGoalUnlock metaGoalUnlock3 = this.Spots[keyValuePair.Key][keyValuePair.Value - 2];
-						this.mPreviousSprite = SpriteSet.InstanciateSprite(metaGoalUnlock3.mSpriteName);
+						MetaGoalGUI.MetaGoalUnlock previousStage = this.Spots[keyValuePair.Key][keyValuePair.Value - 2];
+						this.mPreviousSprite = SpriteSet.InstanciateSprite(previousStage.mSpriteName);
 						this.mPreviousSprite.hidden = false;
-						this.mPreviousSprite.SetPosition(metaGoalUnlock3.mPosition);
-						this.mPreviousSprite.SetZ((float)metaGoalUnlock3.mZIndex);
-						this.mPreviousSprite.SetDrawLayer(metaGoalUnlock3.mDrawLayer * 2);
+						this.mPreviousSprite.SetPosition(previousStage.mPosition);
+						this.mPreviousSprite.SetZ((float)previousStage.mZIndex);
+						this.mPreviousSprite.SetDrawLayer(previousStage.mDrawLayer * 2);
 					}
 				}
 				else
 				{
-					this.mSprites.Add(sprite2);
+					this.mSprites.Add(currentSprite);
 				}
 			}
 		}
@@ -1049,21 +1049,21 @@ public class MetaGoalGUI : MonoBehaviour
 
 	private void CreateButton(Vector2 offset)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/Button")) as GameObject;
-		gameObject.name = "BackButton";
-		this.continueButton = gameObject.GetComponent<Button>();
+		GameObject buttonObject = UnityEngine.Object.Instantiate(AssetLoader.Load<GameObject>("GUI/Button")) as GameObject;
+		buttonObject.name = "BackButton";
+		this.continueButton = buttonObject.GetComponent<Button>();
 		this.continueButton.Init(SpriteSheet.gui_mainmenu.button_main_medium_normal.ToString(), SpriteSheet.gui_mainmenu.button_main_medium_down.ToString(), SpriteSheet.gui_mainmenu.button_main_medium_rollover.ToString(), SpriteSheet.gui_mainmenu.button_main_medium_disable.ToString(), new Vector2(765f, 555f) + offset, string.Empty, 0, true, false, false, string.Empty, string.Empty, MetaGoalGUI.CreateTextLabelForButton(LocalizationManager.GetInstance().GetLocalizedText("CLICK_TO_CONTINUE_SHORT")));
-		gameObject.AddComponent<MetaGoalBackButton>();
+		buttonObject.AddComponent<MetaGoalBackButton>();
 		// The button stays disabled until a state that waits for it enables it.
 		this.continueButton.SetEnabled(false);
 	}
 
 	private void CreateUnlockProgressLabel(Vector2 offset)
 	{
-		Vector3 vector = new Vector3(720f + offset.x, -586f - offset.y, 0f);
-		GameObject gameObject = new GameObject("UnlockTotalLabel");
-		gameObject.transform.position = vector;
-		this.mUnlockCountBottomLabel = gameObject.AddComponent<TextLabel>();
+		Vector3 labelPosition = new Vector3(720f + offset.x, -586f - offset.y, 0f);
+		GameObject totalLabelObject = new GameObject("UnlockTotalLabel");
+		totalLabelObject.transform.position = labelPosition;
+		this.mUnlockCountBottomLabel = totalLabelObject.AddComponent<TextLabel>();
 		this.mUnlockCountBottomLabel.text = "   40";
 		this.mUnlockCountBottomLabel.characterSize = 40;
 		this.mUnlockCountBottomLabel.textFromLocal = false;
@@ -1074,10 +1074,10 @@ public class MetaGoalGUI : MonoBehaviour
 		this.mUnlockCountBottomLabel.WrapText = true;
 		this.mUnlockCountBottomLabel.MaxWidth = 20f;
 		this.mUnlockCountBottomLabel.Recreate();
-		Vector3 position = vector + new Vector3(0f, 15f, 0f);
-		GameObject gameObject2 = new GameObject("UnlockTopLabel Bar");
-		gameObject2.transform.position = position;
-		this.mUnlockCountTopLabel = gameObject2.AddComponent<TextLabel>();
+		Vector3 position = labelPosition + new Vector3(0f, 15f, 0f);
+		GameObject topLabelObject = new GameObject("UnlockTopLabel Bar");
+		topLabelObject.transform.position = position;
+		this.mUnlockCountTopLabel = topLabelObject.AddComponent<TextLabel>();
 		// The earned count is clamped to 0..40 for display. The total label is the fixed text "
 		// 40".
 		this.mUnlockCountTopLabel.text = Mathf.Clamp(this.mUnlockCount, 0, 40).ToString();
@@ -1090,9 +1090,9 @@ public class MetaGoalGUI : MonoBehaviour
 		this.mUnlockCountTopLabel.WrapText = false;
 		this.mUnlockCountTopLabel.MaxWidth = 0f;
 		this.mUnlockCountTopLabel.Recreate();
-		GameObject gameObject3 = new GameObject("Unlock Bar");
-		gameObject3.transform.position = vector + new Vector3(0f, 10f, 0f);
-		this.mUnlockBarCountLabel = gameObject3.AddComponent<TextLabel>();
+		GameObject barLabelObject = new GameObject("Unlock Bar");
+		barLabelObject.transform.position = labelPosition + new Vector3(0f, 10f, 0f);
+		this.mUnlockBarCountLabel = barLabelObject.AddComponent<TextLabel>();
 		this.mUnlockBarCountLabel.text = "__";
 		this.mUnlockBarCountLabel.characterSize = 40;
 		this.mUnlockBarCountLabel.textFromLocal = false;
@@ -1110,7 +1110,7 @@ public class MetaGoalGUI : MonoBehaviour
 		this.mCurrentState.Update(this);
 		if (ConfigSwitcher.IsCheatEnabled)
 		{
-			int num = this.mUnlockCount;
+			int previousUnlockCount = this.mUnlockCount;
 			if (Input.GetKeyDown(KeyCode.Q))
 			{
 				this.mUnlockCount = 0;
@@ -1126,12 +1126,12 @@ public class MetaGoalGUI : MonoBehaviour
 			// Any cheat change rebuilds everything. All sprite sets are freed, InitSpriteArray
 			// runs again, and the three labels are destroyed by name and recreated so the counter
 			// shows the new value.
-			if (num != this.mUnlockCount)
+			if (previousUnlockCount != this.mUnlockCount)
 			{
 				this.ClearSprite();
-				foreach (Sprite current in this.mLockedSprites)
+				foreach (Sprite lockedSprite in this.mLockedSprites)
 				{
-					current.FreeSprite();
+					lockedSprite.FreeSprite();
 				}
 				this.mLockedSprites.Clear();
 				if (this.mUnlockedSprite != null)
@@ -1162,9 +1162,9 @@ public class MetaGoalGUI : MonoBehaviour
 
 	public void ClearSprite()
 	{
-		foreach (Sprite current in this.mSprites)
+		foreach (Sprite sprite in this.mSprites)
 		{
-			current.FreeSprite();
+			sprite.FreeSprite();
 		}
 		this.mSprites.Clear();
 	}
@@ -1183,7 +1183,7 @@ public class MetaGoalGUI : MonoBehaviour
 	{
 		if (this.mUnlockedSprite != null)
 		{
-			return new Vector2((float)this.mUnlockedSprite.width, (float)this.mUnlockedSprite.height);
+			return new Vector2(this.mUnlockedSprite.width, this.mUnlockedSprite.height);
 		}
 		// When there is no newly unlocked sprite, this returns a fixed fallback size of 128 by
 		// 128.
@@ -1207,28 +1207,28 @@ public class MetaGoalGUI : MonoBehaviour
 	public void UpdatePulse(float percent)
 	{
 		Color newColor = new Color(0f, 0f, 0f, 0f);
-		foreach (Sprite current in this.mLockedSprites)
+		foreach (Sprite lockedSprite in this.mLockedSprites)
 		{
-			current.SetColor(newColor);
+			lockedSprite.SetColor(newColor);
 		}
 	}
 
 	public void StartLockedTween()
 	{
-		foreach (Sprite current in this.mLockedSprites)
+		foreach (Sprite lockedSprite in this.mLockedSprites)
 		{
-			UnityTween unityTween = current.GetGameObject().AddComponent<UnityTween>();
+			UnityTween unityTween = lockedSprite.GetGameObject().AddComponent<UnityTween>();
 			// Each locked sprite loops through two fades. After 2 s it fades to alpha 0.2 over 2
 			// s, then after 4 s it fades to 0 over 2.5 s. UpdatePulse must first set the alpha to
 			// 0 so the loop starts from invisible.
 			unityTween.spriteAlphas = new TweenSpriteAlphaObject[2];
-			TweenSpriteAlphaObject tweenSpriteAlphaObject = new TweenSpriteAlphaObject(current);
+			TweenSpriteAlphaObject tweenSpriteAlphaObject = new TweenSpriteAlphaObject(lockedSprite);
 			tweenSpriteAlphaObject.delay = 2f;
 			tweenSpriteAlphaObject.ease = Ease.EaseInOutSine;
 			tweenSpriteAlphaObject.totalTime = 2f;
 			tweenSpriteAlphaObject.tweenValue = 0.2f;
 			unityTween.spriteAlphas[0] = tweenSpriteAlphaObject;
-			tweenSpriteAlphaObject = new TweenSpriteAlphaObject(current);
+			tweenSpriteAlphaObject = new TweenSpriteAlphaObject(lockedSprite);
 			tweenSpriteAlphaObject.delay = 4f;
 			tweenSpriteAlphaObject.ease = Ease.EaseInOutSine;
 			tweenSpriteAlphaObject.totalTime = WAIT_TIME_AFTER_UNLOCK_PROCESS;
