@@ -23,17 +23,17 @@ public class AudioPause : UnityEngine.MonoBehaviour
 
     private void DoPause()
     {
-        UnityEngine.AudioSource[] un = base.GetComponents<UnityEngine.AudioSource>();
+        UnityEngine.AudioSource[] audioSources = base.GetComponents<UnityEngine.AudioSource>();
         if ( appPaused || menuPaused )
         {
-            foreach ( UnityEngine.AudioSource audioSource in un )
+            foreach ( UnityEngine.AudioSource audioSource in audioSources )
             {
                 audioSource.Pause();
             }
         }
         else
         {
-            foreach ( UnityEngine.AudioSource audioSource in un )
+            foreach ( UnityEngine.AudioSource audioSource in audioSources )
             {
                 // Resuming calls UnPause, so a paused source continues and a stopped one stays
                 // stopped.
