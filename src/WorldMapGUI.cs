@@ -414,8 +414,7 @@ public class WorldMapGUI : MonoBehaviour
 		foreach (Node node in config_array) {
 			if ((node is EndSectionNode) && (node.name != "LEVEL")) {
 				if (node.name =="STARTINGRESOURCES") {
-					int temp_GoldTime = System.Convert.ToInt32(config["LEVELTIMEINSECOND"]);
-					return temp_GoldTime;				
+					return System.Convert.ToInt32(config["LEVELTIMEINSECOND"]);				
 				}
 				continue;
 			}
@@ -472,38 +471,38 @@ public class WorldMapGUI : MonoBehaviour
 		// Level Text
 		GameObject levelTextObject = (GameObject)Instantiate(AssetLoader.Load<GameObject>("Prefabs/ButtonText"));
 		levelTextObject.layer = LayerMask.NameToLayer("WorldmapMenu");
-		StringSizePair toto = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_LEVEL_ID");
+		StringSizePair localizedText = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_LEVEL_ID");
 		mLevelText = levelTextObject.GetComponent<TextMesh>();
 		mLevelText.renderer.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
 		mLevelText.renderer.material.color = GUIConstant.DARK_GRAY;
 		mLevelText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mLevelText.transform.position = new Vector3(542f - xOffset, -695f - offset, -730f);
-		mLevelText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
-		mLevelText.text = toto.str;
+		mLevelText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
+		mLevelText.text = localizedText.str;
 
 		// Gold Time Label Text
 		GameObject goldTimeLabelTextObject = (GameObject)Instantiate(AssetLoader.Load<GameObject>("Prefabs/ButtonText"));
 		goldTimeLabelTextObject.layer = LayerMask.NameToLayer("WorldmapMenu");
-		toto =  LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_GOLD_TIME");
+		localizedText =  LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_GOLD_TIME");
 		mGoldTimeLabelText = goldTimeLabelTextObject.GetComponent<TextMesh>();
 		mGoldTimeLabelText.renderer.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
 		mGoldTimeLabelText.renderer.material.color = GUIConstant.RED_GOLD_TIME;
 		mGoldTimeLabelText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mGoldTimeLabelText.transform.position = new Vector3(655f - xOffset, -703f - offset, -730f);
-		mGoldTimeLabelText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
-		mGoldTimeLabelText.text = toto.str;
+		mGoldTimeLabelText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
+		mGoldTimeLabelText.text = localizedText.str;
 
 		// Best Time Label Text
 		GameObject bestTimeLabelTextObject = (GameObject)Instantiate(AssetLoader.Load<GameObject>("Prefabs/ButtonText"));
 		bestTimeLabelTextObject.layer = LayerMask.NameToLayer("WorldmapMenu");
-		toto = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_BEST_TIME");
+		localizedText = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_BEST_TIME");
 		mBestTimeLabelText = bestTimeLabelTextObject.GetComponent<TextMesh>();
 		mBestTimeLabelText.renderer.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
 		mBestTimeLabelText.renderer.material.color = GUIConstant.RED_WORLDMAP;
 		mBestTimeLabelText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mBestTimeLabelText.transform.position = new Vector3(649f - xOffset, -740f - offset, -730f);
-		mBestTimeLabelText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
-		mBestTimeLabelText.text = toto.str;
+		mBestTimeLabelText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
+		mBestTimeLabelText.text = localizedText.str;
 
 		// Gold Time Text
 		GameObject goldTimeTextObject = (GameObject)Instantiate(AssetLoader.Load<GameObject>("Prefabs/ButtonText"));
@@ -513,7 +512,7 @@ public class WorldMapGUI : MonoBehaviour
 		mGoldTimeText.renderer.material.color = GUIConstant.DARK_GRAY;
 		mGoldTimeText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mGoldTimeText.transform.position = new Vector3(762f - xOffset, -703f - offset, -730f);
-		mGoldTimeText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
+		mGoldTimeText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
 		mGoldTimeText.text = "03'00";
 
 		// Best Time Text
@@ -524,20 +523,20 @@ public class WorldMapGUI : MonoBehaviour
 		mBestTimeText.renderer.material.color = GUIConstant.DARK_GRAY;
 		mBestTimeText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mBestTimeText.transform.position = new Vector3(762 - xOffset, -740 - offset, -730);
-		mBestTimeText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
+		mBestTimeText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
 		mBestTimeText.text = "04'27";
 
 		// Cinematic Text
 		GameObject cinematicTextObject = (GameObject)Instantiate(AssetLoader.Load<GameObject>("Prefabs/ButtonText"));
 		cinematicTextObject.layer = LayerMask.NameToLayer("WorldmapMenu");
-		toto = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_CINEMATIQUE");
+		localizedText = LocalizationManager.GetInstance().GetLocalizedText("WORLD_MAP_CINEMATIQUE");
 		mCinematicText = cinematicTextObject.GetComponent<TextMesh>();
 		mCinematicText.renderer.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
 		mCinematicText.renderer.material.color = GUIConstant.RED_WORLDMAP;
 		mCinematicText.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
 		mCinematicText.transform.position = new Vector3(681f - xOffset, -703f - offset, -730f);
-		mCinematicText.transform.localScale = new Vector3(1f, 1f, 1f) * toto.FontScale();
-		mCinematicText.text = toto.str;
+		mCinematicText.transform.localScale = new Vector3(1f, 1f, 1f) * localizedText.FontScale();
+		mCinematicText.text = localizedText.str;
 		mCinematicText.renderer.enabled = false;
 	}
 	
