@@ -117,8 +117,8 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
         mBgSpriteLeftPart.SetDrawLayer(0);
         mBgSpriteRightPart.SetDrawLayer(1);
 
-		GameObject sdo = LocalizationManager.GetInstance().CreateTextMeshFromLocale("HOUSE_TAX", "TextLithosBlack");
-		mSelectionDescription = sdo.GetComponent<TextMesh>();
+		GameObject selectionDescriptionObj = LocalizationManager.GetInstance().CreateTextMeshFromLocale("HOUSE_TAX", "TextLithosBlack");
+		mSelectionDescription = selectionDescriptionObj.GetComponent<TextMesh>();
 		
 		// mCurrentBuilding is only non-null here if it was set before Start; otherwise the
 		// description starts empty.
@@ -131,12 +131,12 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
 			mSelectionDescription.text = string.Empty;
 		}
 		
-		GameObject sndo = LocalizationManager.GetInstance().CreateTextMeshFromLocale("ITEM_NAME", "TextLithosBlack");
-        mSelectionName = sndo.GetComponent<TextMesh>();
+		GameObject selectionNameObj = LocalizationManager.GetInstance().CreateTextMeshFromLocale("ITEM_NAME", "TextLithosBlack");
+        mSelectionName = selectionNameObj.GetComponent<TextMesh>();
         mSelectionName.text = string.Empty;
 
-        GameObject lvlo = LocalizationManager.GetInstance().CreateTextMeshFromLocale("LEVEL_ID", "TextLithosBlackCentered");
-        mLevelID = lvlo.GetComponent<TextMesh>();
+        GameObject levelIdObj = LocalizationManager.GetInstance().CreateTextMeshFromLocale("LEVEL_ID", "TextLithosBlackCentered");
+        mLevelID = levelIdObj.GetComponent<TextMesh>();
         mLevelID.text = mLevelID.text.Replace("%%", (LoadLevelHelper.GetOrCreateParamObject().mLevelToLoad).ToString());
 
         // Placed after the three text meshes exist, because PositionGUI moves them.
@@ -147,12 +147,12 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
 
         CreateTextLabelForButton();
 
-        GameObject lsoppup = (GameObject)GameObject.Instantiate(AssetLoader.Load<GameObject>("GUI/ResourcePopup"));
-        mResourcePopup = lsoppup.GetComponent<ResourcePopup>();
+        GameObject resourcePopupObj = (GameObject)GameObject.Instantiate(AssetLoader.Load<GameObject>("GUI/ResourcePopup"));
+        mResourcePopup = resourcePopupObj.GetComponent<ResourcePopup>();
         mResourcePopup.Init();
 
-        GameObject tpoppup = (GameObject)GameObject.Instantiate(AssetLoader.Load<GameObject>("GUI/TextPopup"));
-        mTextPopup = tpoppup.GetComponent<TextPopup>();
+        GameObject textPopupObj = (GameObject)GameObject.Instantiate(AssetLoader.Load<GameObject>("GUI/TextPopup"));
+        mTextPopup = textPopupObj.GetComponent<TextPopup>();
         mTextPopup.Init();
 
 
@@ -482,18 +482,18 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
 
     private static Button.TextLabel CreateTextLabelForButton()
     {
-        Button.TextLabel loc = new Button.TextLabel();
+        Button.TextLabel textLabel = new Button.TextLabel();
 
-        loc.characterSize = 28;
-        loc.color = new Color(145f / 255f, 16f / 255f, 16f / 255f);
-        loc.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
-        loc.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
-        loc.position = new Vector2(0f, 22f);
-        loc.pressedPositionScale = 0.9f;
-        loc.pressedScale = 0.9f;
-        loc.textFromLocal = false;
+        textLabel.characterSize = 28;
+        textLabel.color = new Color(145f / 255f, 16f / 255f, 16f / 255f);
+        textLabel.font = AssetLoader.Load<Font>("GUI/LithosPro-Black");
+        textLabel.material = AssetLoader.Load<Material>("GUI/RedLithosFontBlack");
+        textLabel.position = new Vector2(0f, 22f);
+        textLabel.pressedPositionScale = 0.9f;
+        textLabel.pressedScale = 0.9f;
+        textLabel.textFromLocal = false;
 
-        return loc;
+        return textLabel;
     }
 
     private ProgressBar CreateProgressBar(MenuItemInfo menuItem, string script)
@@ -717,25 +717,25 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
                 // the next MENU section leaves it intact.
                 foreach (MenuItemInfo menuitem in MenuItemList)
                 {
-                    MenuItemInfo f = new MenuItemInfo();
+                    MenuItemInfo itemCopy = new MenuItemInfo();
 
-                    f.itemName = menuitem.itemName;
-                    f.textID = menuitem.textID;
-                    f.buttonUID = menuitem.buttonUID;
-                    f.type = menuitem.type;
-                    f.unlockedLevel = menuitem.unlockedLevel;
-                    f.submenuID = menuitem.submenuID;
-                    f.action = menuitem.action;
-                    f.positionX = menuitem.positionX;
-                    f.positionY = menuitem.positionY;
+                    itemCopy.itemName = menuitem.itemName;
+                    itemCopy.textID = menuitem.textID;
+                    itemCopy.buttonUID = menuitem.buttonUID;
+                    itemCopy.type = menuitem.type;
+                    itemCopy.unlockedLevel = menuitem.unlockedLevel;
+                    itemCopy.submenuID = menuitem.submenuID;
+                    itemCopy.action = menuitem.action;
+                    itemCopy.positionX = menuitem.positionX;
+                    itemCopy.positionY = menuitem.positionY;
 
-                    f.hasResourcePopup = menuitem.hasResourcePopup;
-                    f.hasTextPopup = menuitem.hasTextPopup;
-                    f.tooltipTitleID = menuitem.tooltipTitleID;
-                    f.tooltipTextID = menuitem.tooltipTextID;
-                    f.font = menuitem.font;
+                    itemCopy.hasResourcePopup = menuitem.hasResourcePopup;
+                    itemCopy.hasTextPopup = menuitem.hasTextPopup;
+                    itemCopy.tooltipTitleID = menuitem.tooltipTitleID;
+                    itemCopy.tooltipTextID = menuitem.tooltipTextID;
+                    itemCopy.font = menuitem.font;
 
-                    menu.menuItems.Add(f);
+                    menu.menuItems.Add(itemCopy);
                 }
 
                 // Hashtable.Add throws on a duplicate MENUID, so each ID may appear once per load.
@@ -811,9 +811,7 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
             return;
         }
 
-        List<Node> config_array2 = ConfigManager.getConfig(configstring);
-
-        ParseConfig(config_array2);
+        ParseConfig(ConfigManager.getConfig(configstring));
     }
 
     public MenuInfo GetMenuInfo(int menuID)
@@ -870,7 +868,7 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
         // call, so that order matters there.
         mLevelID.renderer.enabled = false;
 
-        Building tebuilding = mCurrentBuilding;
+        Building previousBuilding = mCurrentBuilding;
 
         mCurrentBuilding = building;
 
@@ -882,7 +880,7 @@ public class BottomMenuGUI : MonoBehaviour, IDisposable
             {
                 // Reselecting the same build site while one of its submenus is open keeps that
                 // submenu instead of falling back to the site's root menu.
-                if ((mCurrentMenu == (int) (MenuUniqueID.SubmenuHouse) || mCurrentMenu == (int) (MenuUniqueID.SubmenuSpecial) )  && tebuilding == mCurrentBuilding)
+                if ((mCurrentMenu == (int) (MenuUniqueID.SubmenuHouse) || mCurrentMenu == (int) (MenuUniqueID.SubmenuSpecial) )  && previousBuilding == mCurrentBuilding)
                 {
                     //keep the submenu already open
                 }
