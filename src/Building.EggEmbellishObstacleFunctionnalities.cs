@@ -17,27 +17,26 @@ public partial class Building : MonoBehaviour
 		public float GetGrowthStepDuration()
 		{
 			float growthDuration = this.GetGrowthDuration();
-			EggType eggType = this.mEggType;
-			switch (eggType)
+			switch (this.mEggType)
 			{
 				case EggType.FoodEgg:
 					{
 						// A step is the time between growth levels, and there are count - 1 of
 						// them. For example, 10 seconds over 6 levels gives 2 seconds per step. A
 						// level count of 1 divides by zero, and the float result is then infinity.
-						return growthDuration / (float)(BuildingsInfoLoader.EggInfos.FoodGrowthLevelCount - 1);
+						return growthDuration / (BuildingsInfoLoader.EggInfos.FoodGrowthLevelCount - 1);
 					}
 				case EggType.StoneEgg:
 					{
-						return growthDuration / (float)(BuildingsInfoLoader.EggInfos.StoneGrowthLevelCount - 1);
+						return growthDuration / (BuildingsInfoLoader.EggInfos.StoneGrowthLevelCount - 1);
 					}
 				case EggType.FastUnknownEgg:
 					{
-						return growthDuration / (float)(BuildingsInfoLoader.EggInfos.FastGrowthLevelCount - 1);
+						return growthDuration / (BuildingsInfoLoader.EggInfos.FastGrowthLevelCount - 1);
 					}
 				case EggType.SlowUnknownEgg:
 					{
-						return growthDuration / (float)(BuildingsInfoLoader.EggInfos.SlowGrowthLevelCount - 1);
+						return growthDuration / (BuildingsInfoLoader.EggInfos.SlowGrowthLevelCount - 1);
 					}
 				default:
 					{
@@ -60,8 +59,7 @@ public partial class Building : MonoBehaviour
 		private void SetFoodEggHarvest()
 		{
 			this.mHarvestType = ResourceType.Food;
-			Building.BuildingStateID buildingStateID = this.mLastValidEggState;
-			switch (buildingStateID)
+			switch (this.mLastValidEggState)
 			{
 				case Building.BuildingStateID.Wait_Egg_Growth:
 				case Building.BuildingStateID.Wait_Egg_Mature:
@@ -88,8 +86,7 @@ public partial class Building : MonoBehaviour
 		private void SetStoneEggHarvest()
 		{
 			this.mHarvestType = ResourceType.Stone;
-			Building.BuildingStateID buildingStateID = this.mLastValidEggState;
-			switch (buildingStateID)
+			switch (this.mLastValidEggState)
 			{
 				case Building.BuildingStateID.Wait_Egg_Growth:
 				case Building.BuildingStateID.Wait_Egg_Mature:
@@ -122,8 +119,7 @@ public partial class Building : MonoBehaviour
 			{
 				this.mHarvestType = ResourceType.Food;
 			}
-			Building.BuildingStateID buildingStateID = this.mLastValidEggState;
-			switch (buildingStateID)
+			switch (this.mLastValidEggState)
 			{
 				case Building.BuildingStateID.Wait_Egg_Growth:
 				case Building.BuildingStateID.Wait_Egg_Mature:
@@ -153,10 +149,9 @@ public partial class Building : MonoBehaviour
 
 		private void SetSlowEggHarvest()
 		{
-			ArrayList arrayList = new ArrayList();
-			ArrayList arrayList2 = new ArrayList();
-			Building.BuildingStateID buildingStateID = this.mLastValidEggState;
-			switch (buildingStateID)
+			ArrayList harvestTypes = new ArrayList();
+			ArrayList harvestValues = new ArrayList();
+			switch (this.mLastValidEggState)
 			{
 				case Building.BuildingStateID.Wait_Egg_Growth:
 				case Building.BuildingStateID.Wait_Egg_Mature:
@@ -170,13 +165,13 @@ public partial class Building : MonoBehaviour
 						// current chapter.
 						if (BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowFoodGrowth[this.mEggGrowthLevel] > 0)
 						{
-							arrayList.Add(ResourceType.Food);
-							arrayList2.Add(BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowFoodGrowth[this.mEggGrowthLevel]);
+							harvestTypes.Add(ResourceType.Food);
+							harvestValues.Add(BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowFoodGrowth[this.mEggGrowthLevel]);
 						}
 						if (BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowStoneGrowth[this.mEggGrowthLevel] > 0)
 						{
-							arrayList.Add(ResourceType.Stone);
-							arrayList2.Add(BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowStoneGrowth[this.mEggGrowthLevel]);
+							harvestTypes.Add(ResourceType.Stone);
+							harvestValues.Add(BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowStoneGrowth[this.mEggGrowthLevel]);
 						}
 						// A second-set mount is checked first and shuts out the first-set check
 						// for this level. It is only offered when the character isn't already on
@@ -185,8 +180,8 @@ public partial class Building : MonoBehaviour
 						{
 							if (CharacterManager.Instance().GetCurrentSpruceType() != SpruceType.SpruceType_SecondSet)
 							{
-								arrayList.Add(ResourceType.SpruceSecondSet);
-								arrayList2.Add(1);
+								harvestTypes.Add(ResourceType.SpruceSecondSet);
+								harvestValues.Add(1);
 							}
 						}
 						else if (BuildingsInfoLoader.EggInfos.EggPresetByChapter[ProgressManager.GetCurrentChapter() - 1].SlowFirstMountAvailable[this.mEggGrowthLevel])
@@ -196,8 +191,8 @@ public partial class Building : MonoBehaviour
 							// pushed back to the first.
 							if (CharacterManager.Instance().GetCurrentSpruceType() == SpruceType.SpruceType_None)
 							{
-								arrayList.Add(ResourceType.SpruceFirstSet);
-								arrayList2.Add(1);
+								harvestTypes.Add(ResourceType.SpruceFirstSet);
+								harvestValues.Add(1);
 							}
 						}
 						break;
@@ -211,15 +206,15 @@ public partial class Building : MonoBehaviour
 			}
 			// When the state is not growth or mature, both lists stay empty, so this branch logs
 			// an error even though the default case has already cleared the harvest.
-			if (arrayList.Count > 0)
+			if (harvestTypes.Count > 0)
 			{
-				float num = UnityEngine.Random.value;
+				float roll = UnityEngine.Random.value;
 				// Picks an index by rounding a uniform value scaled to Count-1, so the ends are
 				// half as likely as middle entries. With three options, index 0 covers values
 				// below 0.25, index 1 covers 0.25 to 0.75 and index 2 covers the rest.
-				int num2 = (int)Mathf.Round((float)(arrayList.Count - 1) * num);
-				this.mHarvestType = (ResourceType)arrayList[num2];
-				this.mHarvestValue = (int)arrayList2[num2];
+				int pickedIndex = (int)Mathf.Round((harvestTypes.Count - 1) * roll);
+				this.mHarvestType = (ResourceType)harvestTypes[pickedIndex];
+				this.mHarvestValue = (int)harvestValues[pickedIndex];
 			}
 			else
 			{
@@ -236,8 +231,7 @@ public partial class Building : MonoBehaviour
 			// slow eggs don't repeat.
 			if (this.mHarvestType == ResourceType.None)
 			{
-				EggType eggType = this.mEggType;
-				switch (eggType)
+				switch (this.mEggType)
 				{
 					case EggType.FoodEgg:
 						{
@@ -324,14 +318,14 @@ public partial class Building : MonoBehaviour
 
 		public override void Deserialize(string s)
 		{
-			string[] array = s.Split(new char[]
+			string[] fields = s.Split(new char[]
 			{
 				'$'
 			});
 			// The string needs at least two '$'-separated parts. A shorter string throws an
 			// IndexOutOfRangeException.
-			this.mSparkActive = (bool)TypeConverter.ConvertType(array[0], typeof(bool));
-			this.mRedHaloActive = (bool)TypeConverter.ConvertType(array[1], typeof(bool));
+			this.mSparkActive = (bool)TypeConverter.ConvertType(fields[0], typeof(bool));
+			this.mRedHaloActive = (bool)TypeConverter.ConvertType(fields[1], typeof(bool));
 		}
 
 		public override void CleanSprites()
@@ -760,11 +754,11 @@ public partial class Building : MonoBehaviour
 				this.mRedHaloFadeIn = true;
 			}
 			this.mRedHaloTimer.Update();
-			if (this.mRedHaloTimer.getTime() >= 1f)
+			if (this.mRedHaloTimer.getTime() >= RED_HALO_FADE_DURATION)
 			{
 				// The time that runs past 1 second is carried into the next phase, so the pulse
 				// keeps the same rhythm. For example, 1.1 becomes 0.1.
-				this.mRedHaloTimer.forceTime(this.mRedHaloTimer.getTime() - 1f);
+				this.mRedHaloTimer.forceTime(this.mRedHaloTimer.getTime() - RED_HALO_FADE_DURATION);
 				this.mRedHaloFadeIn = !this.mRedHaloFadeIn;
 				if (this.mOwner.CurrentState.BuildingStateID == Building.BuildingStateID.Repair_Embellish || this.mOwner.CurrentState.BuildingStateID == Building.BuildingStateID.Destroy_Embellish)
 				{
@@ -781,14 +775,14 @@ public partial class Building : MonoBehaviour
 			}
 			if (this.mRedHaloActive)
 			{
-				float num = Mathf.Clamp01(this.mRedHaloTimer.getTime() / 1f);
+				float alpha = Mathf.Clamp01(this.mRedHaloTimer.getTime() / RED_HALO_FADE_DURATION);
 				if (!this.mRedHaloFadeIn)
 				{
-					num = 1f - num;
+					alpha = 1f - alpha;
 				}
 				if (this.mRedHaloSprite != null)
 				{
-					this.mRedHaloSprite.SetColor(new Color(0f, 0f, 0f, num));
+					this.mRedHaloSprite.SetColor(new Color(0f, 0f, 0f, alpha));
 				}
 			}
 		}
@@ -939,31 +933,31 @@ public partial class Building : MonoBehaviour
 			// Progress is taken as a 0-to-1 value. The incoming layers use alpha p and the
 			// outgoing layers use 1 - p, so at 0.25 the new look is a quarter visible.
 			float progress = this.mOwner.CurrentState.GetProgress();
-			Color color = new Color(0f, 0f, 0f, progress);
-			Color color2 = new Color(0f, 0f, 0f, 1f - progress);
+			Color fadeInColor = new Color(0f, 0f, 0f, progress);
+			Color fadeOutColor = new Color(0f, 0f, 0f, 1f - progress);
 			if (this.mActionOverSprite != null)
 			{
 				// The old overlay is only faded when a matching action sprite exists. Types
 				// without one, such as EmbelishMax and MusicalHorn, keep their old overlay fully
 				// opaque throughout the repair.
-				this.mActionOverSprite.SetColor(color);
+				this.mActionOverSprite.SetColor(fadeInColor);
 				if (this.mOverSprite != null)
 				{
-					this.mOverSprite.SetColor(color2);
+					this.mOverSprite.SetColor(fadeOutColor);
 				}
 			}
 			if (this.mActionUnderSprite != null)
 			{
-				this.mActionUnderSprite.SetColor(color);
+				this.mActionUnderSprite.SetColor(fadeInColor);
 				if (this.mUnderSprite != null)
 				{
-					this.mUnderSprite.SetColor(color2);
+					this.mUnderSprite.SetColor(fadeOutColor);
 				}
 			}
 			if (this.mOwner.mConstructingSprite != null)
 			{
-				this.mOwner.mConstructingSprite.SetColor(color);
-				this.mOwner.mCurrentSprite.SetColor(color2);
+				this.mOwner.mConstructingSprite.SetColor(fadeInColor);
+				this.mOwner.mCurrentSprite.SetColor(fadeOutColor);
 			}
 			if (this.mSparkActive)
 			{
@@ -982,14 +976,14 @@ public partial class Building : MonoBehaviour
 		private void UpdateSpriteDestroyEmbellish(BuildingTypeID BuildingID)
 		{
 			float progress = this.mOwner.CurrentState.GetProgress();
-			Color value = new Color(0f, 0f, 0f, 1f - progress);
+			Color fadeOutColor = new Color(0f, 0f, 0f, 1f - progress);
 			if (this.mOverSprite != null)
 			{
-				this.mOverSprite.SetColor(value);
+				this.mOverSprite.SetColor(fadeOutColor);
 			}
 			if (this.mUnderSprite != null)
 			{
-				this.mUnderSprite.SetColor(value);
+				this.mUnderSprite.SetColor(fadeOutColor);
 			}
 			if (this.mSparkActive)
 			{
@@ -1075,15 +1069,15 @@ public partial class Building : MonoBehaviour
 
 		public override void Deserialize(string s)
 		{
-			string[] array = s.Split(new char[]
+			string[] fields = s.Split(new char[]
 			{
 				'$'
 			});
 			// At least three '$'-separated parts are needed. A malformed part makes TypeConverter
 			// fail, or makes the cast of its result fail.
-			this.mIsObstacleDestroyed = (bool)TypeConverter.ConvertType(array[0], typeof(bool));
-			this.mBridgeStoneCost = (int)TypeConverter.ConvertType(array[1], typeof(int));
-			this.mNomadGoldCost = (int)TypeConverter.ConvertType(array[2], typeof(int));
+			this.mIsObstacleDestroyed = (bool)TypeConverter.ConvertType(fields[0], typeof(bool));
+			this.mBridgeStoneCost = (int)TypeConverter.ConvertType(fields[1], typeof(int));
+			this.mNomadGoldCost = (int)TypeConverter.ConvertType(fields[2], typeof(int));
 		}
 
 		/// <summary>
@@ -1092,14 +1086,13 @@ public partial class Building : MonoBehaviour
 		/// </summary>
 		public override int GetIntInstanceField(string FieldName)
 		{
-			string text = FieldName;
-			if (text != null)
+			if (FieldName != null)
 			{
-				if (text == "INSTANCE_NOMAD_GOLD_COST")
+				if (FieldName == "INSTANCE_NOMAD_GOLD_COST")
 				{
 					return this.mNomadGoldCost;
 				}
-				if (text == "INSTANCE_BRIDGE_STONE_COST")
+				if (FieldName == "INSTANCE_BRIDGE_STONE_COST")
 				{
 					return this.mBridgeStoneCost;
 				}
@@ -1110,15 +1103,14 @@ public partial class Building : MonoBehaviour
 
 		public override void SetIntInstanceField(string FieldName, int Value)
 		{
-			string text = FieldName;
-			if (text != null)
+			if (FieldName != null)
 			{
-				if (text == "INSTANCE_NOMAD_GOLD_COST")
+				if (FieldName == "INSTANCE_NOMAD_GOLD_COST")
 				{
 					this.mNomadGoldCost = Value;
 					return;
 				}
-				if (text == "INSTANCE_BRIDGE_STONE_COST")
+				if (FieldName == "INSTANCE_BRIDGE_STONE_COST")
 				{
 					this.mBridgeStoneCost = Value;
 					return;
