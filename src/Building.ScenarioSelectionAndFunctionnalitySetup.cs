@@ -11,8 +11,7 @@ public partial class Building : MonoBehaviour
 		{
 			return;
 		}
-		string action = simple.Action;
-		switch (action)
+		switch (simple.Action)
 		{
 		case "rentavailable":
 			this.mScenario_RentAvailable = true;
@@ -31,25 +30,25 @@ public partial class Building : MonoBehaviour
 			// and is skipped while the scenario is being fast-forwarded.
 			if (this.mBuildingInfo.buildingTypeID == BuildingTypeID.BigCavern && !ScenarioManager.IsSkipping)
 			{
-				ResourceGUI component = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
+				ResourceGUI resourceGUI = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
 				TrailEffect trailEffect = new TrailEffect();
-				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), component.GetGoldPosition(), TrailEffect.Type.Default);
+				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), resourceGUI.GetGoldPosition(), TrailEffect.Type.Default);
 			}
 			break;
 		case "trail_big_cavern_worker":
 			if (this.mBuildingInfo.buildingTypeID == BuildingTypeID.BigCavern && !ScenarioManager.IsSkipping)
 			{
-				ResourceGUI component2 = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
-				TrailEffect trailEffect2 = new TrailEffect();
-				trailEffect2.Init(200f, -800f, this.GetCenterPositionWithOffset2(), component2.GetWorkerPosition(), TrailEffect.Type.Default);
+				ResourceGUI resourceGUI = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
+				TrailEffect trailEffect = new TrailEffect();
+				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), resourceGUI.GetWorkerPosition(), TrailEffect.Type.Default);
 			}
 			break;
 		case "trail_big_cavern_stone":
 			if (this.mBuildingInfo.buildingTypeID == BuildingTypeID.BigCavern && !ScenarioManager.IsSkipping)
 			{
-				ResourceGUI component3 = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
-				TrailEffect trailEffect3 = new TrailEffect();
-				trailEffect3.Init(200f, -800f, this.GetCenterPositionWithOffset2(), component3.GetStonePosition(), TrailEffect.Type.Default);
+				ResourceGUI resourceGUI = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
+				TrailEffect trailEffect = new TrailEffect();
+				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), resourceGUI.GetStonePosition(), TrailEffect.Type.Default);
 			}
 			break;
 		case "trail_embellish_joy":
@@ -57,17 +56,17 @@ public partial class Building : MonoBehaviour
 			// between those two enum values also counts as a decoration.
 			if (this.mBuildingInfo.buildingTypeID >= BuildingTypeID.EmbelishMin && this.mBuildingInfo.buildingTypeID <= BuildingTypeID.EmbelishMax && !ScenarioManager.IsSkipping)
 			{
-				ResourceGUI component4 = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
-				TrailEffect trailEffect4 = new TrailEffect();
-				trailEffect4.Init(200f, -800f, this.GetCenterPositionWithOffset2(), component4.GetJoyPosition(), TrailEffect.Type.Default);
+				ResourceGUI resourceGUI = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
+				TrailEffect trailEffect = new TrailEffect();
+				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), resourceGUI.GetJoyPosition(), TrailEffect.Type.Default);
 			}
 			break;
 		case "trail_market_gold":
 			if (this.mBuildingInfo.buildingTypeID == BuildingTypeID.Market && !ScenarioManager.IsSkipping)
 			{
-				ResourceGUI component5 = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
-				TrailEffect trailEffect5 = new TrailEffect();
-				trailEffect5.Init(200f, -800f, this.GetCenterPositionWithOffset2(), component5.GetGoldPosition(), TrailEffect.Type.Default);
+				ResourceGUI resourceGUI = GameObject.Find("ResourceGUI").GetComponent<ResourceGUI>();
+				TrailEffect trailEffect = new TrailEffect();
+				trailEffect.Init(200f, -800f, this.GetCenterPositionWithOffset2(), resourceGUI.GetGoldPosition(), TrailEffect.Type.Default);
 			}
 			break;
 		// Clears both rent locks; the at-85 flag is not cleared by "lockrent" or by the Other
@@ -275,12 +274,12 @@ public partial class Building : MonoBehaviour
 					// it invites a tap; other arrow types may point at inaccessible buildings.
 					if (this.IsAccessible() || scenarioEvent.AnimType != TutorialAnimationType.arrow_down_click)
 					{
-						TutorialAnimation component = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
+						TutorialAnimation tutorialAnimation = GameObject.Find("TutorialAnimation").GetComponent<TutorialAnimation>();
 						if (scenarioEvent.AnimType >= TutorialAnimationType.arrow_left_far && scenarioEvent.AnimType <= TutorialAnimationType.arrow_down_medium)
 						{
 							if (building.Match(this.mBuildingInfo))
 							{
-								this.mScenario_IsTutorialAnim = component.DisplayTutorialAnimation(this.GetCenterPositionWithOffset2() + new Vector2(-15f, -30f), scenarioEvent.AnimType);
+								this.mScenario_IsTutorialAnim = tutorialAnimation.DisplayTutorialAnimation(this.GetCenterPositionWithOffset2() + new Vector2(-15f, -30f), scenarioEvent.AnimType);
 							}
 						}
 						else if (this.mBuildingInfo.buildingTypeID == BuildingTypeID.Nomad_Obstacle)
@@ -288,12 +287,12 @@ public partial class Building : MonoBehaviour
 							Building.ObstacleFunctionnality obstacleFunctionnality;
 							if (Building.BaseFunctionnality.GetThisFunctionnality<Building.ObstacleFunctionnality>(this.BuildingFunctionnality, out obstacleFunctionnality) && ResourceManager.Instance().GetGold() >= obstacleFunctionnality.NomadGoldCost)
 							{
-								this.mScenario_IsTutorialAnim = component.DisplayTutorialAnimation(this.GetCenterPositionWithOffset3() + position, scenarioEvent.AnimType);
+								this.mScenario_IsTutorialAnim = tutorialAnimation.DisplayTutorialAnimation(this.GetCenterPositionWithOffset3() + position, scenarioEvent.AnimType);
 							}
 						}
 						else
 						{
-							this.mScenario_IsTutorialAnim = component.DisplayTutorialAnimation(this.GetCenterPositionWithOffset3() + position, scenarioEvent.AnimType);
+							this.mScenario_IsTutorialAnim = tutorialAnimation.DisplayTutorialAnimation(this.GetCenterPositionWithOffset3() + position, scenarioEvent.AnimType);
 						}
 						// Returning here skips the misc rent hint once a building animation was
 						// attempted, even if DisplayTutorialAnimation returned false.
@@ -380,14 +379,14 @@ public partial class Building : MonoBehaviour
 				this.mBuildingUpgradeLevel[i] = SpriteSet.InstanciateSprite(SpriteSheet.buildings.icon_chickenleg_upgrade);
 				// Markers step right 9 and down 2 per level: level 0 at (6,37), 1 at (15,39), 2 at
 				// (24,41) from the centre.
-				this.mBuildingUpgradeLevel[i].SetPosition(this.GetCenterPositionWithOffset2() + new Vector2((float)(6 + i * 9), (float)(37 + i * 2)));
+				this.mBuildingUpgradeLevel[i].SetPosition(this.GetCenterPositionWithOffset2() + new Vector2(6 + i * 9, 37 + i * 2));
 				// Starts at zero scale so the tween below grows it to full size over 0.3 s.
 				this.mBuildingUpgradeLevel[i].clientTransform.localScale = new Vector3(0f, 0f, 0f);
 				this.mBuildingUpgradeLevel[i].SetDrawLayer(5);
 				// Uses the rack's y, so the rack must exist before markers are added;
 				// SetBuildingUpgradeLevel creates it first. Each next marker is one unit further
 				// forward.
-				this.mBuildingUpgradeLevel[i].SetZ(-this.mBuildingUpgradeLevelGround.GetPosition().y - 12f - (float)i);
+				this.mBuildingUpgradeLevel[i].SetZ(-this.mBuildingUpgradeLevelGround.GetPosition().y - 12f - i);
 				this.mBuildingUpgradeLevel[i].Transform();
 				UnityTween unityTween = this.mBuildingUpgradeLevel[i].GetGameObject().AddComponent<UnityTween>();
 				unityTween.scales = new TweenScaleObject[1];
@@ -494,12 +493,12 @@ public partial class Building : MonoBehaviour
 			this.mSelectedSprite.FreeSprite();
 			this.mSelectedSprite = null;
 		}
-		BottomMenuGUI component = GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>();
-		if (component != null)
+		BottomMenuGUI bottomMenuGUI = GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>();
+		if (bottomMenuGUI != null)
 		{
 			// Clearing the bottom menu here means unselecting any building closes whatever menu is
 			// open.
-			component.SetCurrentMenu((Building)null);
+			bottomMenuGUI.SetCurrentMenu((Building)null);
 		}
 	}
 
@@ -528,8 +527,8 @@ public partial class Building : MonoBehaviour
 	{
 		if (this.mSelected)
 		{
-			BottomMenuGUI component = GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>();
-			component.SetCurrentMenu(this);
+			BottomMenuGUI bottomMenuGUI = GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>();
+			bottomMenuGUI.SetCurrentMenu(this);
 		}
 	}
 
@@ -694,21 +693,21 @@ public partial class Building : MonoBehaviour
 		}
 		this.mBuildingInfo = NewInfos;
 		this.RefreshBuildingFunctionnality();
-		BuildingAnimation component = base.gameObject.GetComponent<BuildingAnimation>();
+		BuildingAnimation buildingAnimation = base.gameObject.GetComponent<BuildingAnimation>();
 		// Animation info is not swapped mid-animation; call ResetBuildingAnimation to apply it on
 		// the next run.
-		if (!component.IsAnimationRunning)
+		if (!buildingAnimation.IsAnimationRunning)
 		{
-			component.SetAnimationInfo(this.mBuildingInfo, this.mConstructingSprite);
+			buildingAnimation.SetAnimationInfo(this.mBuildingInfo, this.mConstructingSprite);
 		}
 	}
 
 	public void ResetBuildingAnimation()
 	{
-		BuildingAnimation component = base.gameObject.GetComponent<BuildingAnimation>();
-		if (component.IsAnimationRunning)
+		BuildingAnimation buildingAnimation = base.gameObject.GetComponent<BuildingAnimation>();
+		if (buildingAnimation.IsAnimationRunning)
 		{
-			component.ResetAnimation();
+			buildingAnimation.ResetAnimation();
 		}
 	}
 
