@@ -110,10 +110,10 @@ public partial class Building : MonoBehaviour
         public override void EnterState()
         {
             base.EnterState();
-            QuarryFunctionnality questingFunctionnality = null;
-            if (BaseFunctionnality.GetThisFunctionnality<QuarryFunctionnality>(mOwner.BuildingFunctionnality, out questingFunctionnality))
+            QuarryFunctionnality quarryFunctionnality = null;
+            if (BaseFunctionnality.GetThisFunctionnality<QuarryFunctionnality>(mOwner.BuildingFunctionnality, out quarryFunctionnality))
             {
-                questingFunctionnality.StartPterodactylIdleAnim();
+                quarryFunctionnality.StartPterodactylIdleAnim();
             }
         }
 
@@ -587,9 +587,9 @@ public partial class Building : MonoBehaviour
             int baseSerializationFieldCount = BASE_SERIALIZATION_FIELD_COUNT + 2;
             base.RestoreValues(s);
 
-            string[] mightyData = s.Split('^');
-            myTimerFreezed = (bool)TypeConverter.ConvertType(mightyData[BASE_SERIALIZATION_FIELD_COUNT + baseSerializationFieldCount + 0], typeof(bool));
-            myTimerUnfreezedUntilMature = (bool)TypeConverter.ConvertType(mightyData[BASE_SERIALIZATION_FIELD_COUNT + baseSerializationFieldCount + 1], typeof(bool));
+            string[] transitionDatas = s.Split('^');
+            myTimerFreezed = (bool)TypeConverter.ConvertType(transitionDatas[BASE_SERIALIZATION_FIELD_COUNT + baseSerializationFieldCount + 0], typeof(bool));
+            myTimerUnfreezedUntilMature = (bool)TypeConverter.ConvertType(transitionDatas[BASE_SERIALIZATION_FIELD_COUNT + baseSerializationFieldCount + 1], typeof(bool));
         }
     }
 
