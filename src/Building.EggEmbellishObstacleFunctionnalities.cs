@@ -732,8 +732,8 @@ public partial class Building : MonoBehaviour
 		}
 
 		/// <summary>
-		/// The halo alternates between 1-second fade in and fade out, using RED_HALO_FADE_DURATION
-		/// as a literal 1. During repair or destroy, it is removed at the point where a fade-out
+		/// The halo alternates between 1-second fade in and fade out (RED_HALO_FADE_DURATION).
+		/// During repair or destroy, it is removed at the point where a fade-out
 		/// ends, so it never cuts off partway through.
 		/// </summary>
 		private void UpdateRedHalo()
