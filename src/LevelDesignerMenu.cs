@@ -91,11 +91,7 @@ public class LevelDesignerMenu : MonoBehaviour
                 message = String.Empty;
                 if (!SVNUtils.CheckoutSvnDatas(out message))
                 {
-                    if (message != null)
-                    {
-                        Debug.LogError(message);
-                    }
-                    Debug.LogError("Levels were not updated");
+                    LogSvnError(message, "Levels were not updated");
                 }
             }
             else
@@ -103,11 +99,7 @@ public class LevelDesignerMenu : MonoBehaviour
                 message = String.Empty;
                 if (!SVNUtils.UpdateSvnDatas(out message))
                 {
-                    if (message != null)
-                    {
-                        Debug.LogError(message);
-                    }
-                    Debug.LogError("Levels were not updated");
+                    LogSvnError(message, "Levels were not updated");
                 }
             }
         }
@@ -221,11 +213,7 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.GetLockedFiles(out message))
         {
-            if (message != null)
-            {
-                Debug.LogError(message);
-            }
-            Debug.LogError("Levels were not updated");
+            LogSvnError(message, "Levels were not updated");
         }
         else
         {
@@ -540,43 +528,27 @@ public class LevelDesignerMenu : MonoBehaviour
         // mLevelSelection still points at the removed row, so its number stays readable here.
         if (!SVNUtils.DeleteLevel(((LevelObject)mLevelSelection).mLevel, out message))
         {
-            if (message != null)
-            {
-                Debug.LogError(message);
-            }
-            Debug.LogError("Level were not deleted");
+            LogSvnError(message, "Level were not deleted");
         }
 
         if (!CommandLineArguments.isNoNetwork())
         {
             if (!SVNUtils.CommitLevel(((LevelObject)mLevelSelection).mLevel, out message, "Level Removed"))
             {
-                if (message != null)
-                {
-                    Debug.LogError(message);
-                }
-                Debug.LogError("Level were not commited");
+                LogSvnError(message, "Level were not commited");
             }
         }
 
         if (!SVNUtils.DeleteRoad(((LevelObject)mLevelSelection).mLevel, out message))
         {
-            if (message != null) 
-            {
-                Debug.LogError(message);
-            }
-            Debug.LogError("Road were not deleted");
+            LogSvnError(message, "Road were not deleted");
         }
 
         if (!CommandLineArguments.isNoNetwork())
         {
             if (!SVNUtils.CommitRoad(((LevelObject)mLevelSelection).mLevel, out message, "Road Removed"))
             {
-                if (message != null)
-                {
-                    Debug.LogError(message);
-                }
-                Debug.LogError("Road were not commited");
+                LogSvnError(message, "Road were not commited");
             }
         }
         mLevelSelection = mLevelCount >= 1 ? mLevelList[0] : null;
@@ -610,22 +582,14 @@ public class LevelDesignerMenu : MonoBehaviour
         // The files must be added to version control before they can be committed.
         if (!SVNUtils.AddLevel(levelNumber, out message))
         {
-            if (message != null)
-            {
-                Debug.LogError(message);
-            }
-            Debug.LogError("Leves were not added");
+            LogSvnError(message, "Leves were not added");
         }
 
         if (!CommandLineArguments.isNoNetwork())
         {
             if (!SVNUtils.CommitLevel(levelNumber, out message, "Level Added"))
             {
-                if (message != null)
-                {
-                    Debug.LogError(message);
-                }
-                Debug.LogError("Level were not commited");
+                LogSvnError(message, "Level were not commited");
             }
         }
 
@@ -633,21 +597,13 @@ public class LevelDesignerMenu : MonoBehaviour
 
         if (!SVNUtils.AddRoad(levelNumber, out message))
         {
-            if (message != null)
-            {
-                Debug.LogError(message);
-            }
-            Debug.LogError("Road were not added");
+            LogSvnError(message, "Road were not added");
         }
         if (!CommandLineArguments.isNoNetwork())
         {
             if (!SVNUtils.CommitRoad(levelNumber, out message, "Road Added"))
             {
-                if (message != null)
-                {
-                    Debug.LogError(message);
-                }
-                Debug.LogError("Road were not commited");
+                LogSvnError(message, "Road were not commited");
             }
         }
     }
