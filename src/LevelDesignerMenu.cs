@@ -557,9 +557,9 @@ public class LevelDesignerMenu : MonoBehaviour
     private void AddLevel()
     {
         TextAsset levelTemplate = AssetLoader.Load<TextAsset>("Levels/LevelTemplate");
-        // The new number is one past the last row, e.g. rows 1..7 give 8; this needs a sorted,
-        // non-empty list or it throws.
-        int levelNumber = ((LevelObject)mLevelList[mLevelCount - 1]).mLevel + 1;
+        // The new number is one past the last row of the sorted list, e.g. rows 1..7 give 8; an
+        // empty list gives 1.
+        int levelNumber = mLevelCount >= 1 ? ((LevelObject)mLevelList[mLevelCount - 1]).mLevel + 1 : 1;
         mLevelCount++;
 
         // A relative path, so it resolves against the current directory like the other paths.
