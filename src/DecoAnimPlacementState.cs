@@ -593,31 +593,36 @@ public class DecoAnimPlacementState : LevelDesigner.ILevelDesignerState
 	
 	/// <summary>
 	/// Runs every frame while a decoration is selected. It shows the live position and writes every
-	/// edited field back into AnimInfo. Precondition: each numeric field holds text that
-	/// int.Parse/float.Parse accept. An empty field throws FormatException.
+	/// edited field back into AnimInfo. An empty numeric field, as while a value is retyped, reads
+	/// as zero.
 	/// </summary>
 	private void UpdateSelectedDecorUI()
 	{
 		mSelectedDecorationPosX = (mSelectedAnim.GetSprite().GetPosition().x).ToString();
 		mSelectedDecorationPosY = (mSelectedAnim.GetSprite().GetPosition().y).ToString();
 		
-		mSelectedAnim.GetAnimInfo().destination.x = int.Parse(mSelectedDestX);
-		mSelectedAnim.GetAnimInfo().destination.y = int.Parse(mSelectedDestY);
+		mSelectedAnim.GetAnimInfo().destination.x = ToIntOrZero(mSelectedDestX);
+		mSelectedAnim.GetAnimInfo().destination.y = ToIntOrZero(mSelectedDestY);
 		
 		mSelectedAnim.GetAnimInfo().actionSoundName = mSelectedActionSound;		
 		mSelectedAnim.GetAnimInfo().loopSoundName = mSelectedLoopSound;
 		mSelectedAnim.GetAnimInfo().randomSoundName = mSelectedRandomSound;
-		mSelectedAnim.GetAnimInfo().randomSoundMinFrequency = int.Parse(mSelectedRandomSoundMinFreq);
-		mSelectedAnim.GetAnimInfo().randomSoundMaxFrequency = int.Parse(mSelectedRandomSoundMaxFreq);
-		mSelectedAnim.GetAnimInfo().maxFrequency = int.Parse(mSelectedMaxFrequency);
-		mSelectedAnim.GetAnimInfo().minFrequency = int.Parse(mSelectedMinFrequency);
+		mSelectedAnim.GetAnimInfo().randomSoundMinFrequency = ToIntOrZero(mSelectedRandomSoundMinFreq);
+		mSelectedAnim.GetAnimInfo().randomSoundMaxFrequency = ToIntOrZero(mSelectedRandomSoundMaxFreq);
+		mSelectedAnim.GetAnimInfo().maxFrequency = ToIntOrZero(mSelectedMaxFrequency);
+		mSelectedAnim.GetAnimInfo().minFrequency = ToIntOrZero(mSelectedMinFrequency);
 
-        int loopInt = int.Parse(mSelectedLoop);
+        int loopInt = ToIntOrZero(mSelectedLoop);
         // Zero or a negative value means no loop. Any positive value means loop.
         mSelectedAnim.GetAnimInfo().loop = loopInt <= 0 ? false : true;
 
-		mSelectedAnim.GetAnimInfo().layer = int.Parse(mSelectedLayer);
-		mSelectedAnim.GetAnimInfo().speedVariation = float.Parse(mSelectedSpeed, CultureInfo.InvariantCulture);
+		mSelectedAnim.GetAnimInfo().layer = ToIntOrZero(mSelectedLayer);
+		mSelectedAnim.GetAnimInfo().speedVariation = mSelectedSpeed.Length == 0 ? 0f : float.Parse(mSelectedSpeed, CultureInfo.InvariantCulture);
+	}
+	
+	private static int ToIntOrZero(string text)
+	{
+		return text.Length == 0 ? 0 : int.Parse(text);
 	}
 	
 	private bool isSelectionChanged()
