@@ -125,11 +125,16 @@ public abstract class SavableData
 			{
 				string[] array = fieldValueList[1].Split(new char[]{'|'});
 				int index = 0;
-				// Items are written by index and converted to the type of the first element, so
-				// InitValues must leave a list at least as long as the saved one.
+				// Items are written by index and converted to the type of the first element; saved
+				// items past the end of the list InitValues made count as corruption.
 				IList myList = field.GetValue(this) as IList;
 				foreach (string item in array)
 				{
+					if (myList == null || index >= myList.Count)
+					{
+						mIsCorrupted = true;
+						break;
+					}
 					string saveValue = item.Trim();
 					try
 					{

@@ -149,10 +149,12 @@ public class SaveTests
 		globals.Save();
 		File.AppendAllText(PlatformConfig.GameSavePath + "/Globals.txt", "MusicVolume = loud\n");
 		File.AppendAllText(PlatformConfig.GameSavePath + "/Tester/Profile.txt", "a line without its value\n");
+		File.AppendAllText(PlatformConfig.GameSavePath + "/Tester/Profile.txt", "AnimalsClicked = 5|1|2|3|4|5\n"); // one more than the 4 animals
 
 		Restart(false);
 		Assert.True(SaveGameGlobals.Instance.IsCorrupted);
 		Assert.True(SaveGameGlobals.Instance.Profiles[0].IsCorrupted);
+		Assert.Equal(new[] { 1, 2, 3, 4 }, SaveGameGlobals.Instance.Profiles[0].AnimalsClicked);
 		Assert.False(SaveGameGlobals.Instance.Profiles[0].CurrentEpisode.IsCorrupted);
 	}
 
