@@ -375,7 +375,8 @@ public static class ProgressManager
 
 	public static void Init()
 	{
-		// The review build setting is applied last, so it overrides extra levels.
+		// The review build setting is applied last, so it overrides extra levels. The extra levels
+		// close the last chapter.
 		int maxLevel = 43;
 		if (ConfigSwitcher.IsExtraLevels)
 		{
@@ -389,7 +390,7 @@ public static class ProgressManager
 		AddEpisode(new EpisodeConstants(ProgressManager.DefaultEpisodeProductIdentifier, 
 										maxLevel, 
 										10, 
-										new int[][]{new int[]{ 1, 12 }, new int[]{ 13, 22 }, new int[]{ 23, 32 }, new int[]{ 32, 43 } }, 
+										new int[][]{new int[]{ 1, 12 }, new int[]{ 13, 22 }, new int[]{ 23, 32 }, new int[]{ 33, Mathf.Max(43, maxLevel) } }, 
 										new int[]{ 
 											1, 1, 1, 1,
 											2, 2, 2, 2,
