@@ -48,7 +48,7 @@ public class CinematicLoader : MonoBehaviour
             }
             else
             {
-                LoadLevelHelper.LoadWorldMap();
+                LoadLevelHelper.LoadLevel(levelToLoad);
             }
         }
     }
