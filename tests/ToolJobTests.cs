@@ -104,6 +104,12 @@ public class ToolJobTests
 			ClickGUI(1250, 540); // Delete Level: the selection (now level 2)
 			Assert.DoesNotContain("2.txt", Run("svn", root, "list", repo + "Levels"));
 			Assert.Contains("1.txt", Run("svn", root, "list", repo + "Levels"));
+
+			ClickGUI(1250, 540); // Delete Level twice: levels 1 and 3 go, the list is empty
+			ClickGUI(1250, 540);
+			Assert.DoesNotContain(".txt", Run("svn", root, "list", repo + "Levels"));
+			ClickGUI(1250, 510); // Add Level on an empty list: level 1 again
+			Assert.Contains("1.txt", Run("svn", root, "list", repo + "Levels"));
 		}
 		finally
 		{
@@ -155,6 +161,8 @@ public class ToolJobTests
 			Host.RunFrames(1);
 			Host.SetMouseButton(0, false);
 			Host.RunFrames(1);
+			Host.TypeGUI("DestY : ", ""); // cleared to be retyped: it reads as 0 and the later fields still apply
+			Host.TypeGUI("Layer : ", "3");
 			Host.ClickGUI("Objectives");
 			Host.ClickGUI("New"); // a third objective, selected: it asks for 400 gold
 			Host.TypeGUI("Gold: ", "400");
@@ -166,7 +174,7 @@ public class ToolJobTests
 
 			List<Node> level = ConfigManager.getConfig(Run("svn", root, "cat", repo + "Levels/1.txt"));
 			Assert.Equal(new[] { 53, 45 }, Values(level, "BUILDING", 6, "POSX", "POSY"));
-			Assert.Equal(new[] { 296, 512, 256, 512 }, Values(level, "DECORS_ANIM", 2, "POSX", "POSY", "DESTX", "DESTY"));
+			Assert.Equal(new[] { 296, 512, 256, 0, 3 }, Values(level, "DECORS_ANIM", 2, "POSX", "POSY", "DESTX", "DESTY", "LAYER"));
 			Assert.Equal(new[] { 750 }, Values(level, "STARTINGRESOURCES", 0, "GOLD"));
 			Assert.Equal(new[] { 400 }, Values(level, "OBJECTIVE", 2, "REQUIRED_GOLD"));
 			Assert.DoesNotContain("<lock>", Run("svn", root, "list", "--xml", repo + "Levels"));
@@ -322,15 +330,17 @@ public class ToolJobTests
 		globals.Profiles[0] = profile;
 		globals.CurrentProfile = profile;
 		SaveGameProfileEpisode episode = profile.Episodes[ProgressManager.DefaultEpisodeProductIdentifier];
-		for (int level = 1; level <= 21; level++) // chapter 1 (1-12) done, chapter 2 (13-22) not
+		for (int level = 1; level <= 43; level++) // every chapter done but chapter 2 (13-22)
 		{
-			episode.LevelCompleted[level] = 1;
+			episode.LevelCompleted[level] = level == 22 ? 0 : 1;
 			episode.levelTime[level] = 10 * level;
 		}
 		Host.LoadFirstScene("Menu");
 		Host.RunFrames(1);
 		Assert.Equal(780, GameCenterBinding.reportedScores["CHAP_1"]);
-		Assert.Single(GameCenterBinding.reportedScores);
+		Assert.Equal(2750, GameCenterBinding.reportedScores["CHAP_3"]);
+		Assert.Equal(4180, GameCenterBinding.reportedScores["CHAP_4"]); // levels 33-43
+		Assert.Equal(3, GameCenterBinding.reportedScores.Count);
 	}
 
 	[Fact]
